@@ -1,0 +1,229 @@
+using System.Collections;
+using UnityEngine;
+
+public class AdventureState : State
+{
+  public AdventureView View;
+  public AudioClip EnergyLowSound;
+  public AudioClip EnergyCriticalSound;
+  public AudioClip EnergyChargeSound;
+  public float EnergyLowThreshold = 0.6f;
+  public float EnergyCriticalThreshold = 0.25f;
+  private Level _currentLevel;
+  private Camera guiCamera;
+  private ScoreManager _scoreManager;
+  private bool decreasing;
+  private float energyVolume = 0.35f;
+  
+  public override void Init()
+  {
+    this._currentLevel = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel;
+    this.guiCamera = NGUITools.FindCameraForLayer(LayerMask.NameToLayer("GUI"));
+    this._scoreManager = SingletonMonobehaviour<ScoreManager>.Instance;
+    this.View.Init();
+    base.Init();
+  }
+  
+  private void OnDestroy()
+  {
+    // Removes ScoreManager handlers added in Enter, so a destroyed state isn't called.
+    this._scoreManager.ScoreChanged -= new System.Action<int>(this.OnScoreChanged);
+    this._scoreManager.MultiplierAdded -= new System.Action<int>(this.OnMultiplierAdded);
+    this._scoreManager.MultiplierRemoved -= new System.Action<int>(this.OnMultiplierRemoved);
+    this._scoreManager.OrbAdded -= new System.Action<CollectablePickup>(this.OnOrbAdded);
+  }
+  
+  private void OnApplicationPause(bool state)
+  {
+    // Pauses only when the app goes to background while this state is current.
+    if (!state || !this._fsm.IsCurrentState<AdventureState>())
+      return;
+    this.PauseGame();
+  }
+  
+  public override void Enter(State oldState)
+  {
+    this.View.Open(oldState);
+    // Subscriptions and setup run only when coming from the intro, so returning from pause doesn't
+    // add handlers twice.
+    if (oldState is AdventureStartState)
+    {
+      SingletonMonobehaviour<ScoreManager>.Instance.ScoreChanged += new System.Action<int>(this.OnScoreChanged);
+      SingletonMonobehaviour<ScoreManager>.Instance.MultiplierAdded += new System.Action<int>(this.OnMultiplierAdded);
+      SingletonMonobehaviour<ScoreManager>.Instance.MultiplierRemoved += new System.Action<int>(this.OnMultiplierRemoved);
+      SingletonMonobehaviour<ScoreManager>.Instance.OrbAdded += new System.Action<CollectablePickup>(this.OnOrbAdded);
+      Finish[] objectsOfType = Object.FindObjectsOfType(typeof (Finish)) as Finish[];
+      for (int index = 0; index < objectsOfType.Length; ++index)
+        objectsOfType[index].FinishedCrossed += new System.Action<Finish>(this.OnFinishCrossed);
+      this._currentLevel.HasBeenPlayed = true;
+      this.View.SetHighScoreText(this._currentLevel.Highscore);
+      this.View.SetScoreText("0");
+      // Stopped before restarting so only one unlock timer is pending.
+      this.StopCoroutine("WaitAndUnlockUFO");
+      this.StartCoroutine("WaitAndUnlockUFO");
+      SingletonMonobehaviour<SocialManager>.Instance.BeginRecordVideo(SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Name);
+    }
+    base.Enter(oldState);
+  }
+  
+  protected override void OnUpdate()
+  {
+    if (!SingletonMonobehaviour<GameManager>.Instance.IsBackButtonDown)
+      return;
+    this.PauseGame();
+  }
+  
+  private void OnFinishCrossed(Finish finish)
+  {
+    Level level1 = (Level) null;
+    switch (finish.FinishType)
+    {
+      case LevelType.Normal:
+      default:
+        level1 = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Next;
+        break;
+      // Taking a bonus exit still unlocks the regular next level as well.
+      case LevelType.LeftBonus:
+        SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Next.HasBeenUnlocked = true;
+        level1 = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.LeftBonus;
+        break;
+      case LevelType.RightBonus:
+        SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Next.HasBeenUnlocked = true;
+        level1 = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.RightBonus;
+        break;
+    }
+    // The last level may have no Next, so the unlock is skipped when null.
+    if ((Object) level1 != (Object) null)
+    {
+      level1.HasBeenUnlocked = true;
+      SingletonMonobehaviour<LevelSelectManager>.Instance.LastUnlockedLevel = level1;
+    }
+    if (SingletonMonobehaviour<GoFasterStripes>.Instance.IsShowing)
+      SingletonMonobehaviour<GoFasterStripes>.Instance.Hide();
+    ((Component) SingletonMonobehaviour<UFO>.Instance).GetComponent<Collider>().enabled = false;
+    SingletonMonobehaviour<FreeFollowCamera>.Instance.Follow(finish.LocalTransform);
+    this.StartCoroutine(this.ShowScoreGUI());
+  }
+  
+  private IEnumerator ShowScoreGUI()
+  {
+
+    // Switching is delayed to end of frame instead of from inside the finish event.
+    yield return (object) new WaitForEndOfFrame();
+    
+    this._fsm.SwitchState<AdventureFinishedState>();
+  }
+  
+  private IEnumerator WaitAndUnlockUFO()
+  {
+
+    yield return (object) new WaitForSeconds(0.5f);
+    
+    SingletonMonobehaviour<UFO>.Instance.IsLocked = false;
+  }
+  
+  public override void Leave(State newState)
+  {
+    // The result is stored only when the level was finished, not on pause or quit; levels without
+    // orbs record none.
+    if (newState is AdventureFinishedState)
+      this._currentLevel.Completed(SingletonMonobehaviour<ScoreManager>.Instance.Score, SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.HasOrbs ? SingletonMonobehaviour<ScoreManager>.Instance.FoundOrbs : new OrbId[0]);
+    SingletonMonobehaviour<AudioManager>.Instance.StopEnergyFX();
+    this.View.Close(newState);
+    base.Leave(newState);
+  }
+  
+  private void OnScoreChanged(int newScore)
+  {
+    this.View.SetScoreText(newScore.ToString());
+  }
+  
+  private void OnMultiplierAdded(int multiplier)
+  {
+    this.View.AddMultiplier(multiplier);
+  }
+  
+  private void OnMultiplierRemoved(int multiplier)
+  {
+    this.View.RemoveMultiplier(multiplier);
+  }
+  
+  private void OnOrbAdded(CollectablePickup orb)
+  {
+    // Converts the orb's world position to a GUI-camera point so the HUD orb starts where it was
+    // picked up.
+    this.View.AddOrb(orb.Id, (Vector2) this.guiCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(orb.LocalTransform.position)));
+  }
+  
+  /// <summary>
+  /// Drives energy warnings; the decreasing flag marks that a drop from normal energy already
+  /// started.
+  /// </summary>
+  public void OnEnergyChanged(float oldLevel, float newLevel)
+  {
+    if ((double) oldLevel < (double) newLevel)
+    {
+      // A rise only switches to charging once, after a decrease.
+      if (!this.decreasing)
+        return;
+      SingletonMonobehaviour<AudioManager>.Instance.StopEnergyFX();
+      this.View.SetEnergyCharging();
+      this.decreasing = false;
+    }
+    else if ((double) oldLevel > (double) newLevel)
+    {
+      // Strict comparisons: a value exactly on a threshold doesn't count as crossing it.
+      if ((double) oldLevel > (double) this.EnergyLowThreshold && (double) newLevel < (double) this.EnergyLowThreshold)
+      {
+        this.View.SetEnergyLow();
+        SingletonMonobehaviour<AudioManager>.Instance.PlayEnergyFX(this.EnergyLowSound, this.energyVolume);
+      }
+      else if ((double) oldLevel > (double) this.EnergyCriticalThreshold && (double) newLevel < (double) this.EnergyCriticalThreshold)
+      {
+        SingletonMonobehaviour<AudioManager>.Instance.PlayEnergyFX(this.EnergyCriticalSound, this.energyVolume);
+        this.View.SetEnergyCritical();
+      }
+      else if (!this.decreasing)
+      {
+        if ((double) newLevel < (double) this.EnergyCriticalThreshold)
+        {
+          SingletonMonobehaviour<AudioManager>.Instance.PlayEnergyFX(this.EnergyCriticalSound, this.energyVolume);
+          this.View.SetEnergyCritical();
+        }
+        else if ((double) newLevel < (double) this.EnergyLowThreshold)
+        {
+          SingletonMonobehaviour<AudioManager>.Instance.PlayEnergyFX(this.EnergyLowSound, this.energyVolume);
+          this.View.SetEnergyLow();
+        }
+        else
+        {
+          SingletonMonobehaviour<AudioManager>.Instance.StopEnergyFX();
+          this.View.SetEnergyNormal();
+          this.decreasing = true;
+        }
+      }
+    }
+    else
+    {
+      this.View.SetEnergyNormal();
+      if (!this.decreasing)
+        SingletonMonobehaviour<AudioManager>.Instance.StopEnergyFX();
+      if ((double) newLevel < (double) this.EnergyCriticalThreshold)
+        this.View.SetEnergyCritical();
+      else if ((double) newLevel < (double) this.EnergyLowThreshold)
+        this.View.SetEnergyLow();
+    }
+    // The bar level is always updated, whatever branch ran.
+    this.View.SetEnergyLevel(newLevel);
+  }
+  
+  public void PauseGame()
+  {
+    this._fsm.SwitchState<PauseState>();
+  }
+  
+  public void GoToMenu()
+  {
+    SingletonMonobehaviour<SceneManager>.Instance.LoadMenu();
+  }
+}

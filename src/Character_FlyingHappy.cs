@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty state placeholder with no behaviour yet.
+/// </summary>
+public class Character_FlyingHappy : State
+{
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+}

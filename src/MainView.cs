@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class MainView : GUIView
+{
+	[SerializeField] private MainState State;
+
+	void Start ()
+    {        
+        // A sleepTimeout of -1 is Unity's SleepTimeout.NeverSleep, which keeps the screen on while
+        // the game runs.
+        Screen.sleepTimeout = -1;
+    }
+
+	public void OnPlayClicked()
+    {
+        this.State.ShowModes();
+    }
+    
+    public void OnOptionsClicked()
+    {
+        this.State.ShowOptions();
+    }
+
+    public void OnQuitButtonClicked()
+    {
+        this.State.Quit();
+    }
+
+    public void OnOtherGamesClicked()
+    {
+        this.State.ShowOtherGames();
+    }
+    
+    public void OnBuyFullGameClicked()
+    {
+		this.State.BuyFullGame();
+    }
+
+	public void OnGCClicked()
+	{
+        this.State.OpenGameCenter();
+	}
+
+	public void OnVideoClicked()
+	{
+        this.State.ShowVideos();
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class SplashScreenFlow : MonoBehaviour
+{
+  [SerializeField]
+  private GameObject Background;
+  
+  private void Start()
+  {
+    // Background survives the scene load so it stays visible while the menu loads.
+    Object.DontDestroyOnLoad((Object) this.Background);
+    SceneManager.LoadScene("Menu");
+  }
+}
