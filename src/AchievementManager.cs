@@ -75,7 +75,7 @@ public class AchievementManager : SingletonMonobehaviour<AchievementManager>
 		// Survives scene changes so counters keep accumulating across levels.
 		DontDestroyOnLoad (this.transform);
 
-		SceneManager.sceneLoaded += OnSceneLoaded;
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
 
 		Load();
 	}
@@ -103,7 +103,7 @@ public class AchievementManager : SingletonMonobehaviour<AchievementManager>
 			_platform.AchievementUnlockedEvent -= OnAchievementUnlockedEvent;
         }
 
-		SceneManager.sceneLoaded -= OnSceneLoaded;
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnSceneLoaded;
 
 		base.OnDestroy ();
 	}

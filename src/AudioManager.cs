@@ -95,7 +95,7 @@ public class AudioManager : SingletonMonobehaviour<AudioManager>
 
 		SingletonMonobehaviour<SettingsManager>.Instance.MusicMutedChanged += MusicMutedChanged;
 		SingletonMonobehaviour<SettingsManager>.Instance.SoundMutedChanged += SoundMutedChanged;
-        SceneManager.sceneLoaded += OnSceneLoaded;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
 	}
     private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
     {
@@ -114,7 +114,7 @@ public class AudioManager : SingletonMonobehaviour<AudioManager>
 	protected override void OnDestroy ()
 	{
 		base.OnDestroy ();
-        SceneManager.sceneLoaded -= OnSceneLoaded;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 
 	public void PlayFX(AudioClip clip, float volumeOverride, bool topPriority)

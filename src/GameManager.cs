@@ -205,5 +205,7 @@ public class GameManager : SingletonMonobehaviour<GameManager>
 
 public enum GameMode{
 	Adventure,
-	Hub
+	Hub,
+	TimeAttack,
+	Campaign
 }

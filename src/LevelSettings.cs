@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rejected;
 
 /// <summary>
 /// Per-scene settings read through the singleton instance.

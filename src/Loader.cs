@@ -34,7 +34,7 @@ public class Loader : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
 		// LevelToLoad must be set before this object starts.
-		SceneManager.LoadScene(LevelToLoad);
+		UnityEngine.SceneManagement.SceneManager.LoadScene(LevelToLoad);
 
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();

@@ -39,9 +39,9 @@ public class RotationTweener : UITweener
     this.cachedTransform.localEulerAngles = Vector3.Lerp(this.from, this.to, factor);
   }
   
-  public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
+  public static RotationTweener Begin(GameObject go, float duration, Quaternion rot)
   {
-    TweenRotation tweenRotation = UITweener.Begin<TweenRotation>(go, duration);
+    RotationTweener tweenRotation = UITweener.Begin<RotationTweener>(go, duration);
     tweenRotation.from = tweenRotation.rotation.eulerAngles;
     tweenRotation.to = rot.eulerAngles;
     // A zero or negative duration jumps straight to the end pose and disables the tween so it

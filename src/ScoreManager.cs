@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 public class ScoreManager : SingletonMonobehaviour<ScoreManager>

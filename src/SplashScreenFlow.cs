@@ -10,6 +10,6 @@ public class SplashScreenFlow : MonoBehaviour
   {
     // Background survives the scene load so it stays visible while the menu loads.
     Object.DontDestroyOnLoad((Object) this.Background);
-    SceneManager.LoadScene("Menu");
+    UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
   }
 }

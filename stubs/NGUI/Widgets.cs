@@ -165,6 +165,7 @@ public class UIStretch : MonoBehaviour
 public class UICamera : MonoBehaviour
 {
 	static GameObject mSelected;
+	public Camera cachedCamera { get { return GetComponent<Camera>(); } }
 	public static GameObject fallThrough;
 	public static Camera mainCamera
 	{

@@ -67,19 +67,31 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		Color[] _pixels;
+		public void SetPixel(int x, int y, Color c) { if (_pixels == null) _pixels = new Color[width * height]; _pixels[y * width + x] = c; }
+		public Color GetPixel(int x, int y) { return _pixels == null ? Color.clear : _pixels[y * width + x]; }
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 	}
 
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
+		readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 		public Shader shader;
 		public Texture mainTexture;
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; _colors = new Dictionary<string, Color>(source._colors); name = source.name; }
+		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; _colors = new Dictionary<string, Color>(source._colors); _values = new Dictionary<string, object>(source._values); name = source.name; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string property, Color value) { _colors[property] = value; }
 		public Color GetColor(string property) { Color c; return _colors.TryGetValue(property, out c) ? c : Color.white; }
 		public void SetPass(int pass) { }
+		public bool HasProperty(string property) { return _colors.ContainsKey(property) || _values.ContainsKey(property); }
+		public void SetFloat(string property, float value) { _values[property] = value; }
+		public float GetFloat(string property) { object v; return _values.TryGetValue(property, out v) && v is float ? (float)v : 0f; }
+		public void SetVector(string property, Vector4 value) { _values[property] = value; }
+		public void SetTextureOffset(string property, Vector2 value) { _values[property + "_ST_offset"] = value; }
+		public void SetTextureScale(string property, Vector2 value) { _values[property + "_ST_scale"] = value; }
+		public Vector2 GetTextureScale(string property) { object v; return _values.TryGetValue(property + "_ST_scale", out v) ? (Vector2)v : Vector2.one; }
 	}
 
 	public class Mesh : Object
@@ -220,6 +232,7 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length;
+		public int frequency = 44100;
 	}
 
 	/// <summary>Keeps what it is told to play; prints nothing, since nothing is heard.</summary>
@@ -233,6 +246,7 @@ namespace UnityEngine
 		public bool playOnAwake;
 		public bool ignoreListenerVolume;
 		public float time;
+		public int timeSamples { get { return clip != null ? (int)(time * clip.frequency) : 0; } set { time = clip != null ? (float)value / clip.frequency : 0f; } }
 		[NonSerialized] bool _playing;
 		[NonSerialized] public readonly List<AudioClip> OneShots = new List<AudioClip>();
 		public bool isPlaying { get { return _playing; } }
@@ -295,10 +309,13 @@ namespace UnityEngine
 		public ShapeModule shape { get { return new ShapeModule { _system = this }; } }
 		public bool isPlaying { get { return _playing; } }
 		public int particleCount { get { return _particles.Length; } }
-		public void Play() { _playing = true; }
-		public void Stop() { _playing = false; }
+		public void Play() { Play(true); }
+		public void Play(bool withChildren) { foreach (ParticleSystem p in Family(withChildren)) p._playing = true; }
+		public void Stop() { Stop(true); }
+		public void Stop(bool withChildren) { foreach (ParticleSystem p in Family(withChildren)) p._playing = false; }
 		public void Pause() { _playing = false; }
 		public void Clear() { _particles = new Particle[0]; }
+		ParticleSystem[] Family(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 		public void Emit(int count)
 		{
 			List<Particle> l = _particles.ToList();

@@ -195,6 +195,7 @@ namespace UnityEngine
 		/// <summary>What the project's resources folder would hold, by path; the host fills it.</summary>
 		public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
 		public static Object Load(string path) { Object o; return Assets.TryGetValue(path, out o) ? o : null; }
+		public static Object Load(string path, Type type) { Object o = Load(path); return o != null && type.IsInstanceOfType(o) ? o : null; }
 		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 		public static void UnloadAsset(Object asset) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }

@@ -15,6 +15,9 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
+		public int value;
+		public static implicit operator int(LayerMask mask) { return mask.value; }
+		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 		static readonly Dictionary<string, int> _layers = new Dictionary<string, int> { { "Default", 0 }, { "UI", 5 }, { "GUI", 8 } };
 		public static int NameToLayer(string name) { int l; return _layers.TryGetValue(name, out l) ? l : -1; }
 	}
@@ -28,6 +31,10 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public Vector3 velocity;
 		public RigidbodyConstraints constraints;
+		[NonSerialized] bool _sleeping;
+		public bool IsSleeping() { return _sleeping; }
+		public void Sleep() { _sleeping = true; }
+		public void WakeUp() { _sleeping = false; }
 	}
 
 	public class Collider : Component
@@ -174,6 +181,7 @@ namespace UnityEngine
 			}
 			return found;
 		}
+		public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit hit; return Raycast(ray, out hit, maxDistance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
 		{
 			return Raycast(new Ray(origin, direction), out hit, maxDistance, ~0);

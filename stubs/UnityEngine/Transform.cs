@@ -98,6 +98,12 @@ namespace UnityEngine
 			if (space == Space.Self) _localRotation = _localRotation * q;
 			else rotation = q * rotation;
 		}
+		public void Rotate(Vector3 axis, float angle, Space space)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			if (space == Space.Self) _localRotation = _localRotation * q;
+			else rotation = q * rotation;
+		}
 		public void Translate(Vector3 v) { position += rotation * v; }
 		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
 

@@ -1,0 +1,23 @@
+public enum AchievementType
+{
+	Watched_The_Credits,
+	Turned_Off_The_Music,
+	Unlock_A_Lock_For_The_First_Time,
+	Die_In_3_Different_Ways,
+	Finished_All_Levels,
+	Unlock_All_Locks_On_The_Map,
+	Pickup_All_Orbs_In_All_Levels,
+	Pickup_Magnet_10_Times,
+	Found_All_Bonus_Levels,
+	Die_100_Times,
+	Pickup_Diamond_10_Times,
+	Pickup_Diamond_100_Times,
+	Pickup_Diamond_1000_Times,
+	Use_Bumper_Planet_100_Times,
+	Shoot_Cannon_200_Times,
+	Complete_Puzzle_Planet_50_Times,
+	Use_Energy_Planet_250_Times,
+	Skipped_The_Comic,
+	Completed_Adventure_At_100_Percent,
+	Pickup_Diamond_5000_Times
+}

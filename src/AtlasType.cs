@@ -1,0 +1,5 @@
+public enum AtlasType
+{
+	SD,
+	HD
+}

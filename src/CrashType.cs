@@ -1,0 +1,6 @@
+public enum CrashType
+{
+	Collision,
+	OutOfEnergy,
+	Darkhole
+}

@@ -1,0 +1,76 @@
+/// <summary>
+/// The Play Games ids of the achievements and leaderboards; each value is its own name here.
+/// </summary>
+public static class GPGSIds
+{
+	public const string achievement_play_the_initial_short_credits = "achievement_play_the_initial_short_credits";
+	public const string achievement_turn_off_the_music = "achievement_turn_off_the_music";
+	public const string achievement_unlock_a_lock_for_the_first_time = "achievement_unlock_a_lock_for_the_first_time";
+	public const string achievement_die_in_3_different_ways = "achievement_die_in_3_different_ways";
+	public const string achievement_beat_the_first_main_story_part_with_all_orbs = "achievement_beat_the_first_main_story_part_with_all_orbs";
+	public const string achievement_unlock_all_locks = "achievement_unlock_all_locks";
+	public const string achievement_get_all_orbs = "achievement_get_all_orbs";
+	public const string achievement_use_a_magnet_power_up_10_times = "achievement_use_a_magnet_power_up_10_times";
+	public const string achievement_find_all_hidden_bonus_levels = "achievement_find_all_hidden_bonus_levels";
+	public const string achievement_die_100_times = "achievement_die_100_times";
+	public const string achievement_collect_10_diamonds = "achievement_collect_10_diamonds";
+	public const string achievement_collect_100_diamonds = "achievement_collect_100_diamonds";
+	public const string achievement_collect_1000_diamonds = "achievement_collect_1000_diamonds";
+	public const string achievement_use_the_bounce_planet_100_times = "achievement_use_the_bounce_planet_100_times";
+	public const string achievement_get_launched_200_times_from_the_cannon = "achievement_get_launched_200_times_from_the_cannon";
+	public const string achievement_complete_50_puzles = "achievement_complete_50_puzles";
+	public const string achievement_use_the_energy_planet_250_times = "achievement_use_the_energy_planet_250_times";
+	public const string achievement_skip_the_intro = "achievement_skip_the_intro";
+	public const string achievement_complete_the_first_main_story_part_at_100_percent = "achievement_complete_the_first_main_story_part_at_100_percent";
+	public const string achievement_collect_5000_diamonds = "achievement_collect_5000_diamonds";
+	public const string leaderboard_high_score_first_adventure = "leaderboard_high_score_first_adventure";
+	public const string leaderboard_all_time_score = "leaderboard_all_time_score";
+	public const string leaderboard_time_attack_first_adventure__ = "leaderboard_time_attack_first_adventure__";
+	public const string leaderboard_first_steps__best_time = "leaderboard_first_steps__best_time";
+	public const string leaderboard_reach_out_for_the_stars__best_time = "leaderboard_reach_out_for_the_stars__best_time";
+	public const string leaderboard_getting_your_feet_wet__best_time = "leaderboard_getting_your_feet_wet__best_time";
+	public const string leaderboard_no_more_pillows__best_time = "leaderboard_no_more_pillows__best_time";
+	public const string leaderboard_slalom_three_times__best_time = "leaderboard_slalom_three_times__best_time";
+	public const string leaderboard_yellow_brick_road__best_time = "leaderboard_yellow_brick_road__best_time";
+	public const string leaderboard_dont_get_hurt__best_time = "leaderboard_dont_get_hurt__best_time";
+	public const string leaderboard_gotta_collect_them_all__best_time = "leaderboard_gotta_collect_them_all__best_time";
+	public const string leaderboard_i_dont_have_the_powerrr__best_time = "leaderboard_i_dont_have_the_powerrr__best_time";
+	public const string leaderboard_time_to_get_juiced__best_time = "leaderboard_time_to_get_juiced__best_time";
+	public const string leaderboard_the_great_farini__best_time = "leaderboard_the_great_farini__best_time";
+	public const string leaderboard_grab_m_while_you_can__best_time = "leaderboard_grab_m_while_you_can__best_time";
+	public const string leaderboard_blow_me_away__best_time = "leaderboard_blow_me_away__best_time";
+	public const string leaderboard_straight_cannon_angles__best_time = "leaderboard_straight_cannon_angles__best_time";
+	public const string leaderboard_the_cave__best_time = "leaderboard_the_cave__best_time";
+	public const string leaderboard_pieces_of_the_puzzle__best_time = "leaderboard_pieces_of_the_puzzle__best_time";
+	public const string leaderboard_spin_wisely_blasts__best_time = "leaderboard_spin_wisely_blasts__best_time";
+	public const string leaderboard_crash_into_me__best_time = "leaderboard_crash_into_me__best_time";
+	public const string leaderboard_mind_the_gap__best_time = "leaderboard_mind_the_gap__best_time";
+	public const string leaderboard_pink_cannon_fire__best_time = "leaderboard_pink_cannon_fire__best_time";
+	public const string leaderboard_blast_away_maze__best_time = "leaderboard_blast_away_maze__best_time";
+	public const string leaderboard_white_bumper_mania__best_time = "leaderboard_white_bumper_mania__best_time";
+	public const string leaderboard_make_a_choice__best_time = "leaderboard_make_a_choice__best_time";
+	public const string leaderboard_focus_alien_san__best_time = "leaderboard_focus_alien_san__best_time";
+	public const string leaderboard_slalom_six_times__best_time = "leaderboard_slalom_six_times__best_time";
+	public const string leaderboard_locked__best_time = "leaderboard_locked__best_time";
+	public const string leaderboard_side_trapped__best_time = "leaderboard_side_trapped__best_time";
+	public const string leaderboard_double_lock_crossroad__best_time = "leaderboard_double_lock_crossroad__best_time";
+	public const string leaderboard_diamond_blaster__best_time = "leaderboard_diamond_blaster__best_time";
+	public const string leaderboard_the_other_side__best_time = "leaderboard_the_other_side__best_time";
+	public const string leaderboard_blue_lagoon_orbital__best_time = "leaderboard_blue_lagoon_orbital__best_time";
+	public const string leaderboard_two_way_traffic__best_time = "leaderboard_two_way_traffic__best_time";
+	public const string leaderboard_the_piano_man__best_time = "leaderboard_the_piano_man__best_time";
+	public const string leaderboard_orange_cannon_move__best_time = "leaderboard_orange_cannon_move__best_time";
+	public const string leaderboard_bouncing_is_free__best_time = "leaderboard_bouncing_is_free__best_time";
+	public const string leaderboard_greeny_purple_uranium__best_time = "leaderboard_greeny_purple_uranium__best_time";
+	public const string leaderboard_triple_door_road__best_time = "leaderboard_triple_door_road__best_time";
+	public const string leaderboard_dark_red_bumpers__best_time = "leaderboard_dark_red_bumpers__best_time";
+	public const string leaderboard_orange_star_road__best_time = "leaderboard_orange_star_road__best_time";
+	public const string leaderboard_far_far_far_away__best_time = "leaderboard_far_far_far_away__best_time";
+	public const string leaderboard_stars_and_diamonds__best_time = "leaderboard_stars_and_diamonds__best_time";
+	public const string leaderboard_strongbox_txtl60__best_time = "leaderboard_strongbox_txtl60__best_time";
+	public const string leaderboard_slalom_nine_times__best_time = "leaderboard_slalom_nine_times__best_time";
+	public const string leaderboard_unlock_the_rainbow__best_time = "leaderboard_unlock_the_rainbow__best_time";
+	public const string leaderboard_big_bouncing_pillows__best_time = "leaderboard_big_bouncing_pillows__best_time";
+	public const string leaderboard_try_the_other_way__best_time = "leaderboard_try_the_other_way__best_time";
+	public const string leaderboard_melicio_sergio_de_bel__best_time = "leaderboard_melicio_sergio_de_bel__best_time";
+}

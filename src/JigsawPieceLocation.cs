@@ -1,0 +1,5 @@
+public enum JigsawPieceLocation
+{
+	Left,
+	Right
+}

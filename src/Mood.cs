@@ -1,0 +1,8 @@
+public enum Mood
+{
+	Idle,
+	FlyingHappy,
+	MagnetActive,
+	CrashingScream,
+	Crying
+}

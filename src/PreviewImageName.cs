@@ -1,0 +1,5 @@
+public enum PreviewImageName
+{
+	Level1,
+	Level2
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SingletonMonobehaviour<T> : SSESingletonMonobehaviour<T> where T : SingletonMonobehaviour<T>
+{
+	protected virtual void OnDestroy()
+	{
+	}
+}

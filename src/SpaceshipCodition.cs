@@ -1,0 +1,7 @@
+public enum SpaceshipCodition
+{
+	Idle,
+	Flying,
+	OutOfEnergy,
+	Crashed
+}
