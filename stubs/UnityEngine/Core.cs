@@ -144,7 +144,7 @@ namespace UnityEngine
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 			File.WriteAllLines(FilePath, Values.Select(p => (p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t"
-				+ Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(string.Format(CultureInfo.InvariantCulture, "{0:R}", p.Value))));
+				+ Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
 		}
 
 		public static IEnumerable<KeyValuePair<string, object>> All { get { return Values.OrderBy(p => p.Key, StringComparer.Ordinal); } }
@@ -187,7 +187,8 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static int processorCount = Environment.ProcessorCount;
+		// A phone with four cores: not a slow device.
+		public static int processorCount = 4;
 	}
 
 	public static class Resources
