@@ -114,7 +114,9 @@ namespace Host
 			foreach (FiniteStateMachine fsm in Object.FindObjectsOfType<FiniteStateMachine>())
 				sb.AppendLine("state: " + (fsm.CurrentState != null ? fsm.CurrentState.GetType().Name : "none"));
 			foreach (UILabel label in Object.FindObjectsOfType<UILabel>())
-				if (label.enabled && label.text.Length > 0) sb.AppendLine("label " + label.name + ": " + label.text);
+				if (label.enabled && label.text.Length > 0 && label.alpha > 0f && label.transform.lossyScale.x != 0f) sb.AppendLine("label " + label.name + ": " + label.text);
+			foreach (UISprite sprite in Object.FindObjectsOfType<UISprite>())
+				if (sprite.enabled && sprite.spriteName.Length > 0 && sprite.alpha > 0f) sb.AppendLine("sprite " + sprite.name + ": " + sprite.spriteName);
 			UFO ufo = Object.FindObjectOfType<UFO>();
 			if (ufo != null)
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "craft: ({0:F0}, {1:F0}) speed {2:F0} {3}", ufo.transform.position.x, ufo.transform.position.y, ufo.Speed,

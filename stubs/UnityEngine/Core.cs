@@ -102,7 +102,7 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
+		public static void LogError(object message, Object context) { Write(LogType.Error, message + (ReferenceEquals(context, null) ? "" : " (" + context.name + ")")); }
 		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void LogException(Exception e) { Write(LogType.Exception, e); }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }

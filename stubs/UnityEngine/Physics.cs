@@ -121,6 +121,16 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		static readonly HashSet<int> _ignored = new HashSet<int>();
+
+		/// <summary>The project's layer collision matrix: pairs of layers whose colliders never touch.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+			if (ignore) _ignored.Add(key); else _ignored.Remove(key);
+		}
+		static bool Ignored(int layer1, int layer2) { return _ignored.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2)); }
+
 		static readonly HashSet<KeyValuePair<Collider, Collider>> _touching = new HashSet<KeyValuePair<Collider, Collider>>();
 
 		static bool Live(Collider c) { return !c._destroyed && c.enabled && c.gameObject.activeInHierarchy; }
@@ -146,6 +156,7 @@ namespace UnityEngine
 					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 					if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
 					if (!a.isTrigger && !b.isTrigger) continue;
+					if (Ignored(a.gameObject.layer, b.gameObject.layer)) continue;
 					if (!a.bounds.Intersects(b.bounds) || !a.Overlaps(b)) continue;
 					now.Add(new KeyValuePair<Collider, Collider>(a, b));
 				}
@@ -165,7 +176,7 @@ namespace UnityEngine
 			if (!b._destroyed && b.gameObject.activeInHierarchy && !a._destroyed) Engine.SendTo(b, message, a);
 		}
 
-		internal static void Clear() { _touching.Clear(); }
+		internal static void Clear() { _touching.Clear(); _ignored.Clear(); }
 
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, ~0); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, ~0); }
