@@ -115,6 +115,8 @@ namespace Host
 				sb.AppendLine("state: " + (fsm.CurrentState != null ? fsm.CurrentState.GetType().Name : "none"));
 			foreach (UILabel label in Object.FindObjectsOfType<UILabel>())
 				if (label.enabled && label.text.Length > 0 && label.alpha > 0f && label.transform.lossyScale.x != 0f) sb.AppendLine("label " + label.name + ": " + label.text);
+			foreach (UISlider slider in Object.FindObjectsOfType<UISlider>())
+				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "slider {0}: {1:0.00}", slider.name, slider.sliderValue));
 			foreach (UISprite sprite in Object.FindObjectsOfType<UISprite>())
 				if (sprite.enabled && sprite.spriteName.Length > 0 && sprite.alpha > 0f) sb.AppendLine("sprite " + sprite.name + ": " + sprite.spriteName);
 			UFO ufo = Object.FindObjectOfType<UFO>();

@@ -297,13 +297,18 @@ namespace Host
 
 		// ---- level contents ----
 
-		PlanetBase Planet<T>(Transform level, string name, Vector3 position, float radius = 100f, float atmosphere = 300f) where T : PlanetBase
+		// A planet and its atmosphere; the atmosphere is made first, so that it has started when the
+		// planet's Start shows or hides it.
+		T Planet<T>(Transform level, string name, Vector3 position, float radius = 100f, float atmosphere = 300f) where T : PlanetBase
 		{
-			T planet = Trigger<T>(name, level, position, radius);
-			Sprite(planet.transform, "PlanetSprite");
-			AnimatedAtmosphere atmo = Trigger<AnimatedAtmosphere>("Atmosphere", planet.transform, Vector3.zero, atmosphere);
+			GameObject go = Obj(name, level, position);
+			AnimatedAtmosphere atmo = Trigger<AnimatedAtmosphere>("Atmosphere", go.transform, Vector3.zero, atmosphere);
 			Rings(atmo);
-			return planet;
+			Sprite(go.transform, "PlanetSprite");
+			SphereCollider sphere = go.AddComponent<SphereCollider>();
+			sphere.radius = radius;
+			sphere.isTrigger = true;
+			return go.AddComponent<T>();
 		}
 
 		void Rings(AnimatedAtmosphere atmo)
@@ -393,11 +398,73 @@ namespace Host
 			hint.AllSprites = new[] { finger };
 		}
 
-		// Level 2, the mechanics.
+		// Level 2, the mechanics. Lane 1 runs right from the start planet (hold one orbit to drain
+		// the energy, release at the top): super magnet and stars, arrow, a jigsaw piece, a key for
+		// the lock in the wall, a portal. Lane 2 runs right from the portal's exit: multiplier, then a
+		// fluffy asteroid that throws the craft down-left onto lane 3, where a bumper throws it right
+		// onto lane 4: the energy planet and the finish. A bounce planet lies below the start planet.
 		void Mechanics()
 		{
 			Transform level = Obj("Level").transform;
 			Planet<PlanetBase>(level, "StartPlanet", Vector3.zero);
+			UFO ufo = Object.FindObjectsOfType<UFO>().FirstOrDefault() ?? GameObject.Find("UFO").GetComponent<UFO>();
+			PowerUp<SuperMagnetPowerUp>(level, "SuperMagnetPowerUp", new Vector3(500f, 250f, 0f));
+			for (int i = 0; i < 3; i++) Star(level, new Vector3(800f + 200f * i, 250f, 0f));
+			ArrowPowerUp arrow = PowerUp<ArrowPowerUp>(level, "ArrowPowerUp", new Vector3(1500f, 250f, 0f));
+			arrow.UFOArrowHolder = ufo.transform.Find("Parent/RotationParent");
+			arrow.Hue = 0.5f;
+
+			JigsawPlanet jigsaw = Planet<JigsawPlanet>(level, "JigsawPlanet", new Vector3(1800f, 1100f, 0f));
+			jigsaw.Empty = Sprite(jigsaw.transform, "Empty");
+			jigsaw.AtmosphereAnimation = Anim(Obj("AtmosphereAnimation", jigsaw.transform), AnimClip("AtmosphereGrow", 0.5f));
+			JigsawPiece piece = Trigger<JigsawPiece>("JigsawPiece", level, new Vector3(1800f, 250f, 0f), 40f);
+			piece.Parent = jigsaw;
+			piece.Position = JigsawPieceLocation.Left;
+			Add<ParticleSystem>("PieceTrail", piece.transform);
+			Anim(piece.gameObject, AnimClip("PieceSetIn", 0.3f));
+			jigsaw.Pieces = new[] { new JPP { Location = JigsawPieceLocation.Left, Piece = piece, Position = Obj("LeftSlot", jigsaw.transform, new Vector3(-50f, 0f, 0f)).transform } };
+
+			Lock lockInWall = Trigger<Lock>("Lock", level, new Vector3(2900f, 250f, 0f), 60f);
+			Obj("KeyPosition", lockInWall.transform, new Vector3(-60f, 0f, 0f));
+			Anim(lockInWall.gameObject, AnimClip("LockOpen", 0.3f));
+			lockInWall.Wall = Obj("Wall", level, new Vector3(2950f, 250f, 0f));
+			Anim(Obj("WallAnimation", lockInWall.Wall.transform), AnimClip("WallOpen", 0.5f));
+			KeyLockWall wall = lockInWall.Wall.AddComponent<KeyLockWall>();
+			wall.Wall = Sprite(lockInWall.Wall.transform, "WallSprite");
+			wall.Lock = Sprite(lockInWall.transform, "LockSprite");
+			Key key = Trigger<Key>("Key", level, new Vector3(2100f, 250f, 0f), 40f);
+			wall.Key = Sprite(key.transform, "KeySprite");
+			Anim(Obj("KeyTurn", key.transform), AnimClip("KeyTurn", 0.4f));
+			key.Lock = lockInWall;
+			key.TravelSpeed = 2000f;
+			key.NeededDistanceToLock = 800f;
+			lockInWall.Key = key;
+
+			Portal entry = Trigger<Portal>("PortalIn", level, new Vector3(3400f, 250f, 0f), 60f);
+			Portal exit = Trigger<Portal>("PortalOut", level, new Vector3(3400f, -2500f, 0f), 60f);
+			entry.Exit = exit;
+			exit.Exit = entry;
+			entry.ExitPosition = Obj("ExitPosition", entry.transform, new Vector3(100f, 0f, 0f)).transform;
+			exit.ExitPosition = Obj("ExitPosition", exit.transform, new Vector3(100f, 0f, 0f)).transform;
+
+			PowerUp<MultiplierPowerUp>(level, "Multiplier", new Vector3(3800f, -2500f, 0f));
+			// Each thrower sends the craft out along its surface's normal where it is hit.
+			Vector3 downLeft = new Vector3(-1f, -1f, 0f).normalized;
+			Vector3 hitFluffy = new Vector3(4400f, -2500f, 0f), hitBumper = hitFluffy + downLeft * 800f;
+			Planet<FluffyAsteroid>(level, "FluffyAsteroid", hitFluffy - downLeft * 230f, 200f, 200f).transform.Find("Atmosphere").gameObject.SetActive(false);
+			BumperPlanet bumper = Planet<BumperPlanet>(level, "BumperPlanet", hitBumper - Vector3.right * 230f, 200f, 400f);
+			bumper.Shake = Anim(Obj("Shake", bumper.transform), AnimClip("Shake", 0.3f));
+			bumper.ItemsToDeploy = new[] { Star(level, hitBumper + new Vector3(-600f, 300f, 0f)).gameObject };
+
+			GameObject energyPlanet = Obj("EnergyPlanet", level, hitBumper + new Vector3(1000f, 150f, 0f));
+			EnergyAtmosphere energy = Trigger<EnergyAtmosphere>("Atmosphere", energyPlanet.transform, Vector3.zero, 300f);
+			Rings(energy);
+			energy.Planet = Sprite(energyPlanet.transform, "EnergyPlanetSprite");
+			Trigger<PlanetBase>("EnergyPlanetCore", energyPlanet.transform, Vector3.zero, 100f);
+			energy.EnergyPerSecondReleased = 60f;
+			Exit(level, "Finish", new Vector3(hitBumper.x + 2200f, hitBumper.y, 0f), LevelType.Normal).GetComponent<BoxCollider>().size = new Vector3(100f, 3000f, 200f);
+
+			Planet<BouncePlanet>(level, "BouncePlanet", new Vector3(250f, -900f, 0f), 100f, 150f);
 		}
 
 		// The bonus level off level 1: a box ringed with rocks and planets that do not overlap.
