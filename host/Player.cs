@@ -81,7 +81,12 @@ namespace Host
 			}
 		}
 
-		public void Quit() { PlayerPrefs.Save(); }
+		/// <summary>Quits as the player does: every object is destroyed, then the preferences are written.</summary>
+		public void Quit()
+		{
+			Engine.Reset();
+			PlayerPrefs.Save();
+		}
 
 		string Click(string name)
 		{

@@ -1,4 +1,4 @@
-// The IK scene: a chain of IKMember links and a LIK chain, each dragged with the mouse.
+// The IK scene: a chain of IKMember links and a LIK chain with limited angles, each dragged with the mouse.
 using UnityEngine;
 using static Host.Kit;
 
@@ -9,6 +9,39 @@ namespace Host
 		void IK()
 		{
 			Common("UI Root");
+			// One world unit a pixel: the screen's centre is the origin.
+			GameObject cam = Obj("MainCamera", null, new Vector3(0f, 0f, -1000f));
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
+
+			IKMember[] members = new IKMember[3];
+			for (int i = 0; i < members.Length; i++)
+			{
+				members[i] = Add<IKMember>("IKMember" + i, null, new Vector3(-400f + 100f * i, 200f, 0f));
+				members[i].Lenght = 100f;
+			}
+			members[0].nnb = new[] { members[1] };
+			members[1].nnb = new[] { members[0], members[2] };
+			members[2].nnb = new[] { members[1] };
+			members[2].gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 40f, 40f);
+			members[2].gameObject.AddComponent<DraggableIKMember>();
+
+			LIK[] links = new LIK[3];
+			for (int i = 0; i < links.Length; i++)
+			{
+				links[i] = Add<LIK>("LIK" + i, null, new Vector3(200f, 200f - 100f * i, 0f));
+				links[i].LenghtToParent = 100f;
+			}
+			for (int i = 0; i < links.Length; i++)
+			{
+				links[i].Parent = i > 0 ? links[i - 1] : null;
+				links[i].Child = i < links.Length - 1 ? links[i + 1] : null;
+			}
+			links[1].ShouldAngleBeLimited = true;
+			links[1].StartAngle = 90f;
+			links[1].AngleLimit = 180f;
+			links[0].gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 40f, 40f);
+			links[0].gameObject.AddComponent<DraggableLIK>();
 		}
 	}
 }

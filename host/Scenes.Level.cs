@@ -391,7 +391,8 @@ namespace Host
 			Exit(level, "Finish", new Vector3(3200f, 250f, 0f), LevelType.Normal);
 			Exit(level, "BonusExit", new Vector3(0f, -900f, 0f), LevelType.RightBonus);
 			if (!withHint) return;
-			FingerTutorial hint = Add<FingerTutorial>("FingerTutorial", _ui);
+			// Its own root: in time attack it switches its whole root off.
+			FingerTutorial hint = Add<FingerTutorial>("FingerTutorial");
 			hint.FingerAnim = Anim(Obj("Finger", hint.transform), AnimClip("TouchMe", 1f));
 			WidgetAlpha finger = Label("FingerHint", hint.transform, "HOLD").gameObject.AddComponent<WidgetAlpha>();
 			finger.widget = finger.GetComponent<UILabel>();

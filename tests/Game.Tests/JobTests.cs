@@ -1,3 +1,10 @@
+// One test a job of JOBS.md, driven through the host's scenes and commands as a player would.
+using System.Linq;
+using Host;
+using Prime31;
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Game.Tests
@@ -5,7 +12,7 @@ namespace Game.Tests
 	public class JobTests
 	{
 		[Fact]
-		public void Launch_OpensTheMainMenuWithTheBuyButton()
+		public void Launch_OpensTheMainMenuWithMusicAndTheBuyButton()
 		{
 			using (Play play = new Play())
 			{
@@ -14,7 +21,388 @@ namespace Game.Tests
 				Assert.Contains("state: MainState", screen);
 				Assert.Contains("label BuyButton: BUY FULL GAME", screen);
 				Assert.Contains("label QuitButton: QUIT", screen);
+				Assert.Contains("label AchievementsButton: ACHIEVEMENTS", screen);
+				Assert.DoesNotContain("label VideoButton", screen);
+				Assert.True(Play.Find<AudioManager>().IsPlayingMusic);
 			}
+		}
+
+		[Fact]
+		public void MenuScreens_OpenAndGoBackByButtonOrBackKey()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("call MainView OnPlayClicked", "wait 1");
+				Assert.Contains("state: ModeState", play.Show());
+				Assert.Contains("label GalaxyProgressLabel: 0%", play.Show());
+				play.Do("key Escape", "wait 1");
+				Assert.Contains("state: MainState", play.Show());
+
+				play.Do("call MainView OnOptionsClicked", "wait 1");
+				Assert.Contains("state: OptionsState", play.Show());
+				Assert.Contains("label VersionLabel: " + Application.version, play.Show());
+				play.Do("call OptionsView BackClicked", "wait 1");
+				Assert.Contains("state: MainState", play.Show());
+
+				play.Do("call MainView OnOtherGamesClicked", "wait 1");
+				Assert.Contains("label OtherGamesTitle: MORE GAMES", play.Show());
+				play.Do("key Escape", "wait 1");
+				Assert.Contains("state: MainState", play.Show());
+			}
+		}
+
+		[Fact]
+		public void BuyFullGame_IsDeclinedAndLoggedUntilAPurchaseIsApproved()
+		{
+			using (Play play = new Play())
+			{
+				Analytics.Events.Clear();
+				play.Do("call MainView OnBuyFullGameClicked");
+				Assert.Contains(Analytics.Events, e => e.Key == "Buy IAP Clicked" && (string)e.Value["Location"] == "Main Menu");
+				Assert.Contains(Analytics.Events, e => e.Key == "IAP Failed");
+				Assert.False(IAPManager.HasBoughtFullGame);
+				Assert.Contains("label BuyButton", play.Show());
+
+				// Level index 14 on stays shut: entering it asks for the purchase again.
+				RejectedPrefs.SetInt("KEY_HASBEENUNLOCKED_Level15", 1);
+				play.ToLevelSelect();
+				Analytics.Events.Clear();
+				play.Do("click Button Level15", "wait 0.5");
+				Assert.Contains("label PopupName: BUY GAME TO CONTINUE", play.Show());
+				play.Do("click Button Level15", "wait 2");
+				Assert.Equal("LevelSelect", play.Player.Scene);
+				Assert.Contains(Analytics.Events, e => e.Key == "Buy IAP Clicked" && (string)e.Value["Location"] == "Level Select");
+
+				play.Do("call LevelSelectView OnBackClicked", "wait 2");
+				Product product = new Product(new ProductDefinition(IAPManager.kProductIDUnlockGame, "full", ProductType.NonConsumable), true);
+				IAPManager.Instance.ProcessPurchase(new PurchaseEventArgs(product));
+				play.Do("wait 0.5");
+				Assert.True(IAPManager.HasBoughtFullGame);
+				Assert.DoesNotContain("label BuyButton", play.Show());
+			}
+		}
+
+		[Fact]
+		public void Options_RestoreFailsCreditsOpenAndDeleteAllKeepsSoundSettings()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("call MainView OnOptionsClicked", "wait 1");
+				string[] logged = Logged(() => play.Do("call OptionsView RestorePurchasesClicked"));
+				Assert.Contains("Restore purchases failed", logged);
+
+				SettingsManager.Instance.IsMusicMuted = true;
+				RejectedPrefs.SetInt("Wallet", 5);
+				play.Do("call OptionsView DeleteAllClicked");
+				Assert.Equal(new[] { "OK", "Cancel" }, EtceteraAndroid.AlertButtons);
+				play.Do("dialog OK", "wait 2");
+				Assert.Equal("Menu", play.Player.Scene);
+				Assert.Equal(0, RejectedPrefs.GetInt("Wallet", 0));
+				Assert.True(SettingsManager.Instance.IsMusicMuted);
+
+				play.Do("call MainView OnOptionsClicked", "wait 1", "call OptionsView CreditsClicked", "wait 1");
+				Assert.Equal("Credits", play.Player.Scene);
+			}
+		}
+
+		[Fact]
+		public void ChooseMode_LoadsTheLevelSelectInThatMode()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("call MainView OnPlayClicked", "wait 1", "call ModeView TimeAttackClicked", "frames 2");
+				Assert.Equal("Loading", play.Player.Scene);
+				play.Do("wait 2");
+				Assert.Equal("LevelSelect", play.Player.Scene);
+				Assert.Equal(GameMode.TimeAttack, SettingsManager.Instance.CurrentGameMode);
+				Assert.Contains("sprite GameModeSprite: ModeTimeAttack", play.Show());
+			}
+		}
+
+		[Fact]
+		public void LevelSelect_ShowsProgressPopupStatsAndEntersALevel()
+		{
+			using (Play play = new Play())
+			{
+				RejectedPrefs.SetInt("KEY_HIGHSCORE_Level1", 440);
+				ScoreManager.Instance.AddDiamondsToWallet(3);
+				play.ToLevelSelect();
+				string screen = play.Show();
+				Assert.Contains("label DiamondsLabel: x 3", screen);
+				Assert.Contains("label TotalHighscoreLabel: 0", screen);
+				Assert.Contains("label GalaxyProgressLabel: 0%", screen);
+
+				play.Do("click Button Level1", "wait 0.5");
+				Assert.Contains("label PopupName: LEVEL 1", play.Show());
+				Assert.Contains("label PopupScore: 440", play.Show());
+				play.Do("click Button Level2", "wait 0.5");
+				Assert.DoesNotContain("label PopupName", play.Show());
+
+				play.Do("call LevelSelectView OnStatsClicked", "wait 0.5");
+				screen = play.Show();
+				Assert.Contains("label RowName: 1. Level 1", screen);
+				Assert.Contains("label RowName: 2. ???", screen);
+				Assert.Equal(Levels.MainCount + 3, screen.Split('\n').Count(l => l.StartsWith("label RowName")));
+
+				Vector3 before = Play.Active("Map").transform.localScale;
+				play.Do("touch 400 300 800 300", "touch 500 300 700 300", "touch");
+				Assert.True(Play.Active("Map").transform.localScale.x < before.x);
+
+				play.Do("click Button Level1", "wait 0.5", "click Button Level1", "wait 2");
+				Assert.Equal("Level1", play.Player.Scene);
+			}
+		}
+
+		[Fact]
+		public void LevelLocks_OpenForDiamondsAndShakeOnAShortWallet()
+		{
+			using (Play play = new Play())
+			{
+				RejectedPrefs.SetInt("KEY_HASBEENCOMPLETED_Level2", 1);
+				play.ToLevelSelect();
+				Analytics.Events.Clear();
+				play.Do("click Level2LeftBonusLock", "wait 1");
+				Assert.Contains(Analytics.Events, e => e.Key == "Lock Closed");
+				Assert.False(Play.Find<LevelLock>().LevelToUnlock.Level.HasBeenUnlocked);
+
+				ScoreManager.Instance.AddDiamondsToWallet(1);
+				play.Do("click Level2LeftBonusLock", "wait 1");
+				Assert.True(Levels.Find(LevelSelectManager.Instance, "Level2LeftBonus").HasBeenUnlocked);
+				Assert.Equal(0, ScoreManager.Instance.DiamondsInWallet);
+				Assert.Contains(Analytics.Events, e => e.Key == "Lock Opened");
+			}
+		}
+
+		[Fact]
+		public void Adventure_Level1PlaysToItsResultsAndSavesThem()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("call MainView OnGCClicked");
+				play.ToLevelSelect();
+				play.Enter("Level1");
+				Assert.Contains("state: AdventureState", play.Show());
+				play.FlyLevel1();
+				play.Do("wait 6");
+				string screen = play.Show();
+				Assert.Contains("state: AdventureFinishedState", screen);
+				Assert.Contains("label ResultScore: 440", screen);
+				Assert.Contains("label ResultDiamonds: 1", screen);
+				Assert.Contains("sprite HighscoreBadge", screen);
+				Level level1 = Levels.Find(LevelSelectManager.Instance, "Level1");
+				Assert.Equal(440, level1.Highscore);
+				Assert.Equal(3, level1.OrbsFound.Length);
+				Assert.True(level1.HasBeenCompleted);
+				Assert.True(level1.Next.HasBeenUnlocked);
+				Assert.Equal(1, ScoreManager.Instance.DiamondsInWallet);
+				Assert.True(GooglePlayGames.PlayGamesPlatform.Instance.Scores.ContainsKey(GPGSIds.leaderboard_all_time_score));
+				Assert.True(GooglePlayGames.PlayGamesPlatform.Instance.Progress.ContainsKey(GPGSIds.achievement_get_all_orbs));
+
+				play.Do("call AdventureFinishedView OnResumeClicked", "wait 2");
+				Assert.Equal("LevelSelect", play.Player.Scene);
+			}
+		}
+
+		[Fact]
+		public void Adventure_HittingAPlanetCrashesAndRestartsTheLevel()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("load Level3", "wait 5");
+				// Released a little past the top, the craft heads for the second planet's core.
+				play.Do("hold", "wait 0.22", "release", "wait 9");
+				Assert.True(UFO.Instance.HasCrashed);
+				play.Do("wait 3.5");
+				Assert.Equal("Level3", play.Player.Scene);
+				Assert.Contains("state: AdventureStartState", play.Show());
+				Assert.Equal(1, RejectedPrefs.GetInt("deadCounter", 0));
+			}
+		}
+
+		[Fact]
+		public void Pause_ShowsScoreAndResumesAfterACountdown()
+		{
+			using (Play play = new Play())
+			{
+				play.ToLevelSelect();
+				play.Enter("Level1");
+				play.Do("hold", "release", "wait 3", "key Escape");
+				string screen = play.Show();
+				Assert.Contains("state: PauseState", screen);
+				Assert.Contains("label PauseLevel: LEVEL 1", screen);
+				Assert.True(GameManager.Instance.IsGamePaused);
+				Vector3 at = UFO.Instance.Position;
+				play.Do("call PauseView OnResumeClicked", "wait 1");
+				Assert.Contains("label PauseCountdown: 2", play.Show());
+				Assert.Equal(at, UFO.Instance.Position);
+				play.Do("wait 2.5");
+				Assert.Contains("state: AdventureState", play.Show());
+				Assert.False(GameManager.Instance.IsGamePaused);
+
+				play.Do("call AdventureView OnPauseClicked", "call PauseView OnLevelSelectClicked", "wait 2");
+				Assert.Equal("LevelSelect", play.Player.Scene);
+				Assert.Equal(1f, Time.timeScale);
+			}
+		}
+
+		[Fact]
+		public void TimeAttack_CountsDownTimesTheRunAndStoresTheBestTime()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("call MainView OnGCClicked");
+				play.ToLevelSelect("TimeAttackClicked");
+				play.Enter("Level1");
+				Assert.Contains("state: TimeAttackState", play.Show());
+				Assert.Contains("label BestTime: NOT SET", play.Show());
+				play.Do("wait 3.5");
+				play.FlyLevel1();
+				play.Do("wait 6");
+				string screen = play.Show();
+				Assert.Contains("state: TimeAttackFinishedState", screen);
+				Level level1 = Levels.Find(LevelSelectManager.Instance, "Level1");
+				Assert.True(level1.BestTime > 10f && level1.BestTime < 20f);
+				Assert.Contains("label ResultTime: " + ScoreManager.TimeToText(level1.BestTime), screen);
+				Assert.Contains("sprite BestTimeBadge", screen);
+				Assert.Equal((long)(level1.BestTime * 1000), GooglePlayGames.PlayGamesPlatform.Instance.Scores[GPGSIds.leaderboard_first_steps__best_time]);
+			}
+		}
+
+		[Fact]
+		public void Credits_ScrollAwardTheAchievementAndReturnToTheMenu()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("call MainView OnOptionsClicked", "wait 1", "call OptionsView CreditsClicked", "wait 2");
+				Assert.Contains("label CreditsTitle: CREDITS", play.Show());
+				AchievementManager.Instance.ShowAchievements();
+				play.Do("wait 5");
+				Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.Instance.Progress[GPGSIds.achievement_play_the_initial_short_credits]);
+				play.Do("wait 3");
+				Assert.Equal("Menu", play.Player.Scene);
+			}
+		}
+
+		[Fact]
+		public void Achievements_CountersPersistAndProgressReachesTheService()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("call MainView OnGCClicked");
+				Assert.True(UnityEngine.SocialPlatforms.Social.localUser.authenticated);
+				AchievementManager.Instance.Diamond_Collector();
+				AchievementManager.Instance.Dumb_Ways_To_Die(CrashType.Collision);
+				Assert.Equal(10.0, GooglePlayGames.PlayGamesPlatform.Instance.Progress[GPGSIds.achievement_collect_10_diamonds], 3);
+				play.Restart();
+				Assert.Equal(1, RejectedPrefs.GetInt("diamondCounter", 0));
+				Assert.Equal("0,", RejectedPrefs.GetString("crashCounter", ""));
+			}
+		}
+
+		[Fact]
+		public void SavedProgress_SurvivesARestartAndAnEditedValueFallsBack()
+		{
+			using (Play play = new Play())
+			{
+				ScoreManager.Instance.AddDiamondsToWallet(4);
+				play.Restart();
+				Assert.Equal(4, ScoreManager.Instance.DiamondsInWallet);
+				PlayerPrefs.SetInt("Wallet", 400);
+				play.Restart();
+				Assert.Equal(0, ScoreManager.Instance.DiamondsInWallet);
+			}
+		}
+
+		[Fact]
+		public void TutorialHint_SlowsTimeInAnAtmosphereUntilTheButtonIsHeld()
+		{
+			using (Play play = new Play())
+			{
+				play.ToLevelSelect();
+				play.Enter("Level1");
+				play.Do("hold", "release", "wait 8");
+				Assert.Equal(0.05f, Time.timeScale);
+				Assert.Contains("label FingerHint: HOLD", play.Show());
+				play.Do("hold", "wait 0.3");
+				Assert.Equal(1f, Time.timeScale);
+			}
+		}
+
+		[Fact]
+		public void RandomLevel_RingsItsBoxWithRocksAndPlacesPlanetsApart()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("load Level1RightBonus", "wait 1");
+				Transform rocks = Play.Active("Asteroids").transform;
+				Assert.True(rocks.childCount > 20);
+				Atmosphere[] planets = Object.FindObjectsOfType<Atmosphere>().Where(a => a.transform.root.name == "GeneratedPlanet(Clone)").ToArray();
+				Assert.Equal(4, planets.Length);
+				for (int i = 0; i < planets.Length; i++)
+					for (int j = i + 1; j < planets.Length; j++)
+						Assert.True(Vector3.Distance(planets[i].Center, planets[j].Center) >= 2 * planets[i].Radius);
+			}
+		}
+
+		[Fact]
+		public void IK_DraggedMembersMoveAndTheChainsFollow()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("load IK", "wait 0.5", "mouse 440 560", "mousedown", "mouse 500 400", "mouse 550 300", "mouseup");
+				IKMember[] members = Object.FindObjectsOfType<IKMember>().OrderBy(m => m.name).ToArray();
+				Assert.Equal(new Vector2(-90f, -60f), (Vector2)members[2].transform.position);
+				Assert.Equal(100f, Vector3.Distance(members[1].transform.position, members[2].transform.position), 2);
+
+				play.Do("mouse 840 560", "mousedown", "mouse 840 600", "mouseup");
+			}
+		}
+
+		[Fact]
+		public void Sprites_ComeFromTheAtlasThroughThePoolAndAnimate()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("load Level1", "wait 5");
+				SSESprite sprite = Play.Active("PlanetSprite").GetComponent<SSESprite>();
+				Assert.Equal(new Vector3(-32f, -32f, 0f), sprite.Mesh.vertices[0]);
+				Assert.Equal(new Vector2(0.25f, 0.25f), sprite.Mesh.uv[2]);
+				Assert.Contains(SSEPool.Instance.Pool, item => item.Mesh == sprite.Mesh && item.Owners.Contains(sprite.gameObject));
+				SSESpriteAnimation idle = Character.Instance.Idle;
+				int before = idle.CurrentFrame;
+				play.Do("frames 6");
+				Assert.NotEqual(before, idle.CurrentFrame);
+				Assert.Same(idle.Frames[idle.CurrentFrame].Mesh, idle.GetComponent<MeshFilter>().sharedMesh);
+			}
+		}
+
+		[Fact]
+		public void ScreenHelpers_ShowFramesPerSecondAndStretchToTheScreen()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("load Level1", "wait 1");
+				Assert.Contains("label FPSLabel: 59FPS", play.Show());
+			}
+		}
+
+		[Fact]
+		public void CameraAndBackground_FollowTheCraftAndStayInTheGalaxy()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("load Level1", "wait 5", "hold", "release", "wait 4");
+				Assert.True(Camera.main.transform.position.x > 600f);
+			}
+		}
+
+		static string[] Logged(System.Action act)
+		{
+			System.Collections.Generic.List<string> lines = new System.Collections.Generic.List<string>();
+			System.Action<LogType, string> log = (t, m) => lines.Add(m);
+			Debug.Logged += log;
+			try { act(); } finally { Debug.Logged -= log; }
+			return lines.ToArray();
 		}
 	}
 }

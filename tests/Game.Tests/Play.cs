@@ -27,6 +27,33 @@ namespace Game.Tests
 
 		public string Show() { return Player.Show(); }
 
+		/// <summary>An active component of the running scenes.</summary>
+		public static T Find<T>() where T : UnityEngine.Object
+		{
+			return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();
+		}
+
+		public static GameObject Active(string name) { return GameObject.Find(name); }
+
+		/// <summary>From the main menu to the level select in the given mode.</summary>
+		public void ToLevelSelect(string mode = "AdventureClicked")
+		{
+			Do("call MainView OnPlayClicked", "wait 1", "call ModeView " + mode, "wait 2");
+		}
+
+		/// <summary>Selects a level's button on the map, enters it and waits out the intro.</summary>
+		public void Enter(string scene)
+		{
+			Do("click Button " + scene, "wait 0.5", "click Button " + scene, "wait 5");
+		}
+
+		/// <summary>Level 1 as a player flies it: grab the first planet, fly off over the pickups, grab
+		/// the second planet in its atmosphere and fly on to the finish.</summary>
+		public void FlyLevel1()
+		{
+			Do("hold", "release", "wait 8", "hold", "wait 0.25", "release", "wait 4");
+		}
+
 		/// <summary>Quits and starts the game again on the same saved preferences.</summary>
 		public void Restart()
 		{
