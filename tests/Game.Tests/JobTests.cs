@@ -220,6 +220,47 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Mechanics_Level2DrainsAndRefillsEnergyAndEachThingActsOnTheCraft()
+		{
+			using (Play play = new Play())
+			{
+				RejectedPrefs.SetInt("KEY_HASBEENUNLOCKED_Level2", 1);
+				play.ToLevelSelect();
+				play.Enter("Level2");
+				AdventureView view = Play.Find<AdventureView>();
+				play.Do("hold", "wait 3.3");
+				Assert.True(view.EnergyLevel.sliderValue < 0.25f);
+				Assert.Equal(UITweener.Style.PingPong, view.EnergyLowTween.style);
+
+				play.Do("release", "wait 5.5");
+				Assert.Equal(30, ScoreManager.Instance.Score);
+				Assert.DoesNotContain(Object.FindObjectsOfType<StarPickup>(), star => star.transform.position.x < 1300f);
+				Assert.True(Play.Find<Trail>()._currentHue > 0f);
+				play.Do("wait 3");
+				Assert.Equal("Collidable", Play.Active("JigsawPlanet").tag);
+				play.Do("wait 2");
+				Assert.Null(Play.Active("Wall"));
+				play.Do("wait 2");
+				Assert.Equal(-2500f, UFO.Instance.Position.y, 0);
+				play.Do("wait 1");
+				Assert.Contains("label Multiplier2x: x2", play.Show());
+				play.Do("wait 4");
+				Assert.True(UFO.Instance.Velocity.x < 0f && UFO.Instance.Velocity.y < 0f);
+				play.Do("wait 3.5");
+				Assert.True(UFO.Instance.Velocity.x > 0f);
+				play.Do("hold", "wait 2", "release");
+				Assert.True(view.EnergyLevel.sliderValue > 0.5f);
+				play.Do("wait 6");
+				Assert.Contains("state: AdventureFinishedState", play.Show());
+
+				play.Do("wait 5", "call AdventureFinishedView OnRestartClicked", "wait 6", "hold", "wait 1", "release", "wait 1.5");
+				Assert.True(UFO.Instance.Velocity.y < 0f);
+				play.Do("wait 2.5");
+				Assert.True(UFO.Instance.Velocity.y > 0f);
+			}
+		}
+
+		[Fact]
 		public void Pause_ShowsScoreAndResumesAfterACountdown()
 		{
 			using (Play play = new Play())
