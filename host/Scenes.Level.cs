@@ -184,6 +184,13 @@ namespace Host
 			cinema.AlphaTweenTop = Tween<TweenAlpha>(Add<UISprite>("TopBarSprite", cinema.Top.transform).gameObject, 0.5f);
 			cinema.AlphaTweenBottom = Tween<TweenAlpha>(Add<UISprite>("BottomBarSprite", cinema.Bottom.transform).gameObject, 0.5f);
 			Add<FPS>("FPS", _ui)._localGuiText = Label("FPSLabel", _ui, "");
+			Add<TimeManager>("TimeManager", _ui).TimeLabel = Label("TimeLabel", _ui, "");
+			cam.AddComponent<FramerateIndependent>();
+			// The minimap: a camera whose viewport follows two corners in the world.
+			UIViewport minimap = Add<UIViewport>("MinimapCamera", background.transform);
+			minimap.sourceCamera = cam.GetComponent<Camera>();
+			minimap.topLeft = Obj("MinimapTopLeft", null, new Vector3(-1000f, 500f, 0f)).transform;
+			minimap.bottomRight = Obj("MinimapBottomRight", null, new Vector3(-600f, 250f, 0f)).transform;
 		}
 
 		void States()
@@ -397,6 +404,10 @@ namespace Host
 			WidgetAlpha finger = Label("FingerHint", hint.transform, "HOLD").gameObject.AddComponent<WidgetAlpha>();
 			finger.widget = finger.GetComponent<UILabel>();
 			hint.AllSprites = new[] { finger };
+			UISprite ring = Add<UISprite>("FingerRing", hint.transform);
+			FingerRingHit ringHit = ring.gameObject.AddComponent<FingerRingHit>();
+			ringHit.MinScale = 1f;
+			ringHit.MaxScale = 300f;
 		}
 
 		// Level 2, the mechanics. Lane 1 runs right from the start planet (hold one orbit to drain

@@ -34,6 +34,9 @@ namespace Host
 			LevelPopup popup = Add<LevelPopup>("LevelPopup", view.transform);
 			popup.State = state;
 			popup.NameLabel = Label("PopupName", popup.transform, "");
+			UIStretchLabel stretchName = popup.NameLabel.gameObject.AddComponent<UIStretchLabel>();
+			stretchName.Label = popup.NameLabel;
+			stretchName.RelativeWidth = 0.5f;
 			popup.PrefixLabel = Label("PopupPrefix", popup.transform, "");
 			popup.ScoreLabel = Label("PopupScore", popup.transform, "");
 			popup.Preview = Add<UISprite>("PopupPreview", popup.transform);
@@ -54,6 +57,15 @@ namespace Host
 			stats.StatsGrid.maxPerLine = 1;
 			stats.StatsGrid.cellHeight = 60f;
 			stats.GridPanel = stats.StatsGrid.gameObject.AddComponent<UIPanel>();
+			// The stats list is clipped to the full screen's height, and stretched to it.
+			SetPanelClipping clip = stats.StatsGrid.gameObject.AddComponent<SetPanelClipping>();
+			clip.Panel = stats.GridPanel;
+			clip.Clipping = UIDrawCall.Clipping.SoftClip;
+			clip.SizeIsFullscreen = true;
+			UIStretchClipping stretch = stats.StatsGrid.gameObject.AddComponent<UIStretchClipping>();
+			stretch.Panel = stats.GridPanel;
+			stretch.style = UIStretch.Style.Both;
+			stretch.relativeSize = new Vector2(0.8f, 0.8f);
 			stats.TotalHighscore = Label("StatsTotalHighscore", stats.transform, "");
 			stats.GameCenterButton = Label("StatsLeaderboardsButton", stats.transform, "LEADERBOARDS").gameObject;
 			stats.ClickFenceCollider = Add<BoxCollider>("ClickFence", stats.transform);
@@ -83,9 +95,9 @@ namespace Host
 			levelLock.CostsDiamonds = 1;
 			levelLock.Label = Label("LockCost", levelLock.transform, "");
 			levelLock.LockTop = Add<UISprite>("LockTop", levelLock.transform);
-			levelLock.LockTop.gameObject.AddComponent<WidgetAlpha>();
+			levelLock.LockTop.gameObject.AddComponent<WidgetAlpha>().widget = levelLock.LockTop;
 			levelLock.LockBottom = Add<UISprite>("LockBottom", levelLock.transform);
-			levelLock.LockBottom.gameObject.AddComponent<WidgetAlpha>();
+			levelLock.LockBottom.gameObject.AddComponent<WidgetAlpha>().widget = levelLock.LockBottom;
 			levelLock.Animations = Anim(Obj("LockAnimations", levelLock.transform), AnimClip("LevelLock_Unlock", 0.8f), AnimClip("LevelLock_Shake", 0.4f));
 			levelLock.DotsLine = Obj("DotsLine", levelLock.transform);
 			for (int i = 0; i < 3; i++) Tween<TweenAlpha>(Add<UISprite>("Dot" + i, levelLock.DotsLine.transform).gameObject, 0.2f);

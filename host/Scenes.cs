@@ -42,6 +42,9 @@ namespace Host
 			Action build;
 			if (!_builders.TryGetValue(scene, out build)) return false;
 			build();
+			// Everything under the GUI camera is on the GUI layer, as NGUI's widgets are.
+			foreach (UICamera gui in UnityEngine.Object.FindObjectsOfType<UICamera>())
+				foreach (Transform t in gui.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = GuiLayer;
 			return true;
 		}
 

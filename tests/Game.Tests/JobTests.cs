@@ -418,23 +418,75 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ScreenHelpers_ShowFramesPerSecondAndStretchToTheScreen()
+		public void ScreenHelpers_FitTheScreenFollowTheDeviceAndCountDown()
 		{
 			using (Play play = new Play())
 			{
-				play.Do("load Level1", "wait 1");
+				play.ToLevelSelect();
+				play.Do("click Button Level1", "wait 0.5", "call LevelSelectView OnStatsClicked", "wait 1");
+				Assert.Equal(640, Play.Active("PopupName").GetComponent<UILabel>().lineWidth);
+				UIPanel grid = Play.Active("StatsGrid").GetComponent<UIPanel>();
+				Assert.Equal(UIDrawCall.Clipping.SoftClip, grid.clipping);
+				Assert.Equal(new Vector2(1024f, 576f), new Vector2(grid.clipRange.z, grid.clipRange.w));
+				Assert.Equal(0f, Play.Find<LevelLock>().LockTop.alpha);
+				Assert.NotNull(Play.Active("TouchHint"));
+				Assert.Null(Play.Active("KeyHint"));
+				Assert.Contains("sprite GameModeSprite: ModeAdventure", play.Show());
+
+				// On a TV the map keeps a level selected for the remote.
+				AndroidJavaObject.IsTelevision = true;
+				try
+				{
+					play.Do("click MapBackground", "frames 8");
+					Assert.Same(UILevelButton.LastSelectedButton.gameObject, UICamera.selectedObject);
+				}
+				finally { AndroidJavaObject.IsTelevision = false; }
+
+				play.Do("click Button Level1", "wait 0.5", "click Button Level1", "wait 5");
 				Assert.Contains("label FPSLabel: 59FPS", play.Show());
+				play.Do("call TimeManager StartCountdown", "wait 1.5");
+				Assert.Contains("label TimeLabel: 59", play.Show());
+				Rect minimap = Play.Active("MinimapCamera").GetComponent<Camera>().rect;
+				Assert.True(minimap.width > 0f && minimap.height > 0f);
+				Transform ring = Play.Active("FingerRing").transform;
+				play.Do("key S", "wait 0.5");
+				Assert.True(ring.localScale.x > 1f);
+				Assert.Equal(1f, Play.Find<FramerateIndependent>().distance, 3);
+				Assert.Equal(new Rect(540f, 310f, 200f, 100f), GUIUtilities.CenteredDialogRect(200f, 100f));
 			}
 		}
 
 		[Fact]
-		public void CameraAndBackground_FollowTheCraftAndStayInTheGalaxy()
+		public void CameraAndBackground_FollowTheCraftWithinTheGalaxy()
 		{
 			using (Play play = new Play())
 			{
-				play.Do("load Level1", "wait 5", "hold", "release", "wait 4");
-				Assert.True(Camera.main.transform.position.x > 600f);
+				play.Do("load Level3", "frames 30");
+				Camera main = Camera.main;
+				Vector3 flyOver = main.transform.position;
+				Assert.Equal(2000f, main.orthographicSize, 0);
+				play.Do("wait 5", "hold", "release", "wait 3");
+				// At the lowest speed the camera trails the craft and zooms in to its smallest size.
+				Assert.InRange(UFO.Instance.Position.x - main.transform.position.x, 0f, 200f);
+				Assert.Equal(1024f, main.orthographicSize, 0);
+				Transform parallax = Play.Active("ParallaxCamera").transform;
+				Assert.Equal(flyOver.x + (main.transform.position.x - flyOver.x) * 0.6f, parallax.position.x, 0);
+				Assert.Equal(Color.blue, Play.Active("Galaxy").GetComponent<Renderer>().material.GetColor("_MainColor"));
+				Assert.Equal("Rejected/Galaxy", Play.Active("Galaxy").GetComponent<Renderer>().material.shader.name);
+				Assert.Equal(Vector3.right, Play.Find<ParalaxParticles>()._velocity, new VectorComparer());
+				Assert.Same(Play.Active("StartPlanet").transform.Find("Atmosphere"), Play.Find<MagnetLookAt>().Arm.Target);
+				Assert.False(Play.Active("Stripe0").GetComponent<Renderer>().enabled);
+
+				// A crash brings the letterbox bars in.
+				play.Do("load Level3", "wait 5", "hold", "wait 0.22", "release", "wait 9");
+				Assert.Equal(new Vector2(1f, 0.1f), Play.Active("TopBar").GetComponent<UIStretch>().relativeSize);
 			}
+		}
+
+		class VectorComparer : System.Collections.Generic.IEqualityComparer<Vector3>
+		{
+			public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 0.05f; }
+			public int GetHashCode(Vector3 v) { return 0; }
 		}
 
 		static string[] Logged(System.Action act)
