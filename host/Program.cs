@@ -18,6 +18,7 @@ namespace Host
 			{
 				if (line.Trim() == "quit") break;
 				Console.Write(player.Do(line));
+				if (UnityEngine.Application.HasQuit) break;
 			}
 			player.Quit();
 			return 0;

@@ -29,7 +29,13 @@ namespace Host
 			_atlas = Add<SSEAtlas>("LevelAtlas");
 			_atlas.Material = new Material(Shader.Find("Sprite")) { name = "LevelAtlas" };
 			_atlas.SpriteInfos.Add(new SpriteInfo { IndexInAtlas = 0, Name = "Blank", UV = new Rect(0f, 0f, 0.25f, 0.25f), OriginalWidth = 64, OriginalHeight = 64 });
-			Add<SSEAtlasSelector>("AtlasSelector").Materials = new[] { _atlas.Material };
+			// The atlas textures the resources folder would hold: one for slow devices, one for the rest.
+			Resources.Assets["Atlases/LevelSD"] = new Texture2D(1024, 1024) { name = "LevelSD" };
+			Resources.Assets["Atlases/LevelHD"] = new Texture2D(2048, 2048) { name = "LevelHD" };
+			SSEAtlasSelector selector = Add<SSEAtlasSelector>("AtlasSelector");
+			selector.Materials = new[] { _atlas.Material };
+			selector.SDAtlasResourcePath = "Atlases/LevelSD";
+			selector.HDAtlasResourcePath = "Atlases/LevelHD";
 
 			UFO ufo = Craft(sceneName == "Level2" ? new Vector3(0f, 250f, 0f) : new Vector3(0f, 250f, 0f));
 			CameraRig(ufo);

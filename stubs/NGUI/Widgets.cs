@@ -184,6 +184,21 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
+	static int mLastFrame = -1;
+
+	// The mouse's presses hit no widget here (nothing is drawn), so they all go to fallThrough.
+	void Update()
+	{
+		if (mLastFrame == Time.frameCount || fallThrough == null) return;
+		mLastFrame = Time.frameCount;
+		if (Input.GetMouseButtonDown(0)) fallThrough.SendMessage("OnPress", true);
+		if (Input.GetMouseButtonUp(0))
+		{
+			fallThrough.SendMessage("OnPress", false);
+			fallThrough.SendMessage("OnClick");
+		}
+	}
+
 	/// <summary>A press and release on an object, as a tap makes it; a press that hits nothing goes to fallThrough.</summary>
 	public static void Click(GameObject go)
 	{

@@ -181,7 +181,7 @@ namespace UnityEngine
 		public static bool isMobilePlatform { get { return true; } }
 		public static int targetFrameRate = -1;
 		public static string version = "1.0";
-		public static bool HasQuit { get; private set; }
+		public static bool HasQuit { get; internal set; }
 		public static void Quit() { HasQuit = true; Console.WriteLine("[application] quit"); }
 	}
 

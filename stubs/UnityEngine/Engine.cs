@@ -330,12 +330,14 @@ namespace UnityEngine
 		/// <summary>Ends the world: every object, kept ones too, and every pending call.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject root in _roots.ToArray()) DestroyNow(root);
+			// The newest first, so the kept managers outlive the scene's objects.
+			foreach (GameObject root in _roots.ToArray().Reverse()) DestroyNow(root);
 			_roots.Clear(); _behaviours.Clear(); _coroutines.Clear(); _invokes.Clear(); _toDestroy.Clear(); _destroyLater.Clear();
 			_sceneToLoad = null;
 			Suspended = false;
 			BuildingPrefab = false;
 			Time.Reset();
+			Application.HasQuit = false;
 			Input.Clear();
 			Physics.Clear();
 		}

@@ -4,7 +4,6 @@ using Host;
 using Prime31;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Game.Tests
@@ -74,8 +73,7 @@ namespace Game.Tests
 				Assert.Contains(Analytics.Events, e => e.Key == "Buy IAP Clicked" && (string)e.Value["Location"] == "Level Select");
 
 				play.Do("call LevelSelectView OnBackClicked", "wait 2");
-				Product product = new Product(new ProductDefinition(IAPManager.kProductIDUnlockGame, "full", ProductType.NonConsumable), true);
-				IAPManager.Instance.ProcessPurchase(new PurchaseEventArgs(product));
+				Play.ApprovePurchase();
 				play.Do("wait 0.5");
 				Assert.True(IAPManager.HasBoughtFullGame);
 				Assert.DoesNotContain("label BuyButton", play.Show());
@@ -147,6 +145,14 @@ namespace Game.Tests
 				Vector3 before = Play.Active("Map").transform.localScale;
 				play.Do("touch 400 300 800 300", "touch 500 300 700 300", "touch");
 				Assert.True(Play.Active("Map").transform.localScale.x < before.x);
+
+				// The map has scrolled to the newest level; leaderboards and a reset are a tap away.
+				Assert.NotEqual(Vector3.zero, Play.Active("Map").transform.localPosition);
+				play.Do("call MainView OnGCClicked", "call LevelSelectView OnGCClicked");
+				play.Do("call LevelSelectView OnResetClicked", "wait 2");
+				Assert.Equal("LevelSelect", play.Player.Scene);
+				Assert.Equal(0, ScoreManager.Instance.DiamondsInWallet);
+				Assert.Equal(0, Levels.Find(LevelSelectManager.Instance, "Level1").Highscore);
 
 				play.Do("click Button Level1", "wait 0.5", "click Button Level1", "wait 2");
 				Assert.Equal("Level1", play.Player.Scene);
@@ -306,6 +312,8 @@ namespace Game.Tests
 				Assert.Contains("label ResultTime: " + ScoreManager.TimeToText(level1.BestTime), screen);
 				Assert.Contains("sprite BestTimeBadge", screen);
 				Assert.Equal((long)(level1.BestTime * 1000), GooglePlayGames.PlayGamesPlatform.Instance.Scores[GPGSIds.leaderboard_first_steps__best_time]);
+				play.Do("call TimeAttackFinishedView OnMenuClicked", "wait 2");
+				Assert.Equal("Menu", play.Player.Scene);
 			}
 		}
 
@@ -321,6 +329,17 @@ namespace Game.Tests
 				Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.Instance.Progress[GPGSIds.achievement_play_the_initial_short_credits]);
 				play.Do("wait 3");
 				Assert.Equal("Menu", play.Player.Scene);
+
+				// After the last level the credits show once, then lead to the level select.
+				RejectedPrefs.SetInt("KEY_HASBEENUNLOCKED_Level16", 1);
+				Play.ApprovePurchase();
+				play.ToLevelSelect();
+				play.Enter("Level16");
+				play.FlyLevel1();
+				play.Do("wait 6", "call AdventureFinishedView OnResumeClicked", "wait 2");
+				Assert.Equal("Credits", play.Player.Scene);
+				play.Do("wait 8");
+				Assert.Equal("LevelSelect", play.Player.Scene);
 			}
 		}
 
@@ -414,6 +433,7 @@ namespace Game.Tests
 				play.Do("frames 6");
 				Assert.NotEqual(before, idle.CurrentFrame);
 				Assert.Same(idle.Frames[idle.CurrentFrame].Mesh, idle.GetComponent<MeshFilter>().sharedMesh);
+				Assert.Equal("LevelHD", SSEPool.Instance.Pool[0].Atlas.Material.mainTexture.name);
 			}
 		}
 

@@ -35,6 +35,13 @@ namespace Game.Tests
 
 		public static GameObject Active(string name) { return GameObject.Find(name); }
 
+		/// <summary>The store's approval of the full game, which only a test gives.</summary>
+		public static void ApprovePurchase()
+		{
+			UnityEngine.Purchasing.Product product = new UnityEngine.Purchasing.Product(new UnityEngine.Purchasing.ProductDefinition(IAPManager.kProductIDUnlockGame, "full", UnityEngine.Purchasing.ProductType.NonConsumable), true);
+			IAPManager.Instance.ProcessPurchase(new UnityEngine.Purchasing.PurchaseEventArgs(product));
+		}
+
 		/// <summary>From the main menu to the level select in the given mode.</summary>
 		public void ToLevelSelect(string mode = "AdventureClicked")
 		{
