@@ -29,6 +29,8 @@ namespace Host
 			_atlas = Add<SSEAtlas>("LevelAtlas");
 			_atlas.Material = new Material(Shader.Find("Sprite")) { name = "LevelAtlas" };
 			_atlas.SpriteInfos.Add(new SpriteInfo { IndexInAtlas = 0, Name = "Blank", UV = new Rect(0f, 0f, 0.25f, 0.25f), OriginalWidth = 64, OriginalHeight = 64 });
+			for (int i = 0; i < 4; i++)
+				_atlas.SpriteInfos.Add(new SpriteInfo { IndexInAtlas = 1 + i, Name = "Frame" + i, UV = new Rect(0.25f * i, 0.75f, 0.25f, 0.25f), OriginalWidth = 64, OriginalHeight = 64 });
 			// The atlas textures the resources folder would hold: one for slow devices, one for the rest.
 			Resources.Assets["Atlases/LevelSD"] = new Texture2D(1024, 1024) { name = "LevelSD" };
 			Resources.Assets["Atlases/LevelHD"] = new Texture2D(2048, 2048) { name = "LevelHD" };
@@ -65,7 +67,7 @@ namespace Host
 		{
 			SSESpriteAnimation anim = Add<SSESpriteAnimation>(name, parent);
 			anim.Atlas = _atlas;
-			for (int i = 0; i < frames; i++) anim.Frames.Add(new SSESpriteAnimation.Frame { Id = "Blank" });
+			for (int i = 0; i < frames; i++) anim.Frames.Add(new SSESpriteAnimation.Frame { Id = "Frame" + i });
 			anim.GetComponent<MeshRenderer>().sharedMaterial = _atlas.Material;
 			return anim;
 		}

@@ -148,7 +148,6 @@ namespace Host
 		{
 			UICodeCheckbox orb = Add<UICodeCheckbox>(name, parent);
 			orb.FilledSprite = Add<UISprite>("Filled", orb.transform);
-			orb.EmptySprite = Add<UISprite>("Empty", orb.transform);
 			return orb;
 		}
 	}

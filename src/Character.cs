@@ -11,12 +11,6 @@ public class Character : SingletonMonobehaviour<Character>
 	public SSESpriteAnimation CrashingScream;
 	public SSESpriteAnimation Crying;
 
-	public Mood CurrentMood
-	{
-		get;
-		private set;
-	}
-
 	void Start()
 	{
 		Change(Mood.Idle);
@@ -24,8 +18,6 @@ public class Character : SingletonMonobehaviour<Character>
 
 	public void Change(Mood mood)
 	{
-		CurrentMood = mood;
-
 		SSESpriteAnimation[] all = new SSESpriteAnimation[] { Idle, FlyingHappy, MagnetActive, CrashingScream, Crying };
 		SSESpriteAnimation chosen = all[(int)mood];
 

@@ -80,16 +80,6 @@ public class SSESpriteAnimation : MonoBehaviour
 		_time = 0f;
 	}
 
-	public bool IsPlaying
-	{
-		get { return _isPlaying; }
-	}
-
-	public int CurrentFrame
-	{
-		get { return _currentFrame; }
-	}
-
 	private void ShowFrame(int frame)
 	{
 		_currentFrame = frame;
@@ -109,7 +99,7 @@ public class SSESpriteAnimation : MonoBehaviour
 
 				if (spriteInfo != null)
 				{
-					Frames[i].Mesh = SSESingletonMonobehaviour<SSEPool>.Instance.GetMesh(Atlas, spriteInfo, Color, Scale, gameObject);
+					Frames[i].Mesh = SSESingletonMonobehaviour<SSEPool>.Instance.GetMesh(Atlas, spriteInfo, Color, _scale, gameObject);
 				}
 				else
 				{
@@ -150,19 +140,6 @@ public class SSESpriteAnimation : MonoBehaviour
 			if (value != _depth)
 			{
 				_depth = value;
-				UpdateMeshes();
-			}
-		}
-	}
-
-	public Vector2 Scale
-	{
-		get { return _scale; }
-		set
-		{
-			if (value != _scale)
-			{
-				_scale = value;
 				UpdateMeshes();
 			}
 		}

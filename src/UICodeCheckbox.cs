@@ -6,7 +6,6 @@ using UnityEngine;
 public class UICodeCheckbox : MonoBehaviour
 {
 	public UISprite FilledSprite;
-	public UISprite EmptySprite;
 
 	public void SetState(bool state)
 	{

@@ -428,11 +428,11 @@ namespace Game.Tests
 				Assert.Equal(new Vector3(-32f, -32f, 0f), sprite.Mesh.vertices[0]);
 				Assert.Equal(new Vector2(0.25f, 0.25f), sprite.Mesh.uv[2]);
 				Assert.Contains(SSEPool.Instance.Pool, item => item.Mesh == sprite.Mesh && item.Owners.Contains(sprite.gameObject));
-				SSESpriteAnimation idle = Character.Instance.Idle;
-				int before = idle.CurrentFrame;
-				play.Do("frames 6");
-				Assert.NotEqual(before, idle.CurrentFrame);
-				Assert.Same(idle.Frames[idle.CurrentFrame].Mesh, idle.GetComponent<MeshFilter>().sharedMesh);
+				MeshFilter idle = Character.Instance.Idle.GetComponent<MeshFilter>();
+				Mesh before = idle.sharedMesh;
+				play.Do("frames 5");
+				Assert.NotSame(before, idle.sharedMesh);
+				Assert.Contains(Character.Instance.Idle.Frames, frame => frame.Mesh == idle.sharedMesh);
 				Assert.Equal("LevelHD", SSEPool.Instance.Pool[0].Atlas.Material.mainTexture.name);
 			}
 		}
