@@ -12,7 +12,6 @@ public abstract class UITweener : MonoBehaviour
 	public bool ignoreTimeScale = true;
 	public float delay;
 	public float duration = 1f;
-	public int tweenGroup;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 
@@ -105,12 +104,6 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor, false);
 	}
 
-	public void Toggle()
-	{
-		if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-		else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		enabled = true;
-	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 

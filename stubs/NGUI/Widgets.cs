@@ -10,7 +10,6 @@ public class UIWidget : MonoBehaviour
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public virtual void MakePixelPerfect() { }
-	public void MarkAsChanged() { }
 }
 
 public class UILabel : UIWidget

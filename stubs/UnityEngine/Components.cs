@@ -11,10 +11,8 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
 		public int cullingMask = ~0;
 		public float depth;
-		public Color backgroundColor = Color.black;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public TransparencySortMode transparencySortMode;
 		public static Camera main
@@ -69,7 +67,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		Color[] _pixels;
 		public void SetPixel(int x, int y, Color c) { if (_pixels == null) _pixels = new Color[width * height]; _pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return _pixels == null ? Color.clear : _pixels[y * width + x]; }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 	}
 
@@ -108,7 +105,6 @@ namespace UnityEngine
 			foreach (Vector3 v in vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void RecalculateNormals() { }
 		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
 	}
 
@@ -127,7 +123,6 @@ namespace UnityEngine
 			set { sharedMaterial = value; _ownMaterial = true; }
 		}
 		[NonSerialized] bool _ownMaterial;
-		public int sortingOrder;
 		public Bounds bounds
 		{
 			get
@@ -144,8 +139,6 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float time = 1f;
-		public float startWidth = 1f, endWidth;
-		public Color startColor = Color.white, endColor = Color.white;
 		public void Clear() { }
 	}
 
@@ -181,7 +174,6 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		public AnimationClip[] clips = new AnimationClip[0];
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		[NonSerialized] Dictionary<string, AnimationState> _states;
 
@@ -198,8 +190,6 @@ namespace UnityEngine
 		}
 
 		public AnimationState this[string name] { get { AnimationState s; return States.TryGetValue(name, out s) ? s : null; } }
-		public bool isPlaying { get { return States.Values.Any(s => s.enabled); } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string name)
 		{
@@ -214,7 +204,6 @@ namespace UnityEngine
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
 		public void Rewind() { foreach (AnimationState s in States.Values) s.time = 0f; }
 		public void Sample() { }
-		public void AddClip(AnimationClip c, string name) { States[name] = new AnimationState { clip = c, name = name }; }
 
 		void Update()
 		{
@@ -244,17 +233,12 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		public bool playOnAwake;
-		public bool ignoreListenerVolume;
 		public float time;
 		public int timeSamples { get { return clip != null ? (int)(time * clip.frequency) : 0; } set { time = clip != null ? (float)value / clip.frequency : 0f; } }
 		[NonSerialized] bool _playing;
-		[NonSerialized] public readonly List<AudioClip> OneShots = new List<AudioClip>();
-		public bool isPlaying { get { return _playing; } }
 		public void Play() { _playing = clip != null; time = 0f; }
 		public void Stop() { _playing = false; }
 		public void Pause() { _playing = false; }
-		public void PlayOneShot(AudioClip c) { OneShots.Add(c); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { OneShots.Add(c); }
 		void Update()
 		{
 			if (!_playing || clip == null) return;
@@ -279,9 +263,6 @@ namespace UnityEngine
 		{
 			public Vector3 position;
 			public Vector3 velocity;
-			public float remainingLifetime;
-			public float startSize;
-			public Color32 startColor;
 		}
 
 		public struct EmissionModule
@@ -307,8 +288,6 @@ namespace UnityEngine
 
 		public EmissionModule emission { get { return new EmissionModule { _system = this }; } }
 		public ShapeModule shape { get { return new ShapeModule { _system = this }; } }
-		public bool isPlaying { get { return _playing; } }
-		public int particleCount { get { return _particles.Length; } }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { foreach (ParticleSystem p in Family(withChildren)) p._playing = true; }
 		public void Stop() { Stop(true); }
@@ -316,12 +295,6 @@ namespace UnityEngine
 		public void Pause() { _playing = false; }
 		public void Clear() { _particles = new Particle[0]; }
 		ParticleSystem[] Family(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
-		public void Emit(int count)
-		{
-			List<Particle> l = _particles.ToList();
-			for (int i = 0; i < count; i++) l.Add(new Particle { position = transform.position, remainingLifetime = 1f, startSize = 1f });
-			_particles = l.ToArray();
-		}
 		public int GetParticles(Particle[] into)
 		{
 			int n = Math.Min(into.Length, _particles.Length);
@@ -373,7 +346,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum AnimationCurveMode { Linear, EaseInOut }
 
 	public struct Keyframe
 	{

@@ -81,7 +81,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int b) { return _up.Contains(KeyCode.Mouse0 + b); }
 		public static int touchCount { get { return _touches.Count; } }
 		public static Touch GetTouch(int i) { return _touches[i]; }
-		public static Touch[] touches { get { return _touches.ToArray(); } }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -98,9 +97,6 @@ namespace UnityEngine
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Write(LogType.Log, message); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message + (ReferenceEquals(context, null) ? "" : " (" + context.name + ")")); }
 		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }

@@ -159,11 +159,6 @@ namespace UnityEngine
 				if (b._live && b._started && !b._destroyed && b.enabled) Call(b, message);
 		}
 
-		public static void ApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour b in _behaviours.ToArray())
-				if (b._live) Call(b, "OnApplicationPause", paused);
-		}
 
 		// ---- coroutines ----
 

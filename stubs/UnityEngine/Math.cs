@@ -283,18 +283,6 @@ namespace UnityEngine
 			return r;
 		}
 
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			float w = this[3, 0] * p.x + this[3, 1] * p.y + this[3, 2] * p.z + this[3, 3];
-			return MultiplyPoint3x4(p) / (w == 0 ? 1 : w);
-		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 p)
-		{
-			return new Vector3(this[0, 0] * p.x + this[0, 1] * p.y + this[0, 2] * p.z + this[0, 3],
-				this[1, 0] * p.x + this[1, 1] * p.y + this[1, 2] * p.z + this[1, 3],
-				this[2, 0] * p.x + this[2, 1] * p.y + this[2, 2] * p.z + this[2, 3]);
-		}
 
 		public Vector3 MultiplyVector(Vector3 v)
 		{
@@ -475,6 +463,5 @@ namespace UnityEngine
 		public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }
 		public static float value { get { return (float)_random.NextDouble(); } }
-		public static void InitState(int seed) { _random = new System.Random(seed); }
 	}
 }

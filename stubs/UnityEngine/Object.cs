@@ -15,7 +15,6 @@ namespace UnityEngine
 		[NonSerialized] string _name;
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() { return _id; }
 
 		// A destroyed object, and a missing reference, both compare equal to null.
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
@@ -38,7 +37,6 @@ namespace UnityEngine
 			if (t > 0f) Engine.DestroyLater(obj, Time.time + t);
 			else Engine.DestroyAtEndOfFrame(obj);
 		}
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object obj)
 		{
@@ -134,7 +132,6 @@ namespace UnityEngine
 			Engine.Sync(this);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type type)
 		{
@@ -171,10 +168,6 @@ namespace UnityEngine
 				if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.AllGameObjects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -185,7 +178,6 @@ namespace UnityEngine
 		public Transform transform { get { return _gameObject.transform; } }
 		public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
 		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
-		public bool CompareTag(string t) { return _gameObject.tag == t; }
 
 		public Component GetComponent(Type type)
 		{
@@ -247,7 +239,6 @@ namespace UnityEngine
 				if (_gameObject != null) Engine.Sync(_gameObject);
 			}
 		}
-		public bool isActiveAndEnabled { get { return _enabled && _gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -299,6 +290,5 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; }
 	}
 }

@@ -28,11 +28,9 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public bool useGravity = true;
 		public Vector3 velocity;
 		public RigidbodyConstraints constraints;
 		[NonSerialized] bool _sleeping;
-		public bool IsSleeping() { return _sleeping; }
 		public void Sleep() { _sleeping = true; }
 		public void WakeUp() { _sleeping = false; }
 	}

@@ -78,8 +78,6 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(_localRotation) * (inParent - _localPosition);
 			return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -104,17 +102,11 @@ namespace UnityEngine
 			if (space == Space.Self) _localRotation = _localRotation * q;
 			else rotation = q * rotation;
 		}
-		public void Translate(Vector3 v) { position += rotation * v; }
 		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
 
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t._parent) if (t == p) return true;
-			return false;
-		}
 
 		// A name, or a path of names separated by '/'.
 		public Transform Find(string path)
