@@ -100,8 +100,7 @@ namespace Host
 		string Call(string typeName, string method, string arg)
 		{
 			Type type = typeof(GameManager).Assembly.GetType(typeName);
-			Object target = type == null ? null : Object.FindObjectsOfType(type).FirstOrDefault()
-				?? Engine.AllGameObjects().SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(c => type.IsInstanceOfType(c));
+			Object target = type == null ? null : Object.FindObjectsOfType(type).FirstOrDefault();
 			if (target == null) return "no " + typeName + " in the scene\n";
 			MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
 			if (m == null) return typeName + " has no method " + method + "\n";

@@ -101,9 +101,11 @@ namespace Host
 			ufo.KeyHolder2 = Obj("KeyHolder2", rotation, new Vector3(-90f, 0f, 0f)).transform;
 			ufo.KeyHolder3 = Obj("KeyHolder3", rotation, new Vector3(-120f, 0f, 0f)).transform;
 			ufo.ChangeDirections = new[] { rotation };
-			Obj("Graphics", go.transform).AddComponent<Wobble>();
+			// The craft's graphics bob while it floats free.
+			Transform graphics = Obj("Graphics", go.transform).transform;
+			graphics.gameObject.AddComponent<Wobble>();
 
-			Spaceship ship = Add<Spaceship>("Spaceship", go.transform);
+			Spaceship ship = Add<Spaceship>("Spaceship", graphics);
 			ship.IdleSprite = Sprite(ship.transform, "Idle");
 			ship.FlyingAnim = Animated(ship.transform, "Flying");
 			ship.OutOfEnergySprite = Sprite(ship.transform, "OutOfEnergy");
@@ -115,7 +117,7 @@ namespace Host
 			ship.CrashPoefParticles = Add<ParticleSystem>("CrashPoef", ship.transform);
 			ship.CrashDebrisAnimation = Anim(Obj("CrashDebris", ship.transform), AnimClip("CrashDebris", 1f));
 
-			Character pilot = Add<Character>("Character", go.transform);
+			Character pilot = Add<Character>("Character", graphics);
 			pilot.Idle = Animated(pilot.transform, "Idle");
 			pilot.FlyingHappy = Animated(pilot.transform, "FlyingHappy");
 			pilot.MagnetActive = Animated(pilot.transform, "MagnetActive");
@@ -404,7 +406,7 @@ namespace Host
 			Orbs(level, new Vector3(1900f, 250f, 0f), new Vector3(2000f, 250f, 0f), new Vector3(2100f, 250f, 0f));
 			Planet<PlanetBase>(level, "SecondPlanet", new Vector3(2400f, -50f, 0f));
 			Exit(level, "Finish", new Vector3(3200f, 250f, 0f), LevelType.Normal);
-			Exit(level, "BonusExit", new Vector3(0f, -900f, 0f), LevelType.RightBonus);
+			Exit(level, "BonusExit", new Vector3(0f, -900f, 0f), LevelType.RightBonus).GetComponent<BoxCollider>().size = new Vector3(1200f, 100f, 200f);
 			if (!withHint) return;
 			// Its own root: in time attack it switches its whole root off.
 			FingerTutorial hint = Add<FingerTutorial>("FingerTutorial");

@@ -71,6 +71,10 @@ namespace Game.Tests
 				play.Do("click Button Level15", "wait 2");
 				Assert.Equal("LevelSelect", play.Player.Scene);
 				Assert.Contains(Analytics.Events, e => e.Key == "Buy IAP Clicked" && (string)e.Value["Location"] == "Level Select");
+				Analytics.Events.Clear();
+				play.Do("click Button Level1", "wait 0.5", "click LevelPopup", "wait 1");
+				Assert.Equal("LevelSelect", play.Player.Scene);
+				Assert.Contains(Analytics.Events, e => e.Key == "IAP Failed");
 
 				play.Do("call LevelSelectView OnBackClicked", "wait 2");
 				Play.ApprovePurchase();
@@ -206,6 +210,13 @@ namespace Game.Tests
 
 				play.Do("call AdventureFinishedView OnResumeClicked", "wait 2");
 				Assert.Equal("LevelSelect", play.Player.Scene);
+
+				// Held longer, the craft heads down through the bonus exit, which opens the bonus level.
+				play.Enter("Level1");
+				play.Do("hold", "wait 1", "release", "wait 4");
+				Assert.Contains("state: AdventureFinishedState", play.Show());
+				Assert.True(Levels.Find(LevelSelectManager.Instance, "Level1RightBonus").HasBeenUnlocked);
+				Assert.Equal("Level1RightBonus", LevelSelectManager.Instance.LastUnlockedLevel.SceneName);
 			}
 		}
 
@@ -414,7 +425,16 @@ namespace Game.Tests
 				Assert.Equal(new Vector2(-90f, -60f), (Vector2)members[2].transform.position);
 				Assert.Equal(100f, Vector3.Distance(members[1].transform.position, members[2].transform.position), 2);
 
-				play.Do("mouse 840 560", "mousedown", "mouse 840 600", "mouseup");
+				play.Do("mouse 840 560", "mousedown", "mouse 700 500", "mouse 600 450", "mouseup");
+				LIK[] links = Object.FindObjectsOfType<LIK>().OrderBy(l => l.name).ToArray();
+				Assert.Equal(new Vector2(-40f, 90f), (Vector2)links[0].transform.position);
+				Assert.Equal(100f, Vector3.Distance(links[0].transform.position, links[1].transform.position), 2);
+				Assert.Equal(100f, Vector3.Distance(links[1].transform.position, links[2].transform.position), 2);
+				// The middle link keeps the chain's bend within its limits.
+				Vector3 toParent = links[0].transform.position - links[1].transform.position, toChild = links[2].transform.position - links[1].transform.position;
+				float bend = (Mathf.Atan2(toParent.y, toParent.x) - Mathf.Atan2(toChild.y, toChild.x)) * Mathf.Rad2Deg;
+				bend = (bend + 360f) % 360f;
+				Assert.InRange(bend, 90f - 0.5f, 270f + 0.5f);
 			}
 		}
 
