@@ -48,19 +48,35 @@ public class TimeAttackFinishedState : State
   public void ResumeGame()
   {
     SingletonMonobehaviour<AudioManager>.Instance.StopMusic();
+    if (this.ShowCreditsWhenNeeded())
+      return;
     SingletonMonobehaviour<SceneManager>.Instance.LoadTimeAttackMode();
   }
   
   public void RestartGame()
   {
     SingletonMonobehaviour<AudioManager>.Instance.StopMusic();
+    if (this.ShowCreditsWhenNeeded())
+      return;
     SingletonMonobehaviour<SceneManager>.Instance.RestartLevel();
   }
   
   public void GoToMenu()
   {
     SingletonMonobehaviour<AudioManager>.Instance.StopMusic();
+    if (this.ShowCreditsWhenNeeded())
+      return;
     SingletonMonobehaviour<SceneManager>.Instance.LoadMenu();
+  }
+  
+  private bool ShowCreditsWhenNeeded()
+  {
+    // As after an adventure: leaving the last level shows the credits, the first time only.
+    if (!SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.IsLastLevel || PlayerPrefs.GetInt("SawCredits", 0) == 1)
+      return false;
+    PlayerPrefs.SetInt("SawCredits", 1);
+    SingletonMonobehaviour<SceneManager>.Instance.LoadCredits();
+    return true;
   }
   
   public void OpenGameCenter()
