@@ -125,8 +125,12 @@ namespace Host
 				if (sprite.enabled && sprite.spriteName.Length > 0 && sprite.alpha > 0f) sb.AppendLine("sprite " + sprite.name + ": " + sprite.spriteName);
 			UFO ufo = Object.FindObjectOfType<UFO>();
 			if (ufo != null)
-				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "craft: ({0:F0}, {1:F0}) speed {2:F0} {3}", ufo.transform.position.x, ufo.transform.position.y, ufo.Speed,
-					ufo._isHoldingOnToAPlanet ? "holding a planet" : "flying"));
+			{
+				// The planet whose atmosphere the craft is in, as the player sees it lit up.
+				Atmosphere at = (Atmosphere)typeof(UFO).GetField("_currentLocation", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ufo);
+				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "craft: ({0:F0}, {1:F0}) speed {2:F0} {3} {4}", ufo.transform.position.x, ufo.transform.position.y, ufo.Speed,
+					ufo._isHoldingOnToAPlanet ? "holding" : "near", at != null ? at.transform.parent.name : "no planet"));
+			}
 			ScoreManager score = Object.FindObjectOfType<ScoreManager>();
 			if (score != null) sb.AppendLine("score: " + score.Score + "  wallet: " + score.DiamondsInWallet + " diamonds");
 			return sb.ToString();

@@ -84,7 +84,7 @@ namespace Host
 			CreditsScreenFlow flow = Add<CreditsScreenFlow>("CreditsScreenFlow", ui);
 			flow.PanelToScroll = Obj("CreditsPanel", ui).transform;
 			Label("CreditsTitle", flow.PanelToScroll, "CREDITS");
-			Label("CreditsLine", flow.PanelToScroll, "MADE WITH A MAGNET");
+			Label("CreditsLine", flow.PanelToScroll, "THANKS FOR PLAYING");
 			flow.ScrollDuration = 4f;
 			flow.EndDistance = 2000f;
 			flow.WaitTimeBeforeGoingToMenu = 1f;
