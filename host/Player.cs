@@ -111,6 +111,14 @@ namespace Host
 			return "";
 		}
 
+		// A widget a player sees: not faded out, not shrunk to nothing, on the screen (the GUI's
+		// units are pixels from the screen's centre).
+		static bool Visible(UIWidget widget)
+		{
+			Vector3 p = widget.transform.position;
+			return widget.alpha > 0f && widget.transform.lossyScale.x != 0f && Mathf.Abs(p.x) <= Screen.width / 2f && Mathf.Abs(p.y) <= Screen.height / 2f;
+		}
+
 		public string Show()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -118,11 +126,11 @@ namespace Host
 			foreach (FiniteStateMachine fsm in Object.FindObjectsOfType<FiniteStateMachine>())
 				sb.AppendLine("state: " + (fsm.CurrentState != null ? fsm.CurrentState.GetType().Name : "none"));
 			foreach (UILabel label in Object.FindObjectsOfType<UILabel>())
-				if (label.enabled && label.text.Length > 0 && label.alpha > 0f && label.transform.lossyScale.x != 0f) sb.AppendLine("label " + label.name + ": " + label.text);
+				if (label.enabled && label.text.Length > 0 && Visible(label)) sb.AppendLine("label " + label.name + ": " + label.text);
 			foreach (UISlider slider in Object.FindObjectsOfType<UISlider>())
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "slider {0}: {1:0.00}", slider.name, slider.sliderValue));
 			foreach (UISprite sprite in Object.FindObjectsOfType<UISprite>())
-				if (sprite.enabled && sprite.spriteName.Length > 0 && sprite.alpha > 0f) sb.AppendLine("sprite " + sprite.name + ": " + sprite.spriteName);
+				if (sprite.enabled && sprite.spriteName.Length > 0 && Visible(sprite)) sb.AppendLine("sprite " + sprite.name + ": " + sprite.spriteName);
 			UFO ufo = Object.FindObjectOfType<UFO>();
 			if (ufo != null)
 			{

@@ -82,11 +82,12 @@ namespace Host
 		{
 			Transform ui = Common("UI Root");
 			CreditsScreenFlow flow = Add<CreditsScreenFlow>("CreditsScreenFlow", ui);
-			flow.PanelToScroll = Obj("CreditsPanel", ui).transform;
+			// The credits start low on the screen and scroll up and off it.
+			flow.PanelToScroll = Obj("CreditsPanel", ui, new Vector3(0f, -300f, 0f)).transform;
 			Label("CreditsTitle", flow.PanelToScroll, "CREDITS");
-			Label("CreditsLine", flow.PanelToScroll, "THANKS FOR PLAYING");
+			Label("CreditsLine", flow.PanelToScroll, "THANKS FOR PLAYING").transform.localPosition = new Vector3(0f, -60f, 0f);
 			flow.ScrollDuration = 4f;
-			flow.EndDistance = 2000f;
+			flow.EndDistance = 1000f;
 			flow.WaitTimeBeforeGoingToMenu = 1f;
 			flow.CreditsMusic = Clip("CreditsMusic", 90f);
 		}
@@ -103,8 +104,13 @@ namespace Host
 			fsm.StartState = main;
 
 			// The menu slides left, right or down to the other screens while the planet changes colour.
+			// The screens sit side by side, a screen apart: the modes to the left, the options to the
+			// right, the other games above; the slider brings one to the middle.
 			GameObject slider = Obj("MenuSlider", ui);
-			UITweener toLeft = Tween<TweenPosition>(slider, 0.4f), toRight = Tween<TweenPosition>(slider, 0.4f), down = Tween<TweenPosition>(slider, 0.4f);
+			TweenPosition toLeft = Tween<TweenPosition>(slider, 0.4f), toRight = Tween<TweenPosition>(slider, 0.4f), down = Tween<TweenPosition>(slider, 0.4f);
+			toRight.to = new Vector3(Screen.width, 0f, 0f);
+			toLeft.to = new Vector3(-Screen.width, 0f, 0f);
+			down.to = new Vector3(0f, -Screen.height, 0f);
 			GameObject planet = Obj("MenuPlanet", ui);
 			Add<UISprite>("PlanetSprite", planet.transform);
 			GameObject atmosphere = Obj("MenuAtmosphere", ui);
@@ -133,7 +139,7 @@ namespace Host
 			Set(main, "_buyButton", Label("BuyButton", mainView.transform, "BUY FULL GAME").gameObject);
 			Set(main, "_defaultSelected", mainView.transform.Find("PlayButton").gameObject);
 
-			ModeView modeView = Add<ModeView>("ModeView", slider.transform);
+			ModeView modeView = Add<ModeView>("ModeView", slider.transform, new Vector3(-Screen.width, 0f, 0f));
 			modeView.State = mode;
 			Label("AdventureButton", modeView.transform, "ADVENTURE");
 			Label("TimeAttackButton", modeView.transform, "TIME ATTACK");
@@ -149,7 +155,7 @@ namespace Host
 			Set(mode, "SwitchMenu", switchMenu);
 			Set(mode, "_defaultSelected", modeView.transform.Find("AdventureButton").gameObject);
 
-			OptionsView optionsView = Add<OptionsView>("OptionsView", slider.transform);
+			OptionsView optionsView = Add<OptionsView>("OptionsView", slider.transform, new Vector3(Screen.width, 0f, 0f));
 			optionsView.State = options;
 			Label("RestorePurchasesButton", optionsView.transform, "RESTORE PURCHASES");
 			Label("CreditsButton", optionsView.transform, "CREDITS");
@@ -162,7 +168,7 @@ namespace Host
 			Set(options, "SwitchMenu", switchMenu);
 			Set(options, "_defaultSelected", optionsView.transform.Find("CreditsButton").gameObject);
 
-			OtherGamesView otherView = Add<OtherGamesView>("OtherGamesView", slider.transform);
+			OtherGamesView otherView = Add<OtherGamesView>("OtherGamesView", slider.transform, new Vector3(0f, Screen.height, 0f));
 			otherView.State = other;
 			Label("OtherGamesTitle", otherView.transform, "MORE GAMES");
 			Set(other, "View", otherView);

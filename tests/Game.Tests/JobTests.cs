@@ -33,6 +33,7 @@ namespace Game.Tests
 			{
 				play.Do("call MainView OnPlayClicked", "wait 1");
 				Assert.Contains("state: ModeState", play.Show());
+				Assert.DoesNotContain("label PlayButton", play.Show());
 				Assert.Contains("label GalaxyProgressLabel: 0%", play.Show());
 				play.Do("key Escape", "wait 1");
 				Assert.Contains("state: MainState", play.Show());
@@ -144,7 +145,7 @@ namespace Game.Tests
 				screen = play.Show();
 				Assert.Contains("label RowName: 1. Level 1", screen);
 				Assert.Contains("label RowName: 2. ???", screen);
-				Assert.Equal(Levels.MainCount + 3, screen.Split('\n').Count(l => l.StartsWith("label RowName")));
+				Assert.Equal(Levels.MainCount + 3, Object.FindObjectsOfType<LevelScoreRow>().Length);
 
 				Vector3 before = Play.Active("Map").transform.localScale;
 				play.Do("touch 400 300 800 300", "touch 500 300 700 300", "touch");
@@ -333,7 +334,7 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				play.Do("call MainView OnOptionsClicked", "wait 1", "call OptionsView CreditsClicked", "wait 2");
+				play.Do("call MainView OnOptionsClicked", "wait 1", "call OptionsView CreditsClicked", "wait 1");
 				Assert.Contains("label CreditsTitle: CREDITS", play.Show());
 				AchievementManager.Instance.ShowAchievements();
 				play.Do("wait 5");

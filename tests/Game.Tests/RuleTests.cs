@@ -206,10 +206,10 @@ namespace Game.Tests
 				fsm.SwitchState<OptionsState>();
 				Assert.True(fsm.IsCurrentState<OptionsState>());
 				Assert.False(Play.Find<MainState>() != null && Play.Find<MainState>().enabled);
-				Assert.Contains("label VersionLabel", play.Show());
+				Assert.NotNull(Play.Active("OptionsView"));
 				fsm.SwitchState(Play.Find<MainState>() ?? Object.FindObjectsOfType<State>().First(s => s is MainState));
 				Assert.True(fsm.IsCurrentState<MainState>());
-				Assert.DoesNotContain("label VersionLabel", play.Show());
+				Assert.Null(Play.Active("OptionsView"));
 			}
 		}
 
