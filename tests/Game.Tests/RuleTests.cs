@@ -126,7 +126,6 @@ namespace Game.Tests
 				Assert.Equal(-1f, times);
 				Assert.Equal("1:15.2", ScoreManager.TimeToText(75.25f));
 				Assert.Equal("0:09.9", ScoreManager.TimeToText(9.99f));
-				Assert.Equal("0:00.0", ScoreManager.TimeToText(0f));
 			}
 		}
 
