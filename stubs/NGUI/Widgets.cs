@@ -6,7 +6,6 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	[SerializeField] Color mColor = Color.white;
-	public int depth;
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public virtual void MakePixelPerfect() { }
@@ -150,13 +149,11 @@ public class UIRoot : MonoBehaviour
 public class UIAnchor : MonoBehaviour
 {
 	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
-	public Side side = Side.Center;
 }
 
 public class UIStretch : MonoBehaviour
 {
 	public enum Style { None, Horizontal, Vertical, Both, BasedOnHeight }
-	public Style style = Style.None;
 	public Vector2 relativeSize = Vector2.one;
 }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public int cullingMask = ~0;
-		public float depth;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public TransparencySortMode transparencySortMode;
 		public static Camera main
@@ -105,7 +104,6 @@ namespace UnityEngine
 			foreach (Vector3 v in vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
 	}
 
 	public class Renderer : Component
@@ -138,14 +136,11 @@ namespace UnityEngine
 
 	public class TrailRenderer : Renderer
 	{
-		public float time = 1f;
-		public void Clear() { }
 	}
 
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -231,7 +226,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake;
 		public float time;
 		public int timeSamples { get { return clip != null ? (int)(time * clip.frequency) : 0; } set { time = clip != null ? (float)value / clip.frequency : 0f; } }
@@ -262,7 +256,6 @@ namespace UnityEngine
 		public struct Particle
 		{
 			public Vector3 position;
-			public Vector3 velocity;
 		}
 
 		public struct EmissionModule
@@ -275,7 +268,6 @@ namespace UnityEngine
 		public struct ShapeModule
 		{
 			internal ParticleSystem _system;
-			public float radius { get { return _system._shapeRadius; } set { _system._shapeRadius = value; } }
 			public Vector3 scale { get { return _system._shapeScale; } set { _system._shapeScale = value; } }
 		}
 
@@ -284,17 +276,15 @@ namespace UnityEngine
 		internal float _shapeRadius = 1f;
 		internal Vector3 _shapeScale = Vector3.one;
 		[NonSerialized] Particle[] _particles = new Particle[0];
-		[NonSerialized] bool _playing = true;
 
 		public EmissionModule emission { get { return new EmissionModule { _system = this }; } }
 		public ShapeModule shape { get { return new ShapeModule { _system = this }; } }
-		public void Play() { Play(true); }
-		public void Play(bool withChildren) { foreach (ParticleSystem p in Family(withChildren)) p._playing = true; }
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { foreach (ParticleSystem p in Family(withChildren)) p._playing = false; }
-		public void Pause() { _playing = false; }
+		// Nothing is emitted or drawn here: playing and stopping change nothing the game reads.
+		public void Play() { }
+		public void Play(bool withChildren) { }
+		public void Stop() { }
+		public void Stop(bool withChildren) { }
 		public void Clear() { _particles = new Particle[0]; }
-		ParticleSystem[] Family(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 		public int GetParticles(Particle[] into)
 		{
 			int n = Math.Min(into.Length, _particles.Length);
@@ -360,7 +350,6 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public int length { get { return keys.Length; } }
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			float t = (valueEnd - valueStart) / (timeEnd - timeStart);

@@ -96,12 +96,10 @@ namespace UnityEngine
 			else Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message + (ReferenceEquals(context, null) ? "" : " (" + context.name + ")")); }
 		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void LogException(Exception e) { Write(LogType.Exception, e); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
 
 	public static class PlayerPrefs
@@ -152,7 +150,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
@@ -193,7 +190,6 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
 		public static Object Load(string path) { Object o; return Assets.TryGetValue(path, out o) ? o : null; }
 		public static Object Load(string path, Type type) { Object o = Load(path); return o != null && type.IsInstanceOfType(o) ? o : null; }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 		public static void UnloadAsset(Object asset) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}

@@ -228,10 +228,6 @@ namespace UnityEngine
 		{
 			_invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
 		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return _invokes.Any(i => i.Owner == (object)owner && i.Method == method);
-		}
 		static void RunInvokes()
 		{
 			foreach (Invocation i in _invokes.ToArray())

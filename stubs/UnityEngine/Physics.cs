@@ -10,7 +10,6 @@ namespace UnityEngine
 		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public struct LayerMask
@@ -28,11 +27,10 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public Vector3 velocity;
 		public RigidbodyConstraints constraints;
-		[NonSerialized] bool _sleeping;
-		public void Sleep() { _sleeping = true; }
-		public void WakeUp() { _sleeping = false; }
+		// No solver moves bodies here, so there is nothing to put to sleep or wake.
+		public void Sleep() { }
+		public void WakeUp() { }
 	}
 
 	public class Collider : Component
@@ -176,8 +174,6 @@ namespace UnityEngine
 
 		internal static void Clear() { _touching.Clear(); _ignored.Clear(); }
 
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, ~0); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, ~0); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
 		{
 			hit = new RaycastHit();

@@ -26,7 +26,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 pos = position, scale = lossyScale;
@@ -57,7 +56,6 @@ namespace UnityEngine
 			get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
 			set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale
 		{
 			get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
@@ -88,8 +86,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
 		public void Rotate(Vector3 euler, Space space)
 		{
 			Quaternion q = Quaternion.Euler(euler);
@@ -102,7 +98,6 @@ namespace UnityEngine
 			if (space == Space.Self) _localRotation = _localRotation * q;
 			else rotation = q * rotation;
 		}
-		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
 
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }
