@@ -1,5 +1,6 @@
 // The level tree every scene of the game holds, as the scenes' inspector would have set it.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -15,6 +16,12 @@ namespace Host
 		{
 			for (int i = 1; i <= MainCount; i++) yield return "Level" + i;
 			foreach (string s in BonusScenes) yield return s;
+		}
+
+		/// <summary>A main level's index under the comic (Level.Index); -1 for any other scene.</summary>
+		public static int Index(string sceneName)
+		{
+			return SceneNames().Take(MainCount).ToList().IndexOf(sceneName);
 		}
 
 		public static LevelSelectManager Tree(Transform parent)

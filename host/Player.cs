@@ -73,7 +73,10 @@ namespace Host
 					return "";
 				case "mousedown": Input.Press(KeyCode.Mouse0); Frames(1); return "";
 				case "mouseup": Input.Release(KeyCode.Mouse0); Frames(1); return "";
-				case "load": UnityEngine.SceneManagement.SceneManager.LoadScene(words[1]); Frames(1); return "";
+				case "load":
+					// The game's rule (LevelSelectView.OnLevelEnter): levels from index 14 on need the full game.
+					if (Levels.Index(words[1]) >= 14 && !IAPManager.HasBoughtFullGame) return words[1] + " needs the full game\n";
+					UnityEngine.SceneManagement.SceneManager.LoadScene(words[1]); Frames(1); return "";
 				case "show": return Show();
 				case "prefs": return string.Concat(PlayerPrefs.All.Select(p => p.Key + " = " + string.Format(CultureInfo.InvariantCulture, "{0}", p.Value) + "\n"));
 				case "quit": Quit(); return "";
@@ -97,13 +100,20 @@ namespace Host
 			return "";
 		}
 
+		// A button's message reaches the public methods of a view, or of TimeManager, whose
+		// countdown a scene's button starts.
+		static bool Message(MethodInfo m)
+		{
+			return typeof(GUIView).IsAssignableFrom(m.DeclaringType) || m.DeclaringType == typeof(TimeManager);
+		}
+
 		string Call(string typeName, string method, string arg)
 		{
 			Type type = typeof(GameManager).Assembly.GetType(typeName);
 			Object target = type == null ? null : Object.FindObjectsOfType(type).FirstOrDefault();
 			if (target == null) return "no " + typeName + " in the scene\n";
-			MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-			if (m == null) return typeName + " has no method " + method + "\n";
+			MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == method && Message(x) && x.GetParameters().Length == (arg == null ? 0 : 1));
+			if (m == null) return typeName + " takes no button message " + method + "\n";
 			object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
 			try { m.Invoke(target, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }

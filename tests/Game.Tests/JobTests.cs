@@ -62,6 +62,8 @@ namespace Game.Tests
 				Assert.Contains(Analytics.Events, e => e.Key == "IAP Failed");
 				Assert.False(IAPManager.HasBoughtFullGame);
 				Assert.Contains("label BuyButton", play.Show());
+				Assert.Equal("Level15 needs the full game\n", play.Do("load Level15"));
+				Assert.Equal("Menu", play.Player.Scene);
 
 				// Level index 14 on stays shut: entering it asks for the purchase again.
 				RejectedPrefs.SetInt("KEY_HASBEENUNLOCKED_Level15", 1);
