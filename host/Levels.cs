@@ -29,17 +29,20 @@ namespace Host
 			LevelSelectManager manager = Kit.Add<LevelSelectManager>("LevelSelectManager", parent);
 			Level comic = Make(manager.transform, "Comic", "Comic");
 			comic.HasOrbs = false;
+			comic.IsStartLevel = true;
 			manager.Comic = comic;
 			Level[] main = new Level[MainCount];
 			for (int i = 0; i < MainCount; i++)
 			{
 				main[i] = Make(comic.transform, "Level " + (i + 1), "Level" + (i + 1));
-				main[i].IsStartLevel = i == 0;
 				main[i].IsLastLevel = i == MainCount - 1;
 				main[i].PreviewImage = i == 1 ? PreviewImageName.Level2 : PreviewImageName.Level1;
 				main[i].DiamondsCountInLevel = 1;
 				comic.AddChildAsLast(main[i]);
 			}
+			// The comic's own scene is not in this code: it counts as seen, and it opens level 1.
+			comic.Completed(0, new OrbId[0]);
+			main[0].HasBeenUnlocked = true;
 			main[0].RightBonus = Make(main[0].transform, "Level 1 Secret", "Level1RightBonus");
 			main[1].LeftBonus = Make(main[1].transform, "Level 2 Hideout", "Level2LeftBonus");
 			main[1].RightBonus = Make(main[1].transform, "Level 2 Secret", "Level2RightBonus");

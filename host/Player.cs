@@ -73,6 +73,12 @@ namespace Host
 					return "";
 				case "mousedown": Input.Press(KeyCode.Mouse0); Frames(1); return "";
 				case "mouseup": Input.Release(KeyCode.Mouse0); Frames(1); return "";
+				case "background":
+					// The app goes to the background and comes back; no frame runs while it is away.
+					Engine.ApplicationPause(true);
+					Engine.ApplicationPause(false);
+					Frames(1);
+					return "";
 				case "load":
 					// The game's rule (LevelSelectView.OnLevelEnter): levels from index 14 on need the full game.
 					if (Levels.Index(words[1]) >= 14 && !IAPManager.HasBoughtFullGame) return words[1] + " needs the full game\n";
@@ -91,10 +97,11 @@ namespace Host
 			PlayerPrefs.Save();
 		}
 
+		// A tap reaches only an object with a collider, as NGUI's ray does.
 		string Click(string name)
 		{
-			GameObject go = Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-			if (go == null) return "nothing active named '" + name + "'\n";
+			GameObject go = Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy && g.GetComponent<Collider>() != null && g.GetComponent<Collider>().enabled);
+			if (go == null) return "nothing to click named '" + name + "'\n";
 			UICamera.Click(go);
 			Frames(1);
 			return "";
@@ -149,6 +156,8 @@ namespace Host
 				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "craft: ({0:F0}, {1:F0}) speed {2:F0} {3} {4}", ufo.transform.position.x, ufo.transform.position.y, ufo.Speed,
 					ufo._isHoldingOnToAPlanet ? "holding" : "near", at != null ? at.transform.parent.name : "no planet"));
 			}
+			foreach (Component link in Object.FindObjectsOfType<IKMember>().Cast<Component>().Concat(Object.FindObjectsOfType<LIK>()))
+				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0}: ({1:F0}, {2:F0})", link.name, link.transform.position.x, link.transform.position.y));
 			ScoreManager score = Object.FindObjectOfType<ScoreManager>();
 			if (score != null) sb.AppendLine("score: " + score.Score + "  wallet: " + score.DiamondsInWallet + " diamonds");
 			return sb.ToString();

@@ -1,4 +1,4 @@
-// The IK scene: a chain of IKMember links and a LIK chain with limited angles, each dragged with the mouse.
+// The IK scene: an IKMember chain and a LIK chain, each with a limited joint, each dragged with the mouse.
 using UnityEngine;
 using static Host.Kit;
 
@@ -23,6 +23,9 @@ namespace Host
 			members[0].nnb = new[] { members[1] };
 			members[1].nnb = new[] { members[0], members[2] };
 			members[2].nnb = new[] { members[1] };
+			// The middle joint bends at most half a turn, starting a quarter turn from its first neighbour.
+			members[1].UseFixedAngledPair = true;
+			members[1].fpr = new FixedAngledPair { Member0 = members[0], Member1 = members[2], StartAngle = 90f, AngleOfFreedom = 180f };
 			members[2].gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 40f, 40f);
 			members[2].gameObject.AddComponent<DraggableIKMember>();
 

@@ -39,7 +39,7 @@ namespace Host
 			selector.SDAtlasResourcePath = "Atlases/LevelSD";
 			selector.HDAtlasResourcePath = "Atlases/LevelHD";
 
-			UFO ufo = Craft(sceneName == "Level2" ? new Vector3(0f, 250f, 0f) : new Vector3(0f, 250f, 0f));
+			UFO ufo = Craft(new Vector3(0f, 250f, 0f));
 			CameraRig(ufo);
 			Add<EnergyManager>("EnergyManager").UsagePerSecond = 25f;
 			States();
@@ -171,7 +171,10 @@ namespace Host
 			clouds.Speed = 0.1f;
 			MeshRenderer galaxyRenderer = Add<MeshRenderer>("Galaxy", background.transform);
 			galaxyRenderer.sharedMaterial = new Material(Shader.Find("Galaxy")) { name = "Galaxy" };
-			galaxyRenderer.gameObject.AddComponent<MoveGalaxy>();
+			// The galaxy drifts slowly right, its detail layer faster, and both scroll with the camera.
+			MoveGalaxy moveGalaxy = galaxyRenderer.gameObject.AddComponent<MoveGalaxy>();
+			Set(moveGalaxy, "BaseSpeed", 0.02f); Set(moveGalaxy, "BaseHorizontalMovement", 0.1f);
+			Set(moveGalaxy, "DetailSpeed", 0.05f); Set(moveGalaxy, "DetailHorizontalMovement", 0.2f);
 			Add<GalaxyManager>("GalaxyManager", background.transform).Galaxy = galaxyRenderer;
 			Add<ParticleSystem>("SpaceDust", background.transform).gameObject.AddComponent<ParalaxParticles>();
 
@@ -193,6 +196,7 @@ namespace Host
 			cinema.Top.from = cinema.Bottom.from = new Vector2(1f, 0f);
 			cinema.AlphaTweenTop = Tween<TweenAlpha>(Add<UISprite>("TopBarSprite", cinema.Top.transform).gameObject, 0.5f);
 			cinema.AlphaTweenBottom = Tween<TweenAlpha>(Add<UISprite>("BottomBarSprite", cinema.Bottom.transform).gameObject, 0.5f);
+			cinema.AlphaTweenTop.from = cinema.AlphaTweenBottom.from = 0f;
 			Add<FPS>("FPS", _ui)._localGuiText = Label("FPSLabel", _ui, "");
 			Add<TimeManager>("TimeManager", _ui).TimeLabel = Label("TimeLabel", _ui, "");
 			cam.AddComponent<FramerateIndependent>();
@@ -429,7 +433,7 @@ namespace Host
 		{
 			Transform level = Obj("Level").transform;
 			Planet<PlanetBase>(level, "StartPlanet", Vector3.zero);
-			UFO ufo = Object.FindObjectsOfType<UFO>().FirstOrDefault() ?? GameObject.Find("UFO").GetComponent<UFO>();
+			UFO ufo = Object.FindObjectsOfType<UFO>().First();
 			PowerUp<SuperMagnetPowerUp>(level, "SuperMagnetPowerUp", new Vector3(500f, 250f, 0f));
 			for (int i = 0; i < 3; i++) Star(level, new Vector3(800f + 200f * i, 250f, 0f));
 			ArrowPowerUp arrow = PowerUp<ArrowPowerUp>(level, "ArrowPowerUp", new Vector3(1500f, 250f, 0f));
@@ -498,7 +502,7 @@ namespace Host
 			generate.Box = new Rect(-1000f, -1500f, 5000f, 3000f);
 			generate.RockBorderSize = 200f;
 			generate.NumberOfPlanets = 4;
-			generate.GalaxyBoundery = Object.FindObjectsOfType<BoxCollider>().FirstOrDefault(b => b.name == "GalaxyBoundery") ?? GameObject.Find("GalaxyBoundery").GetComponent<BoxCollider>();
+			generate.GalaxyBoundery = Object.FindObjectsOfType<BoxCollider>().First(b => b.name == "GalaxyBoundery");
 			generate.RockPrefabs = new[] { Prefab("Rock", go => { SphereCollider c = go.AddComponent<SphereCollider>(); c.radius = 100f; go.AddComponent<PlanetBase>(); }) };
 			generate.PlanetPrefabs = Prefab("GeneratedPlanet", go =>
 			{

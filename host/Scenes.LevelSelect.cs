@@ -32,6 +32,7 @@ namespace Host
 			Label("ResetButton", view.transform, "RESET PROGRESS");
 
 			LevelPopup popup = Add<LevelPopup>("LevelPopup", view.transform);
+			popup.gameObject.AddComponent<BoxCollider>();
 			popup.State = state;
 			popup.NameLabel = Label("PopupName", popup.transform, "");
 			UIStretchLabel stretchName = popup.NameLabel.gameObject.AddComponent<UIStretchLabel>();
@@ -54,7 +55,6 @@ namespace Host
 			stats.TweensToPlayOnOpen = new UITweener[] { statsTween };
 			stats.StatsGrid = Add<UIGrid>("StatsGrid", stats.transform);
 			stats.StatsGrid.arrangement = UIGrid.Arrangement.Vertical;
-			stats.StatsGrid.maxPerLine = 1;
 			stats.StatsGrid.cellHeight = 60f;
 			stats.GridPanel = stats.StatsGrid.gameObject.AddComponent<UIPanel>();
 			// The stats list is clipped to the full screen's height, and stretched to it.
@@ -105,7 +105,7 @@ namespace Host
 			PinchZoom pinch = Add<PinchZoom>("PinchZoom", ui);
 			pinch.TransformToScale = map.transform;
 			pinch.DragPanel = map;
-			pinch.Camera = Object.FindObjectOfType<UICamera>() ?? ui.parent.GetComponent<UICamera>();
+			pinch.Camera = Object.FindObjectOfType<UICamera>();
 
 			Set(Add<UISprite>("GameModeSprite", view.transform).gameObject.AddComponent<GameModeSprite>(), "AdventureSprite", "ModeAdventure").TimeAttackSprite = "ModeTimeAttack";
 			EnableByInputType byInput = Add<EnableByInputType>("InputHints", view.transform);
@@ -122,7 +122,8 @@ namespace Host
 		UILevelButton Button(Transform map, Level level, LevelSelectView view, Vector3 position)
 		{
 			UILevelButton button = Add<UILevelButton>("Button " + level.SceneName, map, position);
-			button.gameObject.AddComponent<BoxCollider>();
+			// The comic's scene is not in this code: its button takes no click.
+			if (!level.IsStartLevel) button.gameObject.AddComponent<BoxCollider>();
 			button.Level = level;
 			button.View = view;
 			button.PopUpPosition = Obj("PopUpPosition", button.transform, new Vector3(0f, 120f, 0f)).transform;

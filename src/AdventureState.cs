@@ -164,11 +164,12 @@ public class AdventureState : State
     if ((double) oldLevel < (double) newLevel)
     {
       // A rise only switches to charging once, after a decrease.
-      if (!this.decreasing)
-        return;
-      SingletonMonobehaviour<AudioManager>.Instance.StopEnergyFX();
-      this.View.SetEnergyCharging();
-      this.decreasing = false;
+      if (this.decreasing)
+      {
+        SingletonMonobehaviour<AudioManager>.Instance.StopEnergyFX();
+        this.View.SetEnergyCharging();
+        this.decreasing = false;
+      }
     }
     else if ((double) oldLevel > (double) newLevel)
     {

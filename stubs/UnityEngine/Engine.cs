@@ -153,6 +153,13 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
+		/// <summary>The app goes to the background (true) or comes back (false): each live script hears it.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour b in _behaviours.ToArray())
+				if (b._live && !b._destroyed) Call(b, "OnApplicationPause", paused);
+		}
+
 		static void Each(string message)
 		{
 			foreach (MonoBehaviour b in _behaviours.ToArray())

@@ -118,9 +118,9 @@ namespace Game.Tests
 				int completed, total, orbs, orbsTotal, bonus, bonusTotal, highscores, allTime;
 				float times;
 				score.GetGameProgress(out completed, out total, out orbs, out orbsTotal, out bonus, out bonusTotal, out highscores, out times, out allTime);
-				// Every level but the start level counts, the comic root too.
-				Assert.Equal(Levels.MainCount - 1 + 3 + 1, total);
-				Assert.Equal(3 * (total - 1), orbsTotal);
+				// Every level but the start level, the comic root, counts, and each has three orbs.
+				Assert.Equal(Levels.MainCount + 3, total);
+				Assert.Equal(3 * total, orbsTotal);
 				Assert.Equal(3, bonusTotal);
 				Assert.Equal(0, bonus);
 				Assert.Equal(-1f, times);
