@@ -25,7 +25,7 @@ namespace Host
 			GooglePlayGames.PlayGamesPlatform.AchievementIds = typeof(GPGSIds).GetFields()
 				.Where(f => f.Name.StartsWith("achievement_", StringComparison.Ordinal)).Select(f => (string)f.GetValue(null)).ToArray();
 			_scenes = new Scenes();
-			Engine.SceneBuilder = _scenes.Build;
+			Engine.SceneBuilder = _scenes.Builder;
 			Engine.LoadFirstScene("Splash");
 		}
 

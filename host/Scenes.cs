@@ -37,15 +37,18 @@ namespace Host
 			_stars = Prefab("GUICameraParticleStars", go => go.AddComponent<ParticleSystem>());
 		}
 
-		public bool Build(string scene)
+		/// <summary>What builds the scene of that name; null when the game has no such scene.</summary>
+		public Action Builder(string scene)
 		{
 			Action build;
-			if (!_builders.TryGetValue(scene, out build)) return false;
-			build();
-			// Everything under the GUI camera is on the GUI layer, as NGUI's widgets are.
-			foreach (UICamera gui in UnityEngine.Object.FindObjectsOfType<UICamera>())
-				foreach (Transform t in gui.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = GuiLayer;
-			return true;
+			if (!_builders.TryGetValue(scene, out build)) return null;
+			return () =>
+			{
+				build();
+				// Everything under the GUI camera is on the GUI layer, as NGUI's widgets are.
+				foreach (UICamera gui in UnityEngine.Object.FindObjectsOfType<UICamera>())
+					foreach (Transform t in gui.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = GuiLayer;
+			};
 		}
 
 		// Every scene: the managers kept across scenes, the game and scene managers, the GUI camera.

@@ -1,126 +1,87 @@
 // Stand-in for NGUI's tweens: UITweener and the tweens the game names; they advance over their duration and apply each frame.
 using UnityEngine;
 
+/// <summary>
+/// Moves a factor between its start pose (0) and its end pose (1) over its duration, once its delay
+/// has passed, and hands it to the tween each frame. The interface runs in real time, so its tweens
+/// go on while the game's time is stopped or slowed.
+/// </summary>
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 	public enum Style { Once, Loop, PingPong }
 
-	public Method method = Method.Linear;
 	public Style style = Style.Once;
-	public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
-	public bool ignoreTimeScale = true;
 	public float delay;
 	public float duration = 1f;
-	public GameObject eventReceiver;
-	public string callWhenFinished;
 
-	bool mStarted;
-	float mStartTime;
-	float mDuration;
-	float mAmountPerDelta = 1f;
-	float mFactor;
+	float _progress;
+	bool _towardsEnd = true;
+	float _delayEndsAt = -1f;
 
-	public float amountPerDelta
-	{
-		get
-		{
-			if (mDuration != duration)
-			{
-				mDuration = duration;
-				mAmountPerDelta = Mathf.Abs(duration > 0f ? 1f / duration : 1000f) * (mAmountPerDelta < 0f ? -1f : 1f);
-			}
-			return mAmountPerDelta;
-		}
-	}
+	public float tweenFactor { get { return _progress; } }
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
-	public bool isPlayingForward { get { return amountPerDelta >= 0f; } }
+	public bool isPlayingForward { get { return _towardsEnd; } }
 
 	void Update()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
-		if (!mStarted)
-		{
-			mStarted = true;
-			mStartTime = time + delay;
-		}
-		if (time < mStartTime) return;
+		if (_delayEndsAt < 0f) _delayEndsAt = Time.realtimeSinceStartup + delay;
+		if (Time.realtimeSinceStartup < _delayEndsAt) return;
 
-		mFactor += amountPerDelta * delta;
-		if (style == Style.Loop)
+		float step = duration > 0f ? Time.unscaledDeltaTime / duration : 1f;
+		_progress += _towardsEnd ? step : -step;
+		bool ended = false;
+		if (_progress > 1f || _progress < 0f)
 		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f)
+			if (style == Style.Loop) _progress -= Mathf.Floor(_progress);
+			else if (style == Style.PingPong)
 			{
-				mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-				mAmountPerDelta = -mAmountPerDelta;
+				// Bounces off the end it went past and heads back.
+				_progress = _progress > 1f ? 2f - _progress : -_progress;
+				_towardsEnd = !_towardsEnd;
 			}
-			else if (mFactor < 0f)
+			else
 			{
-				mFactor = -mFactor;
-				mFactor -= Mathf.Floor(mFactor);
-				mAmountPerDelta = -mAmountPerDelta;
+				_progress = Mathf.Clamp01(_progress);
+				ended = true;
 			}
 		}
-
-		if (style == Style.Once && (mFactor > 1f || mFactor < 0f))
-		{
-			mFactor = Mathf.Clamp01(mFactor);
-			Sample(mFactor, true);
-			enabled = false;
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-				eventReceiver.SendMessage(callWhenFinished, this);
-		}
-		else Sample(mFactor, false);
+		Sample(_progress, ended);
+		if (ended) enabled = false;
 	}
 
 	public void Sample(float factor, bool isFinished)
 	{
-		float val = Mathf.Clamp01(factor);
-		if (method == Method.EaseIn) val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-		else if (method == Method.EaseOut) val = Mathf.Sin(0.5f * Mathf.PI * val);
-		else if (method == Method.EaseInOut) val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
-		OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
+		OnUpdate(Mathf.Clamp01(factor), isFinished);
 	}
 
+	/// <summary>Runs from where it stands towards the end pose (forward) or back to the start pose.</summary>
 	public void Play(bool forward)
 	{
-		mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		if (!forward) mAmountPerDelta = -mAmountPerDelta;
+		_towardsEnd = forward;
 		enabled = true;
-		Update();
 	}
 
+	/// <summary>Back to the pose it starts from in its current direction; its delay counts again.</summary>
 	public void Reset()
 	{
-		mStarted = false;
-		mFactor = mAmountPerDelta < 0f ? 1f : 0f;
-		Sample(mFactor, false);
+		_progress = _towardsEnd ? 0f : 1f;
+		_delayEndsAt = -1f;
+		Sample(_progress, false);
 	}
-
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
+	/// <summary>The tween of that type on the object (added when missing), started afresh towards its end.</summary>
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
-		T comp = go.GetComponent<T>();
-		if (comp == null) comp = go.AddComponent<T>();
-		comp.mStarted = false;
-		comp.duration = duration;
-		comp.mFactor = 0f;
-		comp.mAmountPerDelta = Mathf.Abs(comp.mAmountPerDelta);
-		comp.style = Style.Once;
-		comp.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
-		comp.eventReceiver = null;
-		comp.callWhenFinished = null;
-		comp.enabled = true;
-		return comp;
+		T tween = go.GetComponent<T>() ?? go.AddComponent<T>();
+		tween.duration = duration;
+		tween.style = Style.Once;
+		tween._towardsEnd = true;
+		tween._progress = 0f;
+		tween._delayEndsAt = -1f;
+		tween.enabled = true;
+		return tween;
 	}
 }
 
@@ -128,60 +89,34 @@ public class TweenAlpha : UITweener
 {
 	public float from = 1f;
 	public float to = 1f;
-	UIWidget mWidget;
 
-	public float alpha
+	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		get { if (mWidget == null) mWidget = GetComponent<UIWidget>(); return mWidget != null ? mWidget.alpha : 1f; }
-		set { if (mWidget == null) mWidget = GetComponent<UIWidget>(); if (mWidget != null) mWidget.alpha = value; }
+		UIWidget widget = GetComponent<UIWidget>();
+		if (widget != null) widget.alpha = Mathf.Lerp(from, to, factor);
 	}
-
-	protected override void OnUpdate(float factor, bool isFinished) { alpha = Mathf.Lerp(from, to, factor); }
 }
 
+/// <summary>Tints the widget on its object, or the first one below it.</summary>
 public class TweenColor : UITweener
 {
 	public Color from = Color.white;
 	public Color to = Color.white;
-	UIWidget mWidget;
-	Renderer mRenderer;
 
-	public Color color
+	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		get
-		{
-			Find();
-			if (mWidget != null) return mWidget.color;
-			if (mRenderer != null && mRenderer.sharedMaterial != null) return mRenderer.material.color;
-			return Color.black;
-		}
-		set
-		{
-			Find();
-			if (mWidget != null) mWidget.color = value;
-			else if (mRenderer != null && mRenderer.sharedMaterial != null) mRenderer.material.color = value;
-		}
+		UIWidget widget = GetComponentInChildren<UIWidget>();
+		if (widget != null) widget.color = Color.Lerp(from, to, factor);
 	}
 
-	void Find()
-	{
-		if (mWidget == null) mWidget = GetComponentInChildren<UIWidget>();
-		if (mWidget == null && mRenderer == null) mRenderer = GetComponent<Renderer>();
-	}
-
-	protected override void OnUpdate(float factor, bool isFinished) { color = Color.Lerp(from, to, factor); }
-
+	/// <summary>Tints from the widget's present colour to the given one.</summary>
 	public static TweenColor Begin(GameObject go, float duration, Color color)
 	{
-		TweenColor comp = Begin<TweenColor>(go, duration);
-		comp.from = comp.color;
-		comp.to = color;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
+		TweenColor tween = Begin<TweenColor>(go, duration);
+		UIWidget widget = go.GetComponentInChildren<UIWidget>();
+		tween.from = widget != null ? widget.color : color;
+		tween.to = color;
+		return tween;
 	}
 }
 
@@ -190,9 +125,7 @@ public class TweenScale : UITweener
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	public Vector3 scale { get { return transform.localScale; } set { transform.localScale = value; } }
-
-	protected override void OnUpdate(float factor, bool isFinished) { scale = from * (1f - factor) + to * factor; }
+	protected override void OnUpdate(float factor, bool isFinished) { transform.localScale = Vector3.Lerp(from, to, factor); }
 }
 
 public class TweenPosition : UITweener
@@ -200,5 +133,5 @@ public class TweenPosition : UITweener
 	public Vector3 from;
 	public Vector3 to;
 
-	protected override void OnUpdate(float factor, bool isFinished) { transform.localPosition = from * (1f - factor) + to * factor; }
+	protected override void OnUpdate(float factor, bool isFinished) { transform.localPosition = Vector3.Lerp(from, to, factor); }
 }

@@ -5,54 +5,46 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	[SerializeField] Color mColor = Color.white;
-	public Color color { get { return mColor; } set { mColor = value; } }
-	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
-	public virtual void MakePixelPerfect() { }
+	Color _tint = Color.white;
+	public Color color { get { return _tint; } set { _tint = value; } }
+	public float alpha { get { return _tint.a; } set { _tint.a = value; } }
 }
 
 public class UILabel : UIWidget
 {
-	[SerializeField] string mText = "";
+	string _shown = "";
 	public int lineWidth;
-	public string text { get { return mText; } set { mText = value ?? ""; } }
+	public string text { get { return _shown; } set { _shown = value ?? ""; } }
 }
 
 public class UISprite : UIWidget
 {
-	[SerializeField] string mSpriteName = "";
-	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
-	public override void MakePixelPerfect() { }
+	string _name = "";
+	public string spriteName { get { return _name; } set { _name = value; } }
+	/// <summary>Sizes the sprite to its art; there is no art here.</summary>
+	public void MakePixelPerfect() { }
 }
 
 public class UISlider : MonoBehaviour
 {
-	[SerializeField] float rawValue = 1f;
-	public float sliderValue { get { return rawValue; } set { rawValue = Mathf.Clamp01(value); } }
+	float _level = 1f;
+	public float sliderValue { get { return _level; } set { _level = Mathf.Clamp01(value); } }
 }
 
+/// <summary>A box that shows its check sprite while it is ticked.</summary>
 public class UICheckbox : MonoBehaviour
 {
 	public UISprite checkSprite;
-	[SerializeField] bool startsChecked;
-	bool mChecked;
-	bool mStarted;
+	bool _ticked;
 
 	public bool isChecked
 	{
-		get { return mStarted ? mChecked : startsChecked; }
+		get { return _ticked; }
 		set
 		{
-			if (!mStarted) startsChecked = value;
-			mChecked = value;
+			_ticked = value;
 			if (checkSprite != null) checkSprite.alpha = value ? 1f : 0f;
 		}
-	}
-
-	void Start()
-	{
-		mStarted = true;
-		isChecked = startsChecked;
 	}
 }
 
@@ -72,49 +64,40 @@ public class UIPanel : MonoBehaviour
 	public Vector4 clipRange;
 }
 
-/// <summary>Lays out its active children in a grid, in name order when sorted.</summary>
+/// <summary>Lays out its active children in their order: side by side, or one under the other.</summary>
 public class UIGrid : MonoBehaviour
 {
 	public enum Arrangement { Horizontal, Vertical }
 	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool sorted;
-	public bool hideInactive = true;
 
 	public void Reposition()
 	{
-		List<Transform> list = new List<Transform>();
-		foreach (Transform t in transform) if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-		if (sorted) list = list.OrderBy(t => t.name, System.StringComparer.Ordinal).ToList();
-		int x = 0, y = 0;
-		foreach (Transform t in list)
+		int slot = 0;
+		foreach (Transform child in transform)
 		{
-			float depth = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, depth) : new Vector3(cellWidth * y, -cellHeight * x, depth);
-			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
+			if (!child.gameObject.activeSelf) continue;
+			Vector3 at = arrangement == Arrangement.Horizontal ? new Vector3(slot * cellWidth, 0f) : new Vector3(0f, -slot * cellHeight);
+			child.localPosition = new Vector3(at.x, at.y, child.localPosition.z);
+			slot++;
 		}
 	}
 }
 
-/// <summary>Stacks its active children in columns, one row under the other.</summary>
+/// <summary>Lines its active children up side by side, in their order.</summary>
 public class UITable : MonoBehaviour
 {
-	public int columns;
-	public Vector2 padding = Vector2.zero;
-	public float cellWidth = 100f;
-	public float cellHeight = 100f;
+	const float Spacing = 100f;
 
 	public void Reposition()
 	{
-		int i = 0;
-		foreach (Transform t in transform)
+		int slot = 0;
+		foreach (Transform child in transform)
 		{
-			if (!t.gameObject.activeSelf) continue;
-			int col = columns > 0 ? i % columns : i, row = columns > 0 ? i / columns : 0;
-			t.localPosition = new Vector3(col * (cellWidth + padding.x), -row * (cellHeight + padding.y), t.localPosition.z);
-			i++;
+			if (!child.gameObject.activeSelf) continue;
+			child.localPosition = new Vector3(slot * Spacing, 0f, child.localPosition.z);
+			slot++;
 		}
 	}
 }
@@ -160,7 +143,7 @@ public class UIStretch : MonoBehaviour
 /// <summary>NGUI's event camera: selection and clicks go through it as messages to the objects.</summary>
 public class UICamera : MonoBehaviour
 {
-	static GameObject mSelected;
+	static GameObject _selected;
 	public Camera cachedCamera { get { return GetComponent<Camera>(); } }
 	public static GameObject fallThrough;
 	public static Camera mainCamera
@@ -170,23 +153,23 @@ public class UICamera : MonoBehaviour
 
 	public static GameObject selectedObject
 	{
-		get { return mSelected; }
+		get { return _selected; }
 		set
 		{
-			if (mSelected == value) return;
-			if (mSelected != null) mSelected.SendMessage("OnSelect", false);
-			mSelected = value;
-			if (mSelected != null) mSelected.SendMessage("OnSelect", true);
+			if (_selected == value) return;
+			if (_selected != null) _selected.SendMessage("OnSelect", false);
+			_selected = value;
+			if (_selected != null) _selected.SendMessage("OnSelect", true);
 		}
 	}
 
-	static int mLastFrame = -1;
+	static int _lastFrameSeen = -1;
 
 	// The mouse's presses hit no widget here (nothing is drawn), so they all go to fallThrough.
 	void Update()
 	{
-		if (mLastFrame == Time.frameCount || fallThrough == null) return;
-		mLastFrame = Time.frameCount;
+		if (_lastFrameSeen == Time.frameCount || fallThrough == null) return;
+		_lastFrameSeen = Time.frameCount;
 		if (Input.GetMouseButtonDown(0)) fallThrough.SendMessage("OnPress", true);
 		if (Input.GetMouseButtonUp(0))
 		{

@@ -8,8 +8,9 @@ namespace UnityEngine.Purchasing
 {
 	public enum ProductType { Consumable, NonConsumable, Subscription }
 	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum PurchaseFailureReason { PurchasingUnavailable }
+	// This store always starts, so it names no reason for failing to.
+	public enum InitializationFailureReason { }
 
 	public static class GooglePlay { public const string Name = "GooglePlay"; }
 	public static class AppleAppStore { public const string Name = "AppleAppStore"; }

@@ -63,7 +63,8 @@ namespace GooglePlayGames
 		static PlayGamesPlatform _instance;
 		readonly LocalUser _user = new LocalUser();
 		public readonly Dictionary<string, double> Progress = new Dictionary<string, double>();
-		public readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+		/// <summary>Each board's scores in the order they were reported; the service, not this stand-in, would rank them.</summary>
+		public readonly Dictionary<string, List<long>> Scores = new Dictionary<string, List<long>>();
 
 		public static PlayGamesPlatform Instance { get { return _instance ?? (_instance = new PlayGamesPlatform()); } }
 		public static PlayGamesPlatform Activate() { Social.Active = Instance; return Instance; }
@@ -86,8 +87,8 @@ namespace GooglePlayGames
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
-			long old;
-			Scores[board] = Scores.TryGetValue(board, out old) ? Math.Max(old, score) : score;
+			if (!Scores.ContainsKey(board)) Scores[board] = new List<long>();
+			Scores[board].Add(score);
 			Console.WriteLine("[play games] score " + score + " to " + board);
 			if (callback != null) callback(true);
 		}
@@ -108,8 +109,8 @@ namespace GooglePlayGames
 
 		public void ShowLeaderboardUI(string leaderboardId)
 		{
-			long s;
-			Console.WriteLine("[play games] leaderboard screen " + leaderboardId + (Scores.TryGetValue(leaderboardId, out s) ? ": best " + s : ""));
+			List<long> reported;
+			Console.WriteLine("[play games] leaderboard screen " + leaderboardId + (Scores.TryGetValue(leaderboardId, out reported) ? ": scores reported " + string.Join(", ", reported) : ""));
 		}
 	}
 }

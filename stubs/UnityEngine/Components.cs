@@ -64,8 +64,8 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		Color[] _pixels;
-		public void SetPixel(int x, int y, Color c) { if (_pixels == null) _pixels = new Color[width * height]; _pixels[y * width + x] = c; }
+		// Nothing is drawn here: the pixels are not kept.
+		public void SetPixel(int x, int y, Color c) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 	}
 
@@ -224,7 +224,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
 		public bool playOnAwake;
 		public float time;
@@ -236,7 +235,7 @@ namespace UnityEngine
 		void Update()
 		{
 			if (!_playing || clip == null) return;
-			time += Time.deltaTime * pitch;
+			time += Time.deltaTime;
 			if (time >= clip.length && clip.length > 0f)
 			{
 				if (loop) time -= clip.length; else { _playing = false; time = 0f; }
@@ -273,7 +272,6 @@ namespace UnityEngine
 
 		internal bool _emissionEnabled = true;
 		internal MinMaxCurve _rate = new MinMaxCurve(10f);
-		internal float _shapeRadius = 1f;
 		internal Vector3 _shapeScale = Vector3.one;
 		[NonSerialized] Particle[] _particles = new Particle[0];
 
@@ -292,17 +290,6 @@ namespace UnityEngine
 			return n;
 		}
 		public void SetParticles(Particle[] from, int size) { _particles = from.Take(size).ToArray(); }
-	}
-
-	public struct Color32
-	{
-		public byte r, g, b, a;
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32((byte)Mathf.RoundToInt(Mathf.Clamp01(c.r) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.g) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.b) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.a) * 255));
-		}
 	}
 
 	public static class GL

@@ -32,7 +32,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -61,7 +60,7 @@ namespace UnityEngine
 				Touch old = _touches.FirstOrDefault(t => t.fingerId == i && t.phase != TouchPhase.Ended);
 				bool had = _touches.Any(t => t.fingerId == i && t.phase != TouchPhase.Ended);
 				Vector2 delta = had ? _fingers[i] - old.position : Vector2.zero;
-				next.Add(new Touch { fingerId = i, position = _fingers[i], deltaPosition = delta, phase = !had ? TouchPhase.Began : delta.sqrMagnitude > 0 ? TouchPhase.Moved : TouchPhase.Stationary });
+				next.Add(new Touch { fingerId = i, position = _fingers[i], phase = !had ? TouchPhase.Began : delta.sqrMagnitude > 0 ? TouchPhase.Moved : TouchPhase.Stationary });
 			}
 			foreach (Touch t in _touches)
 				if (t.phase != TouchPhase.Ended && t.fingerId >= _fingers.Length) next.Add(new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Ended });
@@ -70,7 +69,6 @@ namespace UnityEngine
 		internal static void EndFrame() { _down.Clear(); _up.Clear(); }
 		internal static void Clear() { _held.Clear(); _down.Clear(); _up.Clear(); _pressNext.Clear(); _releaseNext.Clear(); _touches.Clear(); _fingers = new Vector2[0]; }
 
-		static bool IsMouse(KeyCode k) { return k >= KeyCode.Mouse0 && k <= KeyCode.Mouse6; }
 		public static bool GetKey(KeyCode k) { return _held.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return _down.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return _up.Contains(k); }
@@ -202,8 +200,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+		/// <summary>The components that AddComponent adds first when the object lacks them.</summary>
+		public readonly Type[] Needs;
+		public RequireComponent(params Type[] needs) { Needs = needs; }
 	}
 }

@@ -25,8 +25,8 @@ namespace UnityEngine
 		public static bool Suspended { get; set; }
 		/// <summary>While set, new GameObjects are prefabs: assets outside the scene.</summary>
 		public static bool BuildingPrefab { get; set; }
-		/// <summary>Makes the objects of a scene by its name; false when there is no such scene.</summary>
-		public static Func<string, bool> SceneBuilder;
+		/// <summary>What makes the objects of the scene of that name; null when the game has no such scene.</summary>
+		public static Func<string, Action> SceneBuilder;
 
 		internal static void Register(GameObject go) { _roots.Add(go); }
 		internal static void RegisterComponent(Component c)
@@ -175,7 +175,7 @@ namespace UnityEngine
 			if (routine == null) { c.Done = true; return c; }
 			if (!owner.gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				Debug.LogError(owner.name + " is switched off: its coroutine does not run");
 				c.Done = true;
 				return c;
 			}
@@ -302,7 +302,12 @@ namespace UnityEngine
 
 		// ---- scenes ----
 
-		internal static void RequestScene(string name) { _sceneToLoad = name; }
+		// A scene the game does not have is not loaded: the error is logged and the scene stays.
+		internal static void RequestScene(string name)
+		{
+			if (SceneBuilder(name) == null) Debug.LogError("No scene named '" + name + "' in this game");
+			else _sceneToLoad = name;
+		}
 
 		static void LoadNow()
 		{
@@ -312,9 +317,8 @@ namespace UnityEngine
 				if (!root._kept && !root._asset) DestroyNow(root);
 			SceneManager.SetActive(name);
 			Suspended = true;
-			bool found = SceneBuilder != null && SceneBuilder(name);
+			SceneBuilder(name)();
 			Wake();
-			if (!found) Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 			SceneManager.RaiseLoaded();
 		}
 

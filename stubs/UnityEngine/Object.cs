@@ -135,8 +135,8 @@ namespace UnityEngine
 			_components.Add(c);
 			Engine.RegisterComponent(c);
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
-					if (t != null && GetComponent(t) == null) AddComponent(t == typeof(Collider) ? typeof(BoxCollider) : t);
+				foreach (Type t in req.Needs)
+					if (GetComponent(t) == null) AddComponent(t == typeof(Collider) ? typeof(BoxCollider) : t);
 			Engine.Sync(this);
 			return c;
 		}
@@ -244,7 +244,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo m = Engine.FindMethod(GetType(), methodName);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			if (m == null) { Debug.LogError(GetType().Name + " has no coroutine named " + methodName); return null; }
 			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
 			return Engine.StartCoroutine(this, routine, methodName);
 		}

@@ -17,7 +17,7 @@ namespace UnityEngine
 		public int value;
 		public static implicit operator int(LayerMask mask) { return mask.value; }
 		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
-		static readonly Dictionary<string, int> _layers = new Dictionary<string, int> { { "Default", 0 }, { "UI", 5 }, { "GUI", 8 } };
+		static readonly Dictionary<string, int> _layers = new Dictionary<string, int> { { "GUI", 8 } };
 		public static int NameToLayer(string name) { int l; return _layers.TryGetValue(name, out l) ? l : -1; }
 	}
 

@@ -325,7 +325,7 @@ namespace Game.Tests
 				Assert.True(level1.BestTime > 10f && level1.BestTime < 20f);
 				Assert.Contains("label ResultTime: " + ScoreManager.TimeToText(level1.BestTime), screen);
 				Assert.Contains("sprite BestTimeBadge", screen);
-				Assert.Equal((long)(level1.BestTime * 1000), GooglePlayGames.PlayGamesPlatform.Instance.Scores[GPGSIds.leaderboard_first_steps__best_time]);
+				Assert.Equal((long)(level1.BestTime * 1000), GooglePlayGames.PlayGamesPlatform.Instance.Scores[GPGSIds.leaderboard_first_steps__best_time].Last());
 				play.Do("call TimeAttackFinishedView OnMenuClicked", "wait 2");
 				Assert.Equal("Menu", play.Player.Scene);
 			}
