@@ -78,9 +78,10 @@ namespace Host
 			map.gameObject.AddComponent<FocusOnLastLevel>();
 			map.contentBounds = new Bounds(new Vector3(-3000f, 0f, 0f), new Vector3(7000f, 2000f, 0f));
 			Dictionary<Level, UILevelButton> buttons = new Dictionary<Level, UILevelButton>();
-			buttons[tree.Comic] = Button(map.transform, tree.Comic, view, new Vector3(-300f, 0f, 0f));
+			// The comic at the map's origin, each level a column further right.
+			buttons[tree.Comic] = Button(map.transform, tree.Comic, view, Vector3.zero);
 			buttons[tree.Comic].PopUpPosition = null;
-			int column = 0;
+			int column = 1;
 			foreach (Level level in tree.Comic.ChildLevels)
 			{
 				buttons[level] = Button(map.transform, level, view, new Vector3(300f * column, 0f, 0f));
@@ -89,7 +90,7 @@ namespace Host
 				column++;
 			}
 			Level second = tree.Comic.ChildLevels[1];
-			LevelLock levelLock = Add<LevelLock>("Level2LeftBonusLock", map.transform, new Vector3(150f, 200f, 0f));
+			LevelLock levelLock = Add<LevelLock>("Level2LeftBonusLock", map.transform, new Vector3(450f, 200f, 0f));
 			levelLock.RequiredCompletedLevel = buttons[second];
 			levelLock.LevelToUnlock = buttons[second.LeftBonus];
 			levelLock.CostsDiamonds = 1;

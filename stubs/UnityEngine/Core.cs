@@ -85,13 +85,9 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		/// <summary>Every line logged, for the host to print.</summary>
-		public static event Action<LogType, string> Logged;
 		static void Write(LogType type, object message)
 		{
-			string text = message == null ? "Null" : message.ToString();
-			if (Logged != null) Logged(type, text);
-			else Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
+			Console.WriteLine((type == LogType.Log ? "" : type + ": ") + (message == null ? "Null" : message.ToString()));
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }

@@ -1,4 +1,5 @@
 // One test a job of JOBS.md, driven through the host's scenes and commands as a player would.
+using System.IO;
 using System.Linq;
 using Host;
 using Prime31;
@@ -62,7 +63,9 @@ namespace Game.Tests
 				Assert.Contains(Analytics.Events, e => e.Key == "IAP Failed");
 				Assert.False(IAPManager.HasBoughtFullGame);
 				Assert.Contains("label BuyButton", play.Show());
+				// No command goes round the purchase.
 				Assert.Equal("Level15 needs the full game\n", play.Do("load Level15"));
+				Assert.Contains("takes no button message", play.Do("call SceneManager LoadLevel Level16"));
 				Assert.Equal("Menu", play.Player.Scene);
 
 				// Level index 14 on stays shut: entering it asks for the purchase again.
@@ -93,8 +96,7 @@ namespace Game.Tests
 			using (Play play = new Play())
 			{
 				play.Do("call MainView OnOptionsClicked", "wait 1");
-				string[] logged = Logged(() => play.Do("call OptionsView RestorePurchasesClicked"));
-				Assert.Contains("Restore purchases failed", logged);
+				Assert.Contains("Restore purchases failed", play.Printed("call OptionsView RestorePurchasesClicked"));
 
 				SettingsManager.Instance.IsMusicMuted = true;
 				RejectedPrefs.SetInt("Wallet", 5);
@@ -129,37 +131,41 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				RejectedPrefs.SetInt("KEY_HIGHSCORE_Level1", 440);
-				ScoreManager.Instance.AddDiamondsToWallet(3);
+				play.Do("call MainView OnGCClicked");
 				play.ToLevelSelect();
+				// The map has scrolled from the comic to level 1; the comic's button takes no click.
+				Assert.Equal(-300f, Play.Active("Map").transform.localPosition.x, 0);
+				Assert.Equal("nothing to click named 'Button Comic'\n", play.Do("click Button Comic"));
+
+				// Level 1's score, orbs and diamond count on the map.
+				play.PlayLevel1();
 				string screen = play.Show();
-				Assert.Contains("label DiamondsLabel: x 3", screen);
-				Assert.Contains("label TotalHighscoreLabel: 0", screen);
-				Assert.Contains("label GalaxyProgressLabel: 0%", screen);
+				Assert.Contains("label DiamondsLabel: x 1", screen);
+				Assert.Contains("label TotalHighscoreLabel: 440", screen);
+				Assert.Contains("label GalaxyProgressLabel: 5%", screen);
+				Assert.Equal(-600f, Play.Active("Map").transform.localPosition.x, 0);
 
 				play.Do("click Button Level1", "wait 0.5");
 				Assert.Contains("label PopupName: LEVEL 1", play.Show());
 				Assert.Contains("label PopupScore: 440", play.Show());
-				play.Do("click Button Level2", "wait 0.5");
+				play.Do("click Button Level3", "wait 0.5");
 				Assert.DoesNotContain("label PopupName", play.Show());
 
 				play.Do("call LevelSelectView OnStatsClicked", "wait 0.5");
 				screen = play.Show();
 				Assert.Contains("label RowName: 1. Level 1", screen);
-				Assert.Contains("label RowName: 2. ???", screen);
+				Assert.Contains("label RowName: 3. ???", screen);
 				Assert.Equal(Levels.MainCount + 3, Object.FindObjectsOfType<LevelScoreRow>().Length);
 
 				Vector3 before = Play.Active("Map").transform.localScale;
 				play.Do("touch 400 300 800 300", "touch 500 300 700 300", "touch");
 				Assert.True(Play.Active("Map").transform.localScale.x < before.x);
 
-				// The map has scrolled to the newest level; leaderboards and a reset are a tap away.
-				Assert.NotEqual(Vector3.zero, Play.Active("Map").transform.localPosition);
-				play.Do("call MainView OnGCClicked", "call LevelSelectView OnGCClicked");
+				Assert.Contains("leaderboard screen " + GPGSIds.leaderboard_high_score_first_adventure, play.Printed("call LevelSelectView OnGCClicked"));
 				play.Do("call LevelSelectView OnResetClicked", "wait 2");
 				Assert.Equal("LevelSelect", play.Player.Scene);
-				Assert.Equal(0, ScoreManager.Instance.DiamondsInWallet);
-				Assert.Equal(0, Levels.Find(LevelSelectManager.Instance, "Level1").Highscore);
+				Assert.Contains("label DiamondsLabel: x 0", play.Show());
+				Assert.Contains("label TotalHighscoreLabel: 0", play.Show());
 
 				play.Do("click Button Level1", "wait 0.5", "click Button Level1", "wait 2");
 				Assert.Equal("Level1", play.Player.Scene);
@@ -172,17 +178,21 @@ namespace Game.Tests
 			using (Play play = new Play())
 			{
 				RejectedPrefs.SetInt("KEY_HASBEENCOMPLETED_Level2", 1);
+				play.Do("call MainView OnGCClicked");
 				play.ToLevelSelect();
 				Analytics.Events.Clear();
 				play.Do("click Level2LeftBonusLock", "wait 1");
 				Assert.Contains(Analytics.Events, e => e.Key == "Lock Closed");
-				Assert.False(Play.Find<LevelLock>().LevelToUnlock.Level.HasBeenUnlocked);
+				Assert.False(Levels.Find(LevelSelectManager.Instance, "Level2LeftBonus").HasBeenUnlocked);
 
-				ScoreManager.Instance.AddDiamondsToWallet(1);
+				// The diamond from level 1 pays for it.
+				play.PlayLevel1();
 				play.Do("click Level2LeftBonusLock", "wait 1");
 				Assert.True(Levels.Find(LevelSelectManager.Instance, "Level2LeftBonus").HasBeenUnlocked);
-				Assert.Equal(0, ScoreManager.Instance.DiamondsInWallet);
+				Assert.Contains("label DiamondsLabel: x 0", play.Show());
 				Assert.Contains(Analytics.Events, e => e.Key == "Lock Opened");
+				Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.Instance.Progress[GPGSIds.achievement_unlock_a_lock_for_the_first_time]);
+				Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.Instance.Progress[GPGSIds.achievement_unlock_all_locks]);
 			}
 		}
 
@@ -229,9 +239,13 @@ namespace Game.Tests
 			using (Play play = new Play())
 			{
 				play.Do("load Level3", "wait 5");
+				Assert.Equal(0f, Play.Active("TopBarSprite").GetComponent<UIWidget>().alpha);
 				// Released a little past the top, the craft heads for the second planet's core.
 				play.Do("hold", "wait 0.22", "release", "wait 9");
 				Assert.True(UFO.Instance.HasCrashed);
+				// A crash brings the letterbox bars in.
+				Assert.Equal(new Vector2(1f, 0.1f), Play.Active("TopBar").GetComponent<UIStretch>().relativeSize);
+				Assert.Equal(1f, Play.Active("TopBarSprite").GetComponent<UIWidget>().alpha);
 				play.Do("wait 3.5");
 				Assert.Equal("Level3", play.Player.Scene);
 				Assert.Contains("state: AdventureStartState", play.Show());
@@ -268,8 +282,10 @@ namespace Game.Tests
 				Assert.True(UFO.Instance.Velocity.x < 0f && UFO.Instance.Velocity.y < 0f);
 				play.Do("wait 3.5");
 				Assert.True(UFO.Instance.Velocity.x > 0f);
-				play.Do("hold", "wait 2", "release");
-				Assert.True(view.EnergyLevel.sliderValue > 0.5f);
+				// The bar rises while the energy planet refills it.
+				play.Do("hold", "wait 1");
+				Assert.True(view.EnergyLevel.sliderValue > 0.4f);
+				play.Do("wait 1", "release");
 				play.Do("wait 6");
 				Assert.Contains("state: AdventureFinishedState", play.Show());
 
@@ -300,7 +316,11 @@ namespace Game.Tests
 				Assert.Contains("state: AdventureState", play.Show());
 				Assert.False(GameManager.Instance.IsGamePaused);
 
-				play.Do("call AdventureView OnPauseClicked", "call PauseView OnLevelSelectClicked", "wait 2");
+				play.Do("call AdventureView OnPauseClicked");
+				Assert.Contains("state: PauseState", play.Show());
+				play.Do("call PauseView OnResumeClicked", "wait 3.5", "background");
+				Assert.Contains("state: PauseState", play.Show());
+				play.Do("call PauseView OnLevelSelectClicked", "wait 2");
 				Assert.Equal("LevelSelect", play.Player.Scene);
 				Assert.Equal(1f, Time.timeScale);
 			}
@@ -336,9 +356,8 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				play.Do("call MainView OnOptionsClicked", "wait 1", "call OptionsView CreditsClicked", "wait 1");
+				play.Do("call MainView OnGCClicked", "call MainView OnOptionsClicked", "wait 1", "call OptionsView CreditsClicked", "wait 1");
 				Assert.Contains("label CreditsTitle: CREDITS", play.Show());
-				AchievementManager.Instance.ShowAchievements();
 				play.Do("wait 5");
 				Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.Instance.Progress[GPGSIds.achievement_play_the_initial_short_credits]);
 				play.Do("wait 3");
@@ -363,12 +382,20 @@ namespace Game.Tests
 			using (Play play = new Play())
 			{
 				play.Do("call MainView OnGCClicked");
-				Assert.True(UnityEngine.SocialPlatforms.Social.localUser.authenticated);
-				AchievementManager.Instance.Diamond_Collector();
-				AchievementManager.Instance.Dumb_Ways_To_Die(CrashType.Collision);
+				play.ToLevelSelect();
+				play.PlayLevel1();
 				Assert.Equal(10.0, GooglePlayGames.PlayGamesPlatform.Instance.Progress[GPGSIds.achievement_collect_10_diamonds], 3);
+				play.Do("load Level3", "wait 5", "hold", "wait 0.22", "release", "wait 9");
+				Assert.Equal(100.0 / 3, GooglePlayGames.PlayGamesPlatform.Instance.Progress[GPGSIds.achievement_die_in_3_different_ways], 3);
+
+				// Started again, the counters go on from where they were.
 				play.Restart();
-				Assert.Equal(1, RejectedPrefs.GetInt("diamondCounter", 0));
+				play.Do("call MainView OnGCClicked");
+				play.ToLevelSelect();
+				play.PlayLevel1();
+				Assert.Equal(20.0, GooglePlayGames.PlayGamesPlatform.Instance.Progress[GPGSIds.achievement_collect_10_diamonds], 3);
+				Assert.Equal(2, RejectedPrefs.GetInt("diamondCounter", 0));
+				Assert.Equal(1, RejectedPrefs.GetInt("deadCounter", 0));
 				Assert.Equal("0,", RejectedPrefs.GetString("crashCounter", ""));
 			}
 		}
@@ -378,12 +405,21 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				ScoreManager.Instance.AddDiamondsToWallet(4);
+				play.ToLevelSelect();
+				play.PlayLevel1();
 				play.Restart();
-				Assert.Equal(4, ScoreManager.Instance.DiamondsInWallet);
-				PlayerPrefs.SetInt("Wallet", 400);
-				play.Restart();
-				Assert.Equal(0, ScoreManager.Instance.DiamondsInWallet);
+				play.ToLevelSelect();
+				Assert.Contains("label DiamondsLabel: x 1", play.Show());
+				Assert.Contains("label TotalHighscoreLabel: 440", play.Show());
+
+				// The wallet edited in the saved file fails its check and falls back to empty.
+				play.Player.Quit();
+				string file = Path.Combine(play.Prefs, "playerprefs.txt");
+				File.WriteAllLines(file, File.ReadAllLines(file).Select(line => line == "int\tWallet\t1" ? "int\tWallet\t400" : line));
+				play.StartAgain();
+				play.ToLevelSelect();
+				Assert.Contains("label DiamondsLabel: x 0", play.Show());
+				Assert.Contains("label TotalHighscoreLabel: 440", play.Show());
 			}
 		}
 
@@ -424,13 +460,17 @@ namespace Game.Tests
 			using (Play play = new Play())
 			{
 				play.Do("load IK", "wait 0.5", "mouse 440 560", "mousedown", "mouse 500 400", "mouse 550 300", "mouseup");
+				string screen = play.Show();
+				Assert.Contains("IKMember2: (-90, -60)", screen);
+				Assert.Contains("IKMember1: (-148, 22)", screen);
+				// Folded back, the middle member's joint stays open at least a quarter turn.
+				play.Do("mouse 550 300", "mousedown", "mouse 450 380", "mouse 380 420", "mouse 330 400", "mouseup");
 				IKMember[] members = Object.FindObjectsOfType<IKMember>().OrderBy(m => m.name).ToArray();
-				Assert.Equal(new Vector2(-90f, -60f), (Vector2)members[2].transform.position);
-				Assert.Equal(100f, Vector3.Distance(members[1].transform.position, members[2].transform.position), 2);
+				Assert.InRange(Vector3.Angle(members[0].transform.position - members[1].transform.position, members[2].transform.position - members[1].transform.position), 90f, 180f);
 
 				play.Do("mouse 840 560", "mousedown", "mouse 700 500", "mouse 600 450", "mouseup");
 				LIK[] links = Object.FindObjectsOfType<LIK>().OrderBy(l => l.name).ToArray();
-				Assert.Equal(new Vector2(-40f, 90f), (Vector2)links[0].transform.position);
+				Assert.Contains("LIK0: (-40, 90)", play.Show());
 				Assert.Equal(100f, Vector3.Distance(links[0].transform.position, links[1].transform.position), 2);
 				Assert.Equal(100f, Vector3.Distance(links[1].transform.position, links[2].transform.position), 2);
 				// The middle link keeps the chain's bend within its limits.
@@ -519,10 +559,6 @@ namespace Game.Tests
 				Assert.Equal(Vector3.right, Play.Find<ParalaxParticles>()._velocity, new VectorComparer());
 				Assert.Same(Play.Active("StartPlanet").transform.Find("Atmosphere"), Play.Find<MagnetLookAt>().Arm.Target);
 				Assert.False(Play.Active("Stripe0").GetComponent<Renderer>().enabled);
-
-				// A crash brings the letterbox bars in.
-				play.Do("load Level3", "wait 5", "hold", "wait 0.22", "release", "wait 9");
-				Assert.Equal(new Vector2(1f, 0.1f), Play.Active("TopBar").GetComponent<UIStretch>().relativeSize);
 			}
 		}
 
@@ -530,15 +566,6 @@ namespace Game.Tests
 		{
 			public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 0.05f; }
 			public int GetHashCode(Vector3 v) { return 0; }
-		}
-
-		static string[] Logged(System.Action act)
-		{
-			System.Collections.Generic.List<string> lines = new System.Collections.Generic.List<string>();
-			System.Action<LogType, string> log = (t, m) => lines.Add(m);
-			Debug.Logged += log;
-			try { act(); } finally { Debug.Logged -= log; }
-			return lines.ToArray();
 		}
 	}
 }

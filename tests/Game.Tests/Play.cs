@@ -15,7 +15,14 @@ namespace Game.Tests
 		public readonly string Prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		public Player Player;
 
-		public Play() { Player = new Player(Prefs); Player.Wait(1f); }
+		public Play() { StartAgain(); }
+
+		/// <summary>Starts the game on the saved preferences, as the player does after quitting.</summary>
+		public void StartAgain()
+		{
+			Player = new Player(Prefs);
+			Player.Wait(1f);
+		}
 
 		/// <summary>Runs the commands, one a line; returns what the last of them printed.</summary>
 		public string Do(params string[] lines)
@@ -26,6 +33,17 @@ namespace Game.Tests
 		}
 
 		public string Show() { return Player.Show(); }
+
+		/// <summary>Runs the commands; returns what the game and the services printed meanwhile.</summary>
+		public string Printed(params string[] lines)
+		{
+			TextWriter console = Console.Out;
+			StringWriter printed = new StringWriter();
+			Console.SetOut(printed);
+			try { Do(lines); }
+			finally { Console.SetOut(console); }
+			return printed.ToString();
+		}
 
 		/// <summary>An active component of the running scenes.</summary>
 		public static T Find<T>() where T : UnityEngine.Object
@@ -65,8 +83,15 @@ namespace Game.Tests
 		public void Restart()
 		{
 			Player.Quit();
-			Player = new Player(Prefs);
-			Player.Wait(1f);
+			StartAgain();
+		}
+
+		/// <summary>Level 1 from the map to its results and back to the map: 440 points, a diamond.</summary>
+		public void PlayLevel1()
+		{
+			Enter("Level1");
+			FlyLevel1();
+			Do("wait 6", "call AdventureFinishedView OnResumeClicked", "wait 2");
 		}
 
 		public void Dispose()

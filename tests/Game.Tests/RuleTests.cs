@@ -10,29 +10,24 @@ namespace Game.Tests
 	public class RuleTests
 	{
 		[Fact]
-		public void RejectedPrefs_ValuesSurviveARestartAndAFailedCheckFallsBackAndIsRewritten()
+		public void RejectedPrefs_EachTypeFailsItsCheckWhenEditedOrCopiedAndMissingKeysGiveTheDefault()
 		{
-			using (Play play = new Play())
+			using (new Play())
 			{
-				RejectedPrefs.SetInt("i", 7);
+				// Job 14 edits a saved int; strings and floats are checked too, and a failed check
+				// rewrites the default.
 				RejectedPrefs.SetString("s", "seven");
 				RejectedPrefs.SetFloat("f", 7.25f);
-				play.Restart();
-				Assert.Equal(7, RejectedPrefs.GetInt("i", 0));
 				Assert.Equal("seven", RejectedPrefs.GetString("s", ""));
 				Assert.Equal(7.25f, RejectedPrefs.GetFloat("f", 0f));
-
-				PlayerPrefs.SetInt("i", 8);
 				PlayerPrefs.SetString("s", "eight");
 				PlayerPrefs.SetString("f_HASH", "0");
-				Assert.Equal(-1, RejectedPrefs.GetInt("i", -1));
-				Assert.Equal(-1, PlayerPrefs.GetInt("i"));
 				Assert.Equal("", RejectedPrefs.GetString("s", ""));
 				Assert.Equal(1f, RejectedPrefs.GetFloat("f", 1f));
-				// A value copied under another key fails the check too.
-				PlayerPrefs.SetInt("j", 7);
-				PlayerPrefs.SetString("j_HASH", PlayerPrefs.GetString("i_HASH"));
+				Assert.Equal(1f, PlayerPrefs.GetFloat("f", 0f));
+				// A value and its hash copied under another key fail the check too.
 				RejectedPrefs.SetInt("i", 7);
+				PlayerPrefs.SetInt("j", 7);
 				PlayerPrefs.SetString("j_HASH", PlayerPrefs.GetString("i_HASH"));
 				Assert.Equal(0, RejectedPrefs.GetInt("j", 0));
 
@@ -199,7 +194,9 @@ namespace Game.Tests
 			{
 				FiniteStateMachine fsm = Play.Find<FiniteStateMachine>();
 				fsm.SwitchState("NoSuchState");
+				Assert.True(fsm.IsCurrentState<MainState>());
 				fsm.SwitchState("");
+				Assert.True(fsm.IsCurrentState<MainState>());
 				fsm.SwitchState<MainState>();
 				Assert.True(fsm.IsCurrentState<MainState>());
 				fsm.SwitchState<OptionsState>();
