@@ -1,4 +1,4 @@
-// Stand-in for the sign-in and achievements service (the engine's Social API): signs the local user in, keeps progress and scores in memory, prints its screens.
+// Stand-in for the sign-in and achievements service (the engine's Social API): signs the local user in, keeps the progress and scores reported to it in memory, prints its screens.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -78,8 +78,7 @@ namespace GooglePlayGames
 			bool known = AchievementIds.Contains(achievementID);
 			if (known)
 			{
-				double old;
-				Progress[achievementID] = Progress.TryGetValue(achievementID, out old) ? Math.Max(old, progress) : progress;
+				Progress[achievementID] = progress;
 				Console.WriteLine("[play games] achievement " + achievementID + " " + progress.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture) + "%");
 			}
 			if (callback != null) callback(known);
