@@ -171,10 +171,9 @@ namespace Host
 			clouds.Speed = 0.1f;
 			MeshRenderer galaxyRenderer = Add<MeshRenderer>("Galaxy", background.transform);
 			galaxyRenderer.sharedMaterial = new Material(Shader.Find("Galaxy")) { name = "Galaxy" };
-			// The galaxy drifts slowly right, its detail layer faster, and both scroll with the camera.
+			// The galaxy drifts slowly right and scrolls with the camera.
 			MoveGalaxy moveGalaxy = galaxyRenderer.gameObject.AddComponent<MoveGalaxy>();
 			Set(moveGalaxy, "BaseSpeed", 0.02f); Set(moveGalaxy, "BaseHorizontalMovement", 0.1f);
-			Set(moveGalaxy, "DetailSpeed", 0.05f); Set(moveGalaxy, "DetailHorizontalMovement", 0.2f);
 			Add<GalaxyManager>("GalaxyManager", background.transform).Galaxy = galaxyRenderer;
 			Add<ParticleSystem>("SpaceDust", background.transform).gameObject.AddComponent<ParalaxParticles>();
 
