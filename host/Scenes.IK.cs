@@ -26,8 +26,11 @@ namespace Host
 			// The middle joint bends at most half a turn, starting a quarter turn from its first neighbour.
 			members[1].UseFixedAngledPair = true;
 			members[1].fpr = new FixedAngledPair { Member0 = members[0], Member1 = members[2], StartAngle = 90f, AngleOfFreedom = 180f };
-			members[2].gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 40f, 40f);
-			members[2].gameObject.AddComponent<DraggableIKMember>();
+			for (int i = 1; i < members.Length; i++)
+			{
+				members[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 40f, 40f);
+				members[i].gameObject.AddComponent<DraggableIKMember>();
+			}
 
 			LIK[] links = new LIK[3];
 			for (int i = 0; i < links.Length; i++)

@@ -473,11 +473,11 @@ namespace Host
 			exit.ExitPosition = Obj("ExitPosition", exit.transform, new Vector3(100f, 0f, 0f)).transform;
 
 			PowerUp<MultiplierPowerUp>(level, "Multiplier", new Vector3(3800f, -2500f, 0f));
-			// Each thrower sends the craft out along its surface's normal where it is hit.
+			// Each thrower mirrors the craft's heading about its surface's normal where it is hit.
 			Vector3 downLeft = new Vector3(-1f, -1f, 0f).normalized;
 			Vector3 hitFluffy = new Vector3(4400f, -2500f, 0f), hitBumper = hitFluffy + downLeft * 800f;
-			Planet<FluffyAsteroid>(level, "FluffyAsteroid", hitFluffy - downLeft * 230f, 200f, 200f).transform.Find("Atmosphere").gameObject.SetActive(false);
-			BumperPlanet bumper = Planet<BumperPlanet>(level, "BumperPlanet", hitBumper - Vector3.right * 230f, 200f, 400f);
+			Planet<FluffyAsteroid>(level, "FluffyAsteroid", hitFluffy - (downLeft - Vector3.right).normalized * 230f, 200f, 200f).transform.Find("Atmosphere").gameObject.SetActive(false);
+			BumperPlanet bumper = Planet<BumperPlanet>(level, "BumperPlanet", hitBumper - (Vector3.right - downLeft).normalized * 230f, 200f, 400f);
 			bumper.Shake = Anim(Obj("Shake", bumper.transform), AnimClip("Shake", 0.3f));
 			bumper.ItemsToDeploy = new[] { Star(level, hitBumper + new Vector3(-600f, 300f, 0f)).gameObject };
 

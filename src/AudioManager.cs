@@ -27,7 +27,7 @@ public class AudioManager : SingletonMonobehaviour<AudioManager>
 	public float MusicVolume = 1.0f;
 	public float SoundVolume = 0.7f;
 	public AnimationCurve FadeInCurve = AnimationCurve.EaseInOut(0.0f, 0.0f, 1.0f, 1.0f);
-	public AnimationCurve FadeOutCurve = AnimationCurve.EaseInOut(0.0f, 0.0f, 1.0f, 1.0f);
+	public AnimationCurve FadeOutCurve = AnimationCurve.EaseInOut(0.0f, 1.0f, 1.0f, 0.0f);
 	public float FadeInTime = 0.5f;
 	public float FadeOutTime = 0.7f;
 

@@ -46,7 +46,7 @@ public class BumperPlanet : PlanetBase
     {
 		// You get the stars that the planet holds...
 		Vector3 ufoDirection = SingletonMonobehaviour<UFO>.Instance.Velocity;
-        Vector3 normal = SingletonMonobehaviour<UFO>.Instance.Position - _localTransform.position;
+        Vector3 normal = (SingletonMonobehaviour<UFO>.Instance.Position - _localTransform.position).normalized;
         // The normal runs from the planet centre to the craft, so the bounce mirrors about the
         // contact direction.
         Vector3 newDirection = Vector3.Reflect(ufoDirection, normal);

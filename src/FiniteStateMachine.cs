@@ -33,9 +33,13 @@ public class FiniteStateMachine : MonoBehaviour {
 
 	public void Reset()
 	{
-		// Re-running Start clears and rebuilds the table but keeps CurrentState, so switching back
-		// to the start state is refused when already in it.
+		// Re-running Start clears and rebuilds the table, disabling every state, but keeps
+		// CurrentState, so switching back to the start state is refused when already in it; the
+		// current state is then enabled again.
 		Start ();
+		if (CurrentState) {
+			CurrentState.enabled = true;
+		}
 	}
 	
 	void addState(State state)

@@ -32,7 +32,7 @@ public class FluffyAsteroid : PlanetBase
 		_canBounce = false;
 
 		// Mirrors the heading about the line from the asteroid's centre to the craft.
-		Vector3 newDirection = Vector3.Reflect(SingletonMonobehaviour<UFO>.Instance.Velocity, SingletonMonobehaviour<UFO>.Instance.Position - _localTransform.position);
+		Vector3 newDirection = Vector3.Reflect(SingletonMonobehaviour<UFO>.Instance.Velocity, (SingletonMonobehaviour<UFO>.Instance.Position - _localTransform.position).normalized);
 		SingletonMonobehaviour<UFO>.Instance.ChangeFlyDirection(newDirection, true, true);
 
 		if (Shake != null)

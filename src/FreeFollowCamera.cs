@@ -172,8 +172,6 @@ public class FreeFollowCamera : SingletonMonobehaviour<FreeFollowCamera> {
 		FollowDirect(FlyOverStart);
 		OverrideOrthographicSize(FlyOverOrthographicSize);
 
-		// _flyOverTime is never reset here, so a second fly-over ends at once unless it is cleared
-		// elsewhere.
 		while (_flyOverTime <= FlyOverDuration) {
 			_flyOverTime += Time.deltaTime;
 
@@ -181,6 +179,9 @@ public class FreeFollowCamera : SingletonMonobehaviour<FreeFollowCamera> {
 			FlyOverStart.position = Vector3.Lerp(startPos, ClampToGalaxy(_ufo.Position), FlyOverCurve.Evaluate(_flyOverTime / FlyOverDuration));
 			yield return null;
 		}
+		// Cleared at the end, so a later fly-over sweeps again while a skip made before it begins
+		// still ends it at once.
+		_flyOverTime = 0f;
 
 		if (OnFlyOverFinished != null) {
 			OnFlyOverFinished();

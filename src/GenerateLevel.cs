@@ -48,8 +48,8 @@ public class GenerateLevel : MonoBehaviour
         float radius = prefab.GetComponentInChildren<Atmosphere>().Radius;
 
         int planetsProcessed = 0;
-        // Retries until enough fit; if Box cannot hold NumberOfPlanets without overlap this loop
-        // never ends.
+        // Retries until enough fit, a frame a rejected try, so a Box that cannot hold
+        // NumberOfPlanets without overlap keeps trying without stopping the game.
         while (planetsProcessed < NumberOfPlanets)
         {
             Vector3 position = Vector3.zero;
@@ -71,6 +71,10 @@ public class GenerateLevel : MonoBehaviour
                 planets.Add(atmosphere);
 
                 planetsProcessed++;
+            }
+            else
+            {
+                yield return null;
             }
         }
 

@@ -122,7 +122,7 @@ public class IKMember : MonoBehaviour {
 				startAngle = pair.StartAngle;
 			} else
 			{
-				A = pair.Member0; B = pair.Member1; C = null;
+				A = pair.Member0; B = pair.Member1; C = this;
 				startAngle = pair.StartAngle;
 			}
 			
@@ -181,8 +181,7 @@ public class IKMember : MonoBehaviour {
 					float angleC = Mathf.PI - fixedOffset - angleB;
 					
 					
-					// C is not null here only when this member was reached from a pair member; the
-					// third case of the branch above leaves C null.
+					// C is this member, the joint, in every case of the branch above.
 					B.X = A.X + Mathf.Cos(abA) * c;
 					B.Y = A.Y + Mathf.Sin(abA) * c;
 					

@@ -244,8 +244,9 @@ public class Level : MonoBehaviour {
 	
 	/// <summary>
 	/// Replacing a bonus returns the old one to the parent's child list after clearing its links;
-	/// the new bonus gives its children after the first, and its own bonuses, to this level's
-	/// parent before becoming attached here.
+	/// the new bonus gives its children after the first (placed after this level), and its own
+	/// bonuses, to this level's parent before becoming attached here. A level without a parent
+	/// keeps none of them.
 	/// </summary>
 	public Level LeftBonus {
 		get {
@@ -253,25 +254,30 @@ public class Level : MonoBehaviour {
 		} set {
 			if (_leftBonus != null) {
 				_leftBonus.Reset ();
-				Parent.AddChildAsLast(_leftBonus);
+				if (Parent != null) {
+					Parent.AddChildAsLast(_leftBonus);
+				}
 			}
 
 			_leftBonus = value;
 
 			if (_leftBonus != null) {
-				// Loop stops at index 1, so the new bonus keeps its first child.
+				// Loop stops at index 1, so the new bonus keeps its first child; going backwards, each
+				// child is placed right after this level, so the moved children keep their order.
 				for (int i = _leftBonus.ChildLevels.Length-1; i > 0; i--) {
 					Level child = _leftBonus.ChildLevels[i];
 					_leftBonus.RemoveChild(child);
-					child.Parent = Parent;
+					if (Parent != null) {
+						Parent.AddChild(Index + 1, child);
+					}
 				}
 
 				if (_leftBonus.HasLeftBonus) {
-					_leftBonus.LeftBonus.Parent = Parent;
+					_leftBonus.Parent = Parent;
 					_leftBonus.LeftBonus = null;
 				}
 				if (_leftBonus.HasRightBonus) {
-					_leftBonus.RightBonus.Parent = Parent;
+					_leftBonus.Parent = Parent;
 					_leftBonus.RightBonus = null;
 				}
 
@@ -286,7 +292,9 @@ public class Level : MonoBehaviour {
 		} set {
 			if (_rightBonus != null) {
 				_rightBonus.Reset ();
-				Parent.AddChildAsLast(_rightBonus);
+				if (Parent != null) {
+					Parent.AddChildAsLast(_rightBonus);
+				}
 			}
 
 			_rightBonus = value;
@@ -295,15 +303,17 @@ public class Level : MonoBehaviour {
 				for (int i = _rightBonus.ChildLevels.Length-1; i > 0; i--) {
 					Level child = _rightBonus.ChildLevels[i];
 					_rightBonus.RemoveChild(child);
-					child.Parent = Parent;
+					if (Parent != null) {
+						Parent.AddChild(Index + 1, child);
+					}
 				}
 	
 				if (_rightBonus.HasLeftBonus) {
-					_rightBonus.LeftBonus.Parent = Parent;
+					_rightBonus.Parent = Parent;
 					_rightBonus.LeftBonus = null;
 				}
 				if (_rightBonus.HasRightBonus) {
-					_rightBonus.RightBonus.Parent = Parent;
+					_rightBonus.Parent = Parent;
 					_rightBonus.RightBonus = null;
 				}
 

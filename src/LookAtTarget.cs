@@ -19,9 +19,12 @@ public class LookAtTarget : MonoBehaviour {
 			return _target;
 		} set {
 			// Restarting time makes the curve blend from the previous target's position to the new
-			// one over ChangeTargetTime seconds.
+			// one over ChangeTargetTime seconds; a cleared target is no previous one, so the blend
+			// starts from the last real target.
 			time = 0.0f;
-			_previousTarget = _target;
+			if (_target != null) {
+				_previousTarget = _target;
+			}
 			_target = value;
 		}
 	}

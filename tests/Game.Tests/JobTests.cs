@@ -1,6 +1,7 @@
 // One test a job of JOBS.md, driven through the host's scenes and commands as a player would.
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Host;
 using Prime31;
 using UnityEngine;
@@ -117,9 +118,14 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				play.Do("call MainView OnPlayClicked", "wait 1", "call ModeView TimeAttackClicked", "frames 2");
+				play.Do("call MainView OnPlayClicked", "wait 1");
+				AudioSource music = Play.Find<AudioManager>().GetComponentsInChildren<AudioSource>().First(s => s.clip != null && s.clip.name == "MenuMusic");
+				play.Do("call ModeView TimeAttackClicked", "frames 2");
 				Assert.Equal("Loading", play.Player.Scene);
-				play.Do("wait 2");
+				// The menu music fades out on the way.
+				play.Do("wait 0.5");
+				Assert.InRange(music.volume, 0f, 0.2f);
+				play.Do("wait 1.5");
 				Assert.Equal("LevelSelect", play.Player.Scene);
 				Assert.Equal(GameMode.TimeAttack, SettingsManager.Instance.CurrentGameMode);
 				Assert.Contains("sprite GameModeSprite: ModeTimeAttack", play.Show());
@@ -278,10 +284,12 @@ namespace Game.Tests
 				Assert.Equal(-2500f, UFO.Instance.Position.y, 0);
 				play.Do("wait 1");
 				Assert.Contains("label Multiplier2x: x2", play.Show());
+				// The fluffy asteroid and then the bumper mirror the heading about the contact normal:
+				// from right to down-left, then to right again.
 				play.Do("wait 4");
-				Assert.True(UFO.Instance.Velocity.x < 0f && UFO.Instance.Velocity.y < 0f);
+				Assert.InRange(Heading(UFO.Instance.Velocity), -140f, -130f);
 				play.Do("wait 3.5");
-				Assert.True(UFO.Instance.Velocity.x > 0f);
+				Assert.InRange(Heading(UFO.Instance.Velocity), -5f, 5f);
 				// The bar rises while the energy planet refills it.
 				play.Do("hold", "wait 1");
 				Assert.True(view.EnergyLevel.sliderValue > 0.4f);
@@ -451,6 +459,14 @@ namespace Game.Tests
 				for (int i = 0; i < planets.Length; i++)
 					for (int j = i + 1; j < planets.Length; j++)
 						Assert.True(Vector3.Distance(planets[i].Center, planets[j].Center) >= 2 * planets[i].Radius);
+
+				// A box too small for the planets asked for: the game runs on while it keeps trying.
+				play.Do("load Level1RightBonus");
+				Play.Find<GenerateLevel>().NumberOfPlanets = 40;
+				Thread frames = new Thread(() => play.Do("wait 1")) { IsBackground = true };
+				frames.Start();
+				Assert.True(frames.Join(System.TimeSpan.FromSeconds(30)), "the game stopped while placing planets");
+				Assert.True(Object.FindObjectsOfType<Atmosphere>().Count(a => a.transform.root.name == "GeneratedPlanet(Clone)") > 4);
 			}
 		}
 
@@ -478,6 +494,11 @@ namespace Game.Tests
 				float bend = (Mathf.Atan2(toParent.y, toParent.x) - Mathf.Atan2(toChild.y, toChild.x)) * Mathf.Rad2Deg;
 				bend = (bend + 360f) % 360f;
 				Assert.InRange(bend, 90f - 0.5f, 270f + 0.5f);
+
+				// Dragged up by the middle member itself, the chain keeps that joint open a quarter turn.
+				play.Do("load IK", "wait 0.5", "mouse 340 560", "mousedown", "mouse 340 600", "mouse 340 650", "mouse 340 700", "mouseup");
+				members = Object.FindObjectsOfType<IKMember>().OrderBy(m => m.name).ToArray();
+				Assert.InRange(Vector3.Angle(members[0].transform.position - members[1].transform.position, members[2].transform.position - members[1].transform.position), 89.5f, 180f);
 			}
 		}
 
@@ -559,8 +580,30 @@ namespace Game.Tests
 				Assert.Equal(Vector3.right, Play.Find<ParalaxParticles>()._velocity, new VectorComparer());
 				Assert.Same(Play.Active("StartPlanet").transform.Find("Atmosphere"), Play.Find<MagnetLookAt>().Arm.Target);
 				Assert.False(Play.Active("Stripe0").GetComponent<Renderer>().enabled);
+
+				// Turned to a planet that cannot be looked at, then to one that can, the arm follows
+				// the new one: up and right, the nearest its limits allow to the planet ahead.
+				MagnetLookAt magnet = Play.Find<MagnetLookAt>();
+				Atmosphere second = Play.Active("SecondPlanet").transform.Find("Atmosphere").GetComponent<Atmosphere>();
+				second.CanBeLookedAt = false;
+				magnet.LookAt(second);
+				second.CanBeLookedAt = true;
+				magnet.LookAt(second);
+				play.Do("wait 1.5");
+				Assert.InRange(Vector3.Angle(magnet.Arm.transform.up, new Vector3(1f, 1f, 0f)), 0f, 2f);
+
+				// A second fly-over sweeps again before it reports its end.
+				int flyOvers = 0;
+				FreeFollowCamera.Instance.OnFlyOverFinished += () => flyOvers++;
+				FreeFollowCamera.Instance.BeginLevelFlyOver();
+				play.Do("wait 1");
+				Assert.Equal(0, flyOvers);
+				play.Do("wait 1.5");
+				Assert.Equal(1, flyOvers);
 			}
 		}
+
+		static float Heading(Vector3 velocity) { return Mathf.Atan2(velocity.y, velocity.x) * Mathf.Rad2Deg; }
 
 		class VectorComparer : System.Collections.Generic.IEqualityComparer<Vector3>
 		{

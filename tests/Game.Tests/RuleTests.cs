@@ -80,6 +80,30 @@ namespace Game.Tests
 				Assert.Same(third, first.Next);
 				Assert.Same(second, third.Next);
 				Assert.Equal("2", third.FullIndex);
+
+				// A new bonus keeps its first child and gives the others to this level's parent, right
+				// after this level, and its own bonus to the parent's end.
+				Level[] spare = comic.ChildLevels.Skip(4).Take(6).ToArray();
+				foreach (Level level in spare) level.Release();
+				spare[0].AddChild(0, spare[1]);
+				spare[0].AddChild(1, spare[2]);
+				spare[0].RightBonus = spare[3];
+				first.LeftBonus = spare[0];
+				Assert.Same(first, spare[0].Parent);
+				Assert.Equal(new[] { spare[1] }, spare[0].ChildLevels);
+				Assert.Same(spare[2], first.Next);
+				Assert.Same(spare[2], comic.ChildLevels[1]);
+				Assert.False(spare[0].HasRightBonus);
+				Assert.Same(spare[3], comic.ChildLevels.Last());
+
+				// On the root, a replaced bonus and, on Reset, the last one are let go.
+				comic.RightBonus = spare[4];
+				comic.RightBonus = spare[5];
+				Assert.Null(spare[4].Parent);
+				Assert.Same(comic, spare[5].Parent);
+				comic.Reset();
+				Assert.Null(spare[5].Parent);
+				Assert.False(comic.HasRightBonus);
 			}
 		}
 
@@ -206,6 +230,10 @@ namespace Game.Tests
 				fsm.SwitchState(Play.Find<MainState>() ?? Object.FindObjectsOfType<State>().First(s => s is MainState));
 				Assert.True(fsm.IsCurrentState<MainState>());
 				Assert.Null(Play.Active("OptionsView"));
+				// Reset in the start state keeps that state running.
+				fsm.Reset();
+				Assert.True(fsm.IsCurrentState<MainState>());
+				Assert.True(fsm.CurrentState.enabled);
 			}
 		}
 
