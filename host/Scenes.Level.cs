@@ -486,7 +486,7 @@ namespace Host
 			Rings(energy);
 			energy.Planet = Sprite(energyPlanet.transform, "EnergyPlanetSprite");
 			Trigger<PlanetBase>("EnergyPlanetCore", energyPlanet.transform, Vector3.zero, 100f);
-			energy.EnergyPerSecondReleased = 60f;
+			energy.EnergyPerSecond = 60f;
 			Exit(level, "Finish", new Vector3(hitBumper.x + 2200f, hitBumper.y, 0f), LevelType.Normal).GetComponent<BoxCollider>().size = new Vector3(100f, 3000f, 200f);
 
 			Planet<BouncePlanet>(level, "BouncePlanet", new Vector3(250f, -900f, 0f), 100f, 150f);

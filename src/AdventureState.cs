@@ -156,8 +156,8 @@ public class AdventureState : State
   }
   
   /// <summary>
-  /// Drives energy warnings; the decreasing flag marks that a drop from normal energy already
-  /// started.
+  /// Drives energy warnings; the decreasing flag marks that a drop already started, so its warning
+  /// plays once.
   /// </summary>
   public void OnEnergyChanged(float oldLevel, float newLevel)
   {
@@ -200,8 +200,8 @@ public class AdventureState : State
         {
           SingletonMonobehaviour<AudioManager>.Instance.StopEnergyFX();
           this.View.SetEnergyNormal();
-          this.decreasing = true;
         }
+        this.decreasing = true;
       }
     }
     else

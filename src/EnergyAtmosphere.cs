@@ -58,9 +58,8 @@ public class EnergyAtmosphere : AnimatedAtmosphere
 
         if (!Mathf.Approximately(energyUsed, EnergyToGive))
         {
-            // Uses EnergyPerSecondReleased; with 20 per second and 100 to give, a full drain takes
-            // 5 s.
-            float energyDelta = EnergyPerSecondReleased * Time.deltaTime;
+            // With 10 per second and 100 to give, a full drain takes 10 s.
+            float energyDelta = EnergyPerSecond * Time.deltaTime;
             SingletonMonobehaviour<EnergyManager>.Instance.Refill(energyDelta);
             // Clamping makes energyUsed reach EnergyToGive exactly, so the Approximately check
             // below matches.

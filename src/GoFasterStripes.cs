@@ -54,13 +54,15 @@ public class GoFasterStripes : SingletonMonobehaviour<GoFasterStripes> {
 			Stripes[i].Transform.localScale	=	Vector3.zero;
 		}
 		transform.localRotation	=	Quaternion.AngleAxis(_angle, Vector3.forward);
-		// Show and Hide do not stop each other's coroutines, so a quick toggle lets both write the
+		// Show and Hide stop each other's coroutines, so a quick toggle never lets both write the
 		// scale at once.
+		StopAllCoroutines();
 		StartCoroutine(ScaleUp());
 	}
 
 	public void Hide(){
 		_isShowing			=	false;
+		StopAllCoroutines();
 		StartCoroutine(ScaleDown());
 	}
 

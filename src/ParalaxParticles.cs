@@ -7,7 +7,7 @@ public class ParalaxParticles : MonoBehaviour
 {
     private ParticleSystem particlesSystem;
     /// <summary>
-    /// Only the first 200 particles are moved; any beyond the buffer are not.
+    /// Grows past 200 with the live particles, since setting them back drops any the buffer lacks.
     /// </summary>
     ParticleSystem.Particle[] particles = new ParticleSystem.Particle[200];
 
@@ -36,6 +36,10 @@ public class ParalaxParticles : MonoBehaviour
     void Update()
     {
         // With no ParticleSystem, particlesSystem stays null and this throws every frame.
+        if (particles.Length < particlesSystem.particleCount)
+        {
+            particles = new ParticleSystem.Particle[particlesSystem.particleCount];
+        }
         int count = particlesSystem.GetParticles(particles);
 
         for (int i = 0; i < count; i++)

@@ -36,11 +36,11 @@ public class Spaceship : SingletonMonobehaviour<Spaceship>
     }
 
     /// <summary>
-    /// OutOfEnergy coroutines are not stopped here, so after leaving that state the red light keeps
-    /// blinking.
+    /// Stops the OutOfEnergy fade and blink first, so they run only while that look is shown.
     /// </summary>
     public void Change(SpaceshipCodition condition)
     {
+        StopAllCoroutines();
         FlyingAnim.Stop();
         CrashSmokinParticles.Stop();
         CrashPoefParticles.Stop();
@@ -105,9 +105,9 @@ public class Spaceship : SingletonMonobehaviour<Spaceship>
         while (true)
         {
             time += Time.deltaTime;
-            // PingPong runs 0 to 0.2 and back, so the curve only sees 0..0.2 and the light never
-            // fully disappears.
-            var newColor = Color.Lerp(Color.white, Color.clear, ColorChangeCurve.Evaluate(Mathf.PingPong(time, loopTime)));
+            // PingPong runs 0 to 0.2 and back; divided by the loop time the curve sees 0..1, so the
+            // light fades out fully and back.
+            var newColor = Color.Lerp(Color.white, Color.clear, ColorChangeCurve.Evaluate(Mathf.PingPong(time, loopTime) / loopTime));
             RedLight.Color = newColor;
 
             yield return null;

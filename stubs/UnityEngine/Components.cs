@@ -283,6 +283,7 @@ namespace UnityEngine
 		public void Stop() { }
 		public void Stop(bool withChildren) { }
 		public void Clear() { _particles = new Particle[0]; }
+		public int particleCount { get { return _particles.Length; } }
 		public int GetParticles(Particle[] into)
 		{
 			int n = Math.Min(into.Length, _particles.Length);
