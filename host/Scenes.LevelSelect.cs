@@ -64,7 +64,7 @@ namespace Host
 			clip.SizeIsFullscreen = true;
 			UIStretchClipping stretch = stats.StatsGrid.gameObject.AddComponent<UIStretchClipping>();
 			stretch.Panel = stats.GridPanel;
-			stretch.style = UIStretch.Style.Both;
+			stretch.style = UIStretch.Style.BasedOnHeight;
 			stretch.relativeSize = new Vector2(0.8f, 0.8f);
 			stats.TotalHighscore = Label("StatsTotalHighscore", stats.transform, "");
 			stats.GameCenterButton = Label("StatsLeaderboardsButton", stats.transform, "LEADERBOARDS").gameObject;

@@ -25,8 +25,10 @@ public class CreditsScreenFlow : MonoBehaviour {
 	//---------------------------------------
 
 	void Start () {
-		// startY is read only once in Start, so the scroll always runs from the first position.
+		// startY is read only once in Start, so the scroll always runs from the first position;
+		// the progress OnEnable worked out before then, against no start, begins again at zero.
 		startY		= PanelToScroll.localPosition.y;
+		time		= 0f;
 		isScrolling = true;
 
 		SingletonMonobehaviour<AudioManager>.Instance.PlayMusic(CreditsMusic);
@@ -34,7 +36,7 @@ public class CreditsScreenFlow : MonoBehaviour {
 
 	void OnEnable() {
 		// Converts the current position back to scroll progress, e.g. halfway between start and
-		// end gives 0.5; before Start runs, startY is still zero.
+		// end gives 0.5; before Start runs, startY is still zero, and Start resets the progress.
 		time = (PanelToScroll.localPosition.y - startY) / (EndDistance - startY);
 	}
 

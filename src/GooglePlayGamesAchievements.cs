@@ -114,6 +114,11 @@ public class GooglePlayGamesAchievements : IPlatformAchievements
             _isLoggingIn = true;
             Social.localUser.Authenticate((bool success) =>
             {
+                // A login started again on resume makes two of these; only the first to finish
+                // answers.
+                if (!_isLoggingIn)
+                    return;
+
                 if (success)
                 {
                     // The callback fires only after the achievements load, so
@@ -180,9 +185,9 @@ public class GooglePlayGamesAchievements : IPlatformAchievements
     {
         if (Social.localUser.authenticated)
         {
-            // Until LoadAchievements returns, _achievements is null even when authenticated, and
-            // this loop would throw.
-            for (int i = 0; i < _achievements.Length; i++)
+            // Until LoadAchievements returns, _achievements is null even when authenticated: the
+            // loop is skipped and the progress is still reported below.
+            for (int i = 0; _achievements != null && i < _achievements.Length; i++)
             {
                 IAchievement ach = _achievements[i];
                 if (ach.id == GetAchievementId(achievement))

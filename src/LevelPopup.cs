@@ -65,8 +65,9 @@ public class LevelPopup : MonoBehaviour
 		if (isOpen)
 		{
 			StopAllCoroutines();
-			// When already open, the new content waits for the current tween time so the swap
-			// happens after it closes.
+			// When already open, the popup closes and the new content waits for the current tween
+			// time so the swap happens after it closes.
+			Tween.Play(false);
 			StartCoroutine(DoShow(button.PopUpPosition, levelButton, Tween.duration * Tween.tweenFactor));
 		}
 		else

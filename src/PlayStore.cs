@@ -20,11 +20,12 @@ public class PlayStore : IPlatformSpecific
         if (callbacks.ContainsKey(buttonText))
         {
             var action = callbacks[buttonText];
+            // Cleared before the callback runs, so a popup that it opens keeps its own callbacks.
+            callbacks.Clear();
             if(action != null)
             {
                 action();
             }
-            callbacks.Clear();
         }
 
         // This runs even when no entry matches, so each popup handles exactly one click.
@@ -116,7 +117,7 @@ public class PlayStore : IPlatformSpecific
 
     /// <summary>
     /// Creates JNI objects, so it only works on an Android player; SupportedInputTypes calls it on
-    /// every read.
+    /// every read, and it disposes of them.
     /// </summary>
     private bool IsAndroidTV()
     {
@@ -133,6 +134,13 @@ public class PlayStore : IPlatformSpecific
 
         AndroidJavaClass configType = new AndroidJavaClass("android.content.res.Configuration");
         int tvModeStatic = configType.GetStatic<int>("UI_MODE_TYPE_TELEVISION");
+        // Each read makes these wrappers anew, so each read releases them.
+        unityPlayer.Dispose();
+        currentActivity.Dispose();
+        contextType.Dispose();
+        uiModeService.Dispose();
+        currentModeType.Dispose();
+        configType.Dispose();
         if (tvModeStatic == currentMode)
         {
             Debug.Log("This is an AndroidTV device");

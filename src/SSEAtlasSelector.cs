@@ -25,7 +25,7 @@ public class SSEAtlasSelector : MonoBehaviour
 	{
 		for(int i = 0; i < Materials.Length; i++)
 		{
-			Resources.UnloadAsset(Materials[i]);
+			Resources.UnloadAsset(Materials[i].mainTexture);
 		}
 	}
 }

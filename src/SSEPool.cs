@@ -98,7 +98,14 @@ public class SSEPool : SSESingletonMonobehaviour<SSEPool>
 						}
 					}
 				}
-			}            
+			}
+			
+			// An entry left without owners takes its mesh and itself along.
+			if(Pool[i].Owners.Count == 0)
+			{
+				Destroy(Pool[i].Mesh);
+				Destroy(Pool[i]);
+			}
 		}
 		
 		// Drops entries without owners from the list.

@@ -35,6 +35,8 @@ public class StatsWindow : MonoBehaviour
 	
 	public void Open()
 	{		
+		// A close's pending hide of the button is dropped.
+		StopAllCoroutines();
 		for (int i = 0; i < TweensToPlayOnOpen.Length; i++)
 		{
 			TweensToPlayOnOpen[i].Play(true);

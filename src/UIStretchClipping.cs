@@ -36,7 +36,7 @@ public class UIStretchClipping : MonoBehaviour
 		Vector2 pos = new Vector2(0, 0);
 		// Puts the object at the top edge of the camera's pixel rect, shifted by the vertical
 		// offset converted from virtual to screen pixels by dividing by pixelSizeAdjustment.
-		pos.y = uiCamera.pixelRect.yMax + (absoluteOffset.y * (1f / mRoot.pixelSizeAdjustment));
+		pos.y = uiCamera.pixelRect.yMax + (absoluteOffset.y * (1f / ((mRoot != null) ? mRoot.pixelSizeAdjustment : 1f)));
 		pos.y = Mathf.RoundToInt(pos.y);
 
 		Vector3 relativePos = uiCamera.ScreenToWorldPoint(new Vector3(pos.x, pos.y));
@@ -76,8 +76,8 @@ public class UIStretchClipping : MonoBehaviour
 		// Size adjustment
 		if (style == UIStretch.Style.BasedOnHeight)
 		{
-			// BasedOnHeight sets both axes from the adjusted size, the same as Both does.
-			clipRange.z = relativeSize.x * w;
+			// BasedOnHeight sets both axes from the adjusted height.
+			clipRange.z = relativeSize.x * h;
 			clipRange.w = relativeSize.y * h;
 		}
 		else

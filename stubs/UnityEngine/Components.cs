@@ -369,6 +369,8 @@ namespace UnityEngine
 		public AndroidJavaObject(string name) { _name = name; }
 		public T GetStatic<T>(string field) { return Answer<T>(field); }
 		public T Call<T>(string method, params object[] args) { return Answer<T>(method); }
+		// No Java side here: nothing to release.
+		public void Dispose() { }
 		T Answer<T>(string member)
 		{
 			if (typeof(T) == typeof(int))

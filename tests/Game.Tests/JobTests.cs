@@ -364,9 +364,13 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				play.Do("call MainView OnGCClicked", "call MainView OnOptionsClicked", "wait 1", "call OptionsView CreditsClicked", "wait 1");
+				play.Do("call MainView OnGCClicked", "call MainView OnOptionsClicked", "wait 1", "call OptionsView CreditsClicked");
+				for (int frame = 0; frame < 600 && play.Player.Scene != "Credits"; frame++) play.Do("frames 1");
 				Assert.Contains("label CreditsTitle: CREDITS", play.Show());
-				play.Do("wait 5");
+				// The scroll runs from where the panel starts and ends after its duration.
+				play.Do("wait 2");
+				Assert.Equal(350f, Play.Active("CreditsPanel").transform.localPosition.y, 0);
+				play.Do("wait 2.1");
 				Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.Instance.Progress[GPGSIds.achievement_play_the_initial_short_credits]);
 				play.Do("wait 3");
 				Assert.Equal("Menu", play.Player.Scene);
@@ -531,7 +535,7 @@ namespace Game.Tests
 				Assert.Equal(640, Play.Active("PopupName").GetComponent<UILabel>().lineWidth);
 				UIPanel grid = Play.Active("StatsGrid").GetComponent<UIPanel>();
 				Assert.Equal(UIDrawCall.Clipping.SoftClip, grid.clipping);
-				Assert.Equal(new Vector2(1024f, 576f), new Vector2(grid.clipRange.z, grid.clipRange.w));
+				Assert.Equal(new Vector2(576f, 576f), new Vector2(grid.clipRange.z, grid.clipRange.w));
 				Assert.Equal(0f, Play.Find<LevelLock>().LockTop.alpha);
 				Assert.NotNull(Play.Active("TouchHint"));
 				Assert.Null(Play.Active("KeyHint"));
