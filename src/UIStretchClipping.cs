@@ -49,7 +49,7 @@ public class UIStretchClipping : MonoBehaviour
 	void Update()
 	{
 		// Nothing to stretch unless a style is set and the panel actually clips.
-		if (style == UIStretch.Style.None || Panel == null || Panel.clipping == UIPanel.ClippingStyle.None)
+		if (style == UIStretch.Style.None || Panel == null || Panel.clipping == UIDrawCall.Clipping.None)
 			return;
 
 		Rect rect;

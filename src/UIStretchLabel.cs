@@ -38,7 +38,7 @@ public class UIStretchLabel : MonoBehaviour
 			rect = new Rect();
 			if (panelContainer != null)
 			{
-				if (panelContainer.clipping == UIPanel.ClippingStyle.None)
+				if (panelContainer.clipping == UIDrawCall.Clipping.None)
 				{
 					// Half the screen size in virtual pixels, giving a rect centred on the origin.
 					// Without a UIRoot it falls back to half the raw screen size.

@@ -55,11 +55,6 @@ public class UIDrawCall : MonoBehaviour
 
 public class UIPanel : MonoBehaviour
 {
-	public static class ClippingStyle
-	{
-		public const UIDrawCall.Clipping None = UIDrawCall.Clipping.None;
-	}
-
 	public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
 	public Vector4 clipRange;
 }
