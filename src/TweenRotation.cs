@@ -4,7 +4,7 @@ using UnityEngine;
 /// Tweens a transform's local rotation by lerping Euler angles, so a path across the 0/360 seam
 /// takes the long way round.
 /// </summary>
-public class RotationTweener : UITweener
+public class TweenRotation : UITweener
 {
   public Vector3 from;
   public Vector3 to;
@@ -39,9 +39,9 @@ public class RotationTweener : UITweener
     this.cachedTransform.localEulerAngles = Vector3.Lerp(this.from, this.to, factor);
   }
   
-  public static RotationTweener Begin(GameObject go, float duration, Quaternion rot)
+  public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
   {
-    RotationTweener tweenRotation = UITweener.Begin<RotationTweener>(go, duration);
+    TweenRotation tweenRotation = UITweener.Begin<TweenRotation>(go, duration);
     tweenRotation.from = tweenRotation.rotation.eulerAngles;
     tweenRotation.to = rot.eulerAngles;
     // A zero or negative duration jumps straight to the end pose and disables the tween so it
