@@ -12,7 +12,7 @@ public class AdventureStartState : State
   private void Start()
   {
     // Keeps the screen awake during play.
-    Screen.sleepTimeout = -1;
+    Screen.sleepTimeout = SleepTimeout.NeverSleep;
     SingletonMonobehaviour<ScoreManager>.Instance.Reset();
     this.UfoFlyingInAnimation = ((Component) SingletonMonobehaviour<UFO>.Instance).GetComponentInChildren<Animation>();
     // Started by name so Update can stop it when the intro is skipped.

@@ -94,7 +94,7 @@ public class FingerTutorial : MonoBehaviour
 			// set.
 			if (!wasInAtmosphereLastFrame && isInAtmosphere)
 			{
-				ChangeSpeed(0.05f);
+				ChangeSpeed(SlowTimeScale);
 				ShowTutorial();
 			}
 			// Holding the button inside an atmosphere restores normal speed unless the UFO is

@@ -46,8 +46,7 @@ public class GoFasterStripes : SingletonMonobehaviour<GoFasterStripes> {
 		_isShowing			=	true;
 		_speed				=	speed;
 		_direction			=	direction.normalized;
-		// The constant converts radians to degrees.
-		_angle				=	MathUtilities.GetAngle(Vector2.right, _direction) * 57.29578f;
+		_angle				=	MathUtilities.GetAngle(Vector2.right, _direction) * Mathf.Rad2Deg;
 		for(int i = 0, max = Stripes.Length; i < max; ++i){
 			Stripes[i].Renderer.enabled	=	true;
 			// Stripes start at zero scale so ScaleUp grows them from nothing.

@@ -6,9 +6,8 @@ public class MainView : GUIView
 
 	void Start ()
     {        
-        // A sleepTimeout of -1 is Unity's SleepTimeout.NeverSleep, which keeps the screen on while
-        // the game runs.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen on while the game runs.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
 	public void OnPlayClicked()

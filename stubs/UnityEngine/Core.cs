@@ -159,6 +159,11 @@ namespace UnityEngine
 		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
 	}
 
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, WebGLPlayer }
 
 	public static class Application
