@@ -55,10 +55,10 @@ public class AdventureFinishedState : State
       SingletonMonobehaviour<AchievementManager>.Instance.SubmitScore(LeaderboardId.all_time_score, highScoreAllLevels);
       string msg = "Adventure Level Completed";
       Dictionary<string, object> data = new Dictionary<string, object>();
-      data.Add("Level", (object) SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.FullIndex);
-      data.Add("Highscore", (object) highscore);
-      data.Add("Orbs Progress", (object) num1);
-      data.Add("Platform", (object) Multiplatform.Current.Store);
+      data.Add("Level", SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.FullIndex);
+      data.Add("Highscore", highscore);
+      data.Add("Orbs Progress", num1);
+      data.Add("Platform", Multiplatform.Current.Store);
       RejectedAnalytics.CustomEvent(msg, data);
     }
     // The view opens for every previous state, while scoring runs only after AdventureState.
@@ -69,7 +69,7 @@ public class AdventureFinishedState : State
   private IEnumerator PlayerMusicIn(float seconds)
   {
 
-    yield return (object) new WaitForSeconds(seconds);
+    yield return new WaitForSeconds(seconds);
     
     SingletonMonobehaviour<AudioManager>.Instance.PlayMusic(this.FinishMusic);
   }

@@ -14,7 +14,7 @@ public class AdventureStartState : State
     // Keeps the screen awake during play.
     Screen.sleepTimeout = SleepTimeout.NeverSleep;
     SingletonMonobehaviour<ScoreManager>.Instance.Reset();
-    this.UfoFlyingInAnimation = ((Component) SingletonMonobehaviour<UFO>.Instance).GetComponentInChildren<Animation>();
+    this.UfoFlyingInAnimation = SingletonMonobehaviour<UFO>.Instance.GetComponentInChildren<Animation>();
     // Started by name so Update can stop it when the intro is skipped.
     this.StartCoroutine("WaitAndActiveUfo");
   }
@@ -25,13 +25,13 @@ public class AdventureStartState : State
   private IEnumerator WaitAndActiveUfo()
   {
 
-    yield return (object) new WaitForEndOfFrame();
+    yield return new WaitForEndOfFrame();
     
-    yield return (object) new WaitForEndOfFrame();
+    yield return new WaitForEndOfFrame();
     
-    yield return (object) new WaitForEndOfFrame();
+    yield return new WaitForEndOfFrame();
     
-    ((Component) SingletonMonobehaviour<UFO>.Instance).gameObject.SetActive(false);
+    SingletonMonobehaviour<UFO>.Instance.gameObject.SetActive(false);
   }
   
   public override void Init()
@@ -41,13 +41,13 @@ public class AdventureStartState : State
     
     this._camera = SingletonMonobehaviour<FreeFollowCamera>.Instance;
     // Unsubscribed in Leave so a reloaded state doesn't receive a stale callback.
-    this._camera.OnFlyOverFinished += new System.Action(this.OnCameraFlyOverDone);
+    this._camera.OnFlyOverFinished += this.OnCameraFlyOverDone;
     this.ufoFlyingInTime = 0.0f;
     // Level music starts only if nothing is already playing, so music carried in from earlier
     // keeps going.
     if (SingletonMonobehaviour<AudioManager>.Instance.IsPlayingMusic)
       return;
-    SingletonMonobehaviour<AudioManager>.Instance.PlayMusic(SingletonMonobehaviour<LevelSettings>.Instance.MusicClip, (float) SingletonMonobehaviour<LevelSettings>.Instance.MusicStartPositionInSeconds);
+    SingletonMonobehaviour<AudioManager>.Instance.PlayMusic(SingletonMonobehaviour<LevelSettings>.Instance.MusicClip, SingletonMonobehaviour<LevelSettings>.Instance.MusicStartPositionInSeconds);
   }
   
   private void Update()
@@ -83,28 +83,28 @@ public class AdventureStartState : State
   private IEnumerator DoUfoFlyingIn()
   {
 
-    ((Component) SingletonMonobehaviour<UFO>.Instance).gameObject.SetActive(true);
+    SingletonMonobehaviour<UFO>.Instance.gameObject.SetActive(true);
     
     this.UfoFlyingInAnimation.Play();
     this._camera.UnFollow();
-    this._camera.Follow(((Component) SingletonMonobehaviour<UFO>.Instance).transform, true);
+    this._camera.Follow(SingletonMonobehaviour<UFO>.Instance.transform, true);
     this._camera.OverrideOrthographicSize(this._camera.MinSize, 0.4f);
     SingletonMonobehaviour<AudioManager>.Instance.PlayFX(this.UfoFlyInSound);
     float length = this.UfoFlyingInAnimation.clip.length;
     // Time is counted manually rather than by waiting on the clip, so a skip can end the loop by
     // raising ufoFlyingInTime.
-    while ((double) this.ufoFlyingInTime < (double) length)
+    while (this.ufoFlyingInTime < length)
     {
       this.ufoFlyingInTime += Time.deltaTime;
-      yield return (object) null;
+      yield return null;
     }
 
     this._camera.RestoreOrthographicSize();
     SingletonMonobehaviour<Character>.Instance.Change(Mood.Idle);
     // The clip is sampled at its last frame before stopping, so the UFO rests at the end pose even
     // after a skip.
-    this.UfoFlyingInAnimation[((Object) this.UfoFlyingInAnimation.clip).name].enabled = true;
-    this.UfoFlyingInAnimation[((Object) this.UfoFlyingInAnimation.clip).name].time = this.UfoFlyingInAnimation.clip.length;
+    this.UfoFlyingInAnimation[this.UfoFlyingInAnimation.clip.name].enabled = true;
+    this.UfoFlyingInAnimation[this.UfoFlyingInAnimation.clip.name].time = this.UfoFlyingInAnimation.clip.length;
     this.UfoFlyingInAnimation.Sample();
     this.UfoFlyingInAnimation.Stop();
     // Unknown modes fall back to AdventureState.
@@ -122,7 +122,7 @@ public class AdventureStartState : State
   
   public override void Leave(State newState)
   {
-    this._camera.OnFlyOverFinished -= new System.Action(this.OnCameraFlyOverDone);
+    this._camera.OnFlyOverFinished -= this.OnCameraFlyOverDone;
     this.View.Close(newState);
     base.Leave(newState);
   }

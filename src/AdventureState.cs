@@ -27,10 +27,10 @@ public class AdventureState : State
   private void OnDestroy()
   {
     // Removes ScoreManager handlers added in Enter, so a destroyed state isn't called.
-    this._scoreManager.ScoreChanged -= new System.Action<int>(this.OnScoreChanged);
-    this._scoreManager.MultiplierAdded -= new System.Action<int>(this.OnMultiplierAdded);
-    this._scoreManager.MultiplierRemoved -= new System.Action<int>(this.OnMultiplierRemoved);
-    this._scoreManager.OrbAdded -= new System.Action<CollectablePickup>(this.OnOrbAdded);
+    this._scoreManager.ScoreChanged -= this.OnScoreChanged;
+    this._scoreManager.MultiplierAdded -= this.OnMultiplierAdded;
+    this._scoreManager.MultiplierRemoved -= this.OnMultiplierRemoved;
+    this._scoreManager.OrbAdded -= this.OnOrbAdded;
   }
   
   private void OnApplicationPause(bool state)
@@ -48,13 +48,13 @@ public class AdventureState : State
     // add handlers twice.
     if (oldState is AdventureStartState)
     {
-      SingletonMonobehaviour<ScoreManager>.Instance.ScoreChanged += new System.Action<int>(this.OnScoreChanged);
-      SingletonMonobehaviour<ScoreManager>.Instance.MultiplierAdded += new System.Action<int>(this.OnMultiplierAdded);
-      SingletonMonobehaviour<ScoreManager>.Instance.MultiplierRemoved += new System.Action<int>(this.OnMultiplierRemoved);
-      SingletonMonobehaviour<ScoreManager>.Instance.OrbAdded += new System.Action<CollectablePickup>(this.OnOrbAdded);
+      SingletonMonobehaviour<ScoreManager>.Instance.ScoreChanged += this.OnScoreChanged;
+      SingletonMonobehaviour<ScoreManager>.Instance.MultiplierAdded += this.OnMultiplierAdded;
+      SingletonMonobehaviour<ScoreManager>.Instance.MultiplierRemoved += this.OnMultiplierRemoved;
+      SingletonMonobehaviour<ScoreManager>.Instance.OrbAdded += this.OnOrbAdded;
       Finish[] objectsOfType = Object.FindObjectsOfType(typeof (Finish)) as Finish[];
       for (int index = 0; index < objectsOfType.Length; ++index)
-        objectsOfType[index].FinishedCrossed += new System.Action<Finish>(this.OnFinishCrossed);
+        objectsOfType[index].FinishedCrossed += this.OnFinishCrossed;
       this._currentLevel.HasBeenPlayed = true;
       this.View.SetHighScoreText(this._currentLevel.Highscore);
       this.View.SetScoreText("0");
@@ -75,7 +75,7 @@ public class AdventureState : State
   
   private void OnFinishCrossed(Finish finish)
   {
-    Level level1 = (Level) null;
+    Level level1 = null;
     switch (finish.FinishType)
     {
       case LevelType.Normal:
@@ -93,14 +93,14 @@ public class AdventureState : State
         break;
     }
     // The last level may have no Next, so the unlock is skipped when null.
-    if ((Object) level1 != (Object) null)
+    if (level1 != null)
     {
       level1.HasBeenUnlocked = true;
       SingletonMonobehaviour<LevelSelectManager>.Instance.LastUnlockedLevel = level1;
     }
     if (SingletonMonobehaviour<GoFasterStripes>.Instance.IsShowing)
       SingletonMonobehaviour<GoFasterStripes>.Instance.Hide();
-    ((Component) SingletonMonobehaviour<UFO>.Instance).GetComponent<Collider>().enabled = false;
+    SingletonMonobehaviour<UFO>.Instance.GetComponent<Collider>().enabled = false;
     SingletonMonobehaviour<FreeFollowCamera>.Instance.Follow(finish.LocalTransform);
     this.StartCoroutine(this.ShowScoreGUI());
   }
@@ -109,7 +109,7 @@ public class AdventureState : State
   {
 
     // Switching is delayed to end of frame instead of from inside the finish event.
-    yield return (object) new WaitForEndOfFrame();
+    yield return new WaitForEndOfFrame();
     
     this._fsm.SwitchState<AdventureFinishedState>();
   }
@@ -117,7 +117,7 @@ public class AdventureState : State
   private IEnumerator WaitAndUnlockUFO()
   {
 
-    yield return (object) new WaitForSeconds(0.5f);
+    yield return new WaitForSeconds(0.5f);
     
     SingletonMonobehaviour<UFO>.Instance.IsLocked = false;
   }
@@ -161,7 +161,7 @@ public class AdventureState : State
   /// </summary>
   public void OnEnergyChanged(float oldLevel, float newLevel)
   {
-    if ((double) oldLevel < (double) newLevel)
+    if (oldLevel < newLevel)
     {
       // A rise only switches to charging once, after a decrease.
       if (this.decreasing)
@@ -171,27 +171,27 @@ public class AdventureState : State
         this.decreasing = false;
       }
     }
-    else if ((double) oldLevel > (double) newLevel)
+    else if (oldLevel > newLevel)
     {
       // Strict comparisons: a value exactly on a threshold doesn't count as crossing it.
-      if ((double) oldLevel > (double) this.EnergyLowThreshold && (double) newLevel < (double) this.EnergyLowThreshold)
+      if (oldLevel > this.EnergyLowThreshold && newLevel < this.EnergyLowThreshold)
       {
         this.View.SetEnergyLow();
         SingletonMonobehaviour<AudioManager>.Instance.PlayEnergyFX(this.EnergyLowSound, this.energyVolume);
       }
-      else if ((double) oldLevel > (double) this.EnergyCriticalThreshold && (double) newLevel < (double) this.EnergyCriticalThreshold)
+      else if (oldLevel > this.EnergyCriticalThreshold && newLevel < this.EnergyCriticalThreshold)
       {
         SingletonMonobehaviour<AudioManager>.Instance.PlayEnergyFX(this.EnergyCriticalSound, this.energyVolume);
         this.View.SetEnergyCritical();
       }
       else if (!this.decreasing)
       {
-        if ((double) newLevel < (double) this.EnergyCriticalThreshold)
+        if (newLevel < this.EnergyCriticalThreshold)
         {
           SingletonMonobehaviour<AudioManager>.Instance.PlayEnergyFX(this.EnergyCriticalSound, this.energyVolume);
           this.View.SetEnergyCritical();
         }
-        else if ((double) newLevel < (double) this.EnergyLowThreshold)
+        else if (newLevel < this.EnergyLowThreshold)
         {
           SingletonMonobehaviour<AudioManager>.Instance.PlayEnergyFX(this.EnergyLowSound, this.energyVolume);
           this.View.SetEnergyLow();
@@ -209,9 +209,9 @@ public class AdventureState : State
       this.View.SetEnergyNormal();
       if (!this.decreasing)
         SingletonMonobehaviour<AudioManager>.Instance.StopEnergyFX();
-      if ((double) newLevel < (double) this.EnergyCriticalThreshold)
+      if (newLevel < this.EnergyCriticalThreshold)
         this.View.SetEnergyCritical();
-      else if ((double) newLevel < (double) this.EnergyLowThreshold)
+      else if (newLevel < this.EnergyLowThreshold)
         this.View.SetEnergyLow();
     }
     // The bar level is always updated, whatever branch ran.

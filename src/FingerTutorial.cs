@@ -41,7 +41,7 @@ public class FingerTutorial : MonoBehaviour
 		// are subscribed.
 		if (SingletonMonobehaviour<SettingsManager>.Instance.CurrentGameMode == GameMode.TimeAttack)
 		{
-			base.transform.root.gameObject.SetActive(false);
+			transform.root.gameObject.SetActive(false);
 			return;
 		}
 		_fsm = Object.FindObjectOfType<FiniteStateMachine>();

@@ -52,18 +52,18 @@ public class FocusOnLastLevel : MonoBehaviour
 					// Positions are negated because the panel moves opposite to the content to
 					// bring it under the view; the move starts at the previous level and ends on
 					// the focus level.
-					Move(-previousPosition - base.transform.position, -focusPosition - base.transform.position);
+					Move(-previousPosition - transform.position, -focusPosition - transform.position);
 				}
 			}
 			else if (SingletonMonobehaviour<LevelSelectManager>.Instance.LastPlayedAdventureLevel != null)
 			{
-				Vector3 lastPlayedOffset = -LevelToButton(SingletonMonobehaviour<LevelSelectManager>.Instance.LastPlayedAdventureLevel).transform.position - base.transform.position;
+				Vector3 lastPlayedOffset = -LevelToButton(SingletonMonobehaviour<LevelSelectManager>.Instance.LastPlayedAdventureLevel).transform.position - transform.position;
 				Move(lastPlayedOffset, lastPlayedOffset);
 			}
 		}
 		else if (SingletonMonobehaviour<SettingsManager>.Instance.CurrentGameMode == GameMode.TimeAttack && SingletonMonobehaviour<LevelSelectManager>.Instance.LastPlayedTimeAttackLevel != null)
 		{
-			Vector3 lastPlayedOffset = -LevelToButton(SingletonMonobehaviour<LevelSelectManager>.Instance.LastPlayedTimeAttackLevel).transform.position - base.transform.position;
+			Vector3 lastPlayedOffset = -LevelToButton(SingletonMonobehaviour<LevelSelectManager>.Instance.LastPlayedTimeAttackLevel).transform.position - transform.position;
 			Move(lastPlayedOffset, lastPlayedOffset);
 		}
 	}

@@ -34,7 +34,7 @@ public class LevelPopup : MonoBehaviour
 
 	private void Awake()
 	{
-		localTransform = base.transform;
+		localTransform = transform;
 		Hide();
 	}
 
@@ -80,7 +80,7 @@ public class LevelPopup : MonoBehaviour
 	public void Hide()
 	{
 		StopAllCoroutines();
-		if (base.gameObject.activeInHierarchy)
+		if (gameObject.activeInHierarchy)
 		{
 			StartCoroutine(DoHide());
 		}

@@ -16,12 +16,12 @@ public class LevelSelectState : State
     // Reuses the star background if a previous scene left one alive; otherwise creates one and
     // keeps it across loads.
     this._background = GameObject.Find("GUICameraParticleStars");
-    if (!((Object) this._background == (Object) null))
+    if (this._background != null)
       return;
-    this._background = Object.Instantiate<GameObject>(this.BackgroundPrefab);
+    this._background = Object.Instantiate(this.BackgroundPrefab);
     // Renamed to drop the clone suffix, so GameObject.Find by this name can find it again.
     this._background.name = this.BackgroundPrefab.name;
-    Object.DontDestroyOnLoad((Object) this._background);
+    Object.DontDestroyOnLoad(this._background);
   }
   
   public override void Enter(State oldState)
@@ -30,7 +30,7 @@ public class LevelSelectState : State
     this.View.Open(oldState);
     // Asks for a review every time level selection opens.
     SingletonMonobehaviour<SocialManager>.Instance.AskForReview();
-    SingletonMonobehaviour<AudioManager>.Instance.PlayMusic(this.LevelSelectMusic, (float) this.StartPlayAtSeconds);
+    SingletonMonobehaviour<AudioManager>.Instance.PlayMusic(this.LevelSelectMusic, this.StartPlayAtSeconds);
   }
   
   public override void Leave(State newState)
@@ -63,9 +63,9 @@ public class LevelSelectState : State
     }
     string msg = "Play level";
     Dictionary<string, object> data = new Dictionary<string, object>();
-    data.Add("Level", (object) l.FullIndex);
-    data.Add("Mode", (object) SingletonMonobehaviour<SettingsManager>.Instance.CurrentGameMode);
-    data.Add("Platform", (object) Multiplatform.Current.Store);
+    data.Add("Level", l.FullIndex);
+    data.Add("Mode", SingletonMonobehaviour<SettingsManager>.Instance.CurrentGameMode);
+    data.Add("Platform", Multiplatform.Current.Store);
     RejectedAnalytics.CustomEvent(msg, data);
     // The view is closed with the current state as target, since no state switch happens here.
     this.View.Close(this._fsm.CurrentState);

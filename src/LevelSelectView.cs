@@ -26,7 +26,7 @@ public class LevelSelectView : GUIView
 
     public override void Init()
     {
-        this._localGO = base.gameObject;
+        this._localGO = gameObject;
         this.focus = FindObjectOfType(typeof(FocusOnLastLevel)) as FocusOnLastLevel;
     }
 

@@ -130,7 +130,7 @@ public class MainState : State
     SingletonMonobehaviour<AudioManager>.Instance.PlayFX(this.SwitchMenu);
     tween.Play(forward);
     // Waits only the tween's duration, so its delay is not included.
-    yield return (object) new WaitForSeconds(tween.duration);
+    yield return new WaitForSeconds(tween.duration);
     // Switches by name, so the string must match the state's registered name.
     this._fsm.SwitchState(state);
   }

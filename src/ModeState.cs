@@ -26,11 +26,11 @@ public class ModeState : State
     // Shares the star background with LevelSelectState by name; only one copy is made and kept
     // across loads.
     this._background = GameObject.Find("GUICameraParticleStars");
-    if (!((Object) this._background == (Object) null))
+    if (this._background != null)
       return;
-    this._background = Object.Instantiate<GameObject>(this.BackgroundPrefab);
+    this._background = Object.Instantiate(this.BackgroundPrefab);
     this._background.name = this.BackgroundPrefab.name;
-    Object.DontDestroyOnLoad((Object) this._background);
+    Object.DontDestroyOnLoad(this._background);
   }
   
   public override void Enter(State oldState)
@@ -80,14 +80,14 @@ public class ModeState : State
   {
     SingletonMonobehaviour<AudioManager>.Instance.PlayFX(this.SwitchMenu);
     this.MoveToRight.Play(false);
-    yield return (object) new WaitForSeconds(this.MoveToRight.duration);
+    yield return new WaitForSeconds(this.MoveToRight.duration);
     this._fsm.SwitchState<MainState>();
   }
   
   private void DestroyBackground()
   {
-    if (!((Object) this._background != (Object) null))
+    if (this._background == null)
       return;
-    Object.Destroy((Object) this._background);
+    Object.Destroy(this._background);
   }
 }

@@ -27,8 +27,8 @@ public class OrbCollectedAnimation : MonoBehaviour
 
 	private void Start()
 	{
-		_localTransform = base.transform;
-		_localGO = base.gameObject;
+		_localTransform = transform;
+		_localGO = gameObject;
 		Reset();
 	}
 

@@ -31,7 +31,7 @@ public class PinchZoom : MonoBehaviour
 	{
 		if (TransformToScale == null)
 		{
-			TransformToScale = base.transform;
+			TransformToScale = transform;
 		}
 	}
 

@@ -35,21 +35,21 @@ public class SetPanelClipping : MonoBehaviour
   
   private void UpdateClipping()
   {
-    if ((Object) this.Panel == (Object) null)
-      this.Panel = (UIPanel) this.GetComponent<UIPanel>();
+    if (this.Panel == null)
+      this.Panel = this.GetComponent<UIPanel>();
     this.Panel.clipping = this.Clipping;
     Vector2 size = this.Size;
     if (this.SizeIsFullscreen)
     {
       // Fullscreen width comes from height times aspect, e.g. 768 high at aspect 1.5 gives 1152
       // wide.
-      size.y = (float) UIRoot.list[0].activeHeight;
+      size.y = UIRoot.list[0].activeHeight;
       size.x = size.y * UICamera.mainCamera.aspect;
     }
     Vector4 clipRange = Vector4.zero;
-    if ((double) size.x < 0.0)
+    if (size.x < 0f)
       size.x = 0.0f;
-    if ((double) size.y < 0.0)
+    if (size.y < 0f)
       size.y = 0.0f;
     // The existing clip centre is kept; Center is never applied here.
     clipRange.x = this.Panel.clipRange.x;

@@ -9,7 +9,7 @@ public class SplashScreenFlow : MonoBehaviour
   private void Start()
   {
     // Background survives the scene load so it stays visible while the menu loads.
-    Object.DontDestroyOnLoad((Object) this.Background);
+    Object.DontDestroyOnLoad(this.Background);
     UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
   }
 }

@@ -14,7 +14,7 @@ public class TweenRotation : UITweener
   {
     get
     {
-      if (this.mTrans == (UnityEngine.Object) null)
+      if (this.mTrans == null)
         this.mTrans = this.transform;
       return this.mTrans;
     }
@@ -46,7 +46,7 @@ public class TweenRotation : UITweener
     tweenRotation.to = rot.eulerAngles;
     // A zero or negative duration jumps straight to the end pose and disables the tween so it
     // never updates again.
-    if ((double) duration <= 0.0)
+    if (duration <= 0f)
     {
       tweenRotation.Sample(1f, true);
       tweenRotation.enabled = false;
