@@ -75,7 +75,7 @@ public class OptionsState : State
     SingletonMonobehaviour<SettingsManager>.Instance.IsSoundMuted = isSoundMuted;
     SingletonMonobehaviour<SettingsManager>.Instance.IsMusicMuted = isMusicMuted;
     SingletonMonobehaviour<SocialManager>.Instance.IsVideoRecordingEnabled = videoRecording;
-    Object.Destroy((Object) ((Component) SingletonMonobehaviour<ScoreManager>.Instance).gameObject);
+    Object.Destroy(SingletonMonobehaviour<ScoreManager>.Instance.gameObject);
     SingletonMonobehaviour<AchievementManager>.Instance.ResetAchievements();
     SingletonMonobehaviour<AudioManager>.Instance.StopMusic();
     SingletonMonobehaviour<SceneManager>.Instance.LoadMenu();
@@ -92,7 +92,7 @@ public class OptionsState : State
   {
     SingletonMonobehaviour<AudioManager>.Instance.PlayFX(this.SwitchMenu);
     this.MoveToLeft.Play(false);
-    yield return (object) new WaitForSeconds(this.MoveToLeft.duration);
+    yield return new WaitForSeconds(this.MoveToLeft.duration);
     this._fsm.SwitchState<MainState>();
   }
 }

@@ -56,7 +56,7 @@ public class OtherGamesState : State
   {
     SingletonMonobehaviour<AudioManager>.Instance.PlayFX(this.SwitchMenu);
     this.MoveDown.Play(false);
-    yield return (object) new WaitForSeconds(this.MoveDown.duration);
+    yield return new WaitForSeconds(this.MoveDown.duration);
     this._fsm.SwitchState<MainState>();
   }
 }

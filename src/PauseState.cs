@@ -55,10 +55,10 @@ public class PauseState : State
     {
       this.View.Set321Text(count.ToString());
       float time = 0.0f;
-      while ((double) time < 1.0)
+      while (time < 1f)
       {
         time += SingletonMonobehaviour<GameManager>.Instance.PausedDeltaTime;
-        yield return (object) null;
+        yield return null;
       }
     }
     this.View.Set321Text(string.Empty);

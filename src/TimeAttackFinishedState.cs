@@ -30,7 +30,7 @@ public class TimeAttackFinishedState : State
   
   private IEnumerator PlayerMusicIn(float seconds)
   {
-    yield return (object) new WaitForSeconds(seconds);
+    yield return new WaitForSeconds(seconds);
     SingletonMonobehaviour<AudioManager>.Instance.PlayMusic(this.FinishMusic);
   }
   

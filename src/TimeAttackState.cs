@@ -21,9 +21,9 @@ public class TimeAttackState : State
     {
       Finish[] objectsOfType = Object.FindObjectsOfType(typeof (Finish)) as Finish[];
       for (int index = 0; index < objectsOfType.Length; ++index)
-        objectsOfType[index].FinishedCrossed += new System.Action<Finish>(this.OnFinishCrossed);
+        objectsOfType[index].FinishedCrossed += this.OnFinishCrossed;
       this._currentLevel.HasBeenPlayed = true;
-      this.View.SetBesttime((double) this._currentLevel.BestTime > 0.0 ? ScoreManager.TimeToText(this._currentLevel.BestTime) : "NOT SET");
+      this.View.SetBesttime(this._currentLevel.BestTime > 0f ? ScoreManager.TimeToText(this._currentLevel.BestTime) : "NOT SET");
       SingletonMonobehaviour<ScoreManager>.Instance.ResetTimer();
       this.StartCoroutine(this.CountDown());
     }
@@ -35,7 +35,7 @@ public class TimeAttackState : State
     for (int count = 3; count > 0; --count)
     {
       this.View.Set321Text(count.ToString());
-      yield return (object) new WaitForSeconds(1f);
+      yield return new WaitForSeconds(1f);
     }
     this.View.Set321Text(string.Empty);
     SingletonMonobehaviour<ScoreManager>.Instance.StartTimer();
@@ -55,14 +55,14 @@ public class TimeAttackState : State
     SingletonMonobehaviour<ScoreManager>.Instance.StopTimer();
     if (SingletonMonobehaviour<GoFasterStripes>.Instance.IsShowing)
       SingletonMonobehaviour<GoFasterStripes>.Instance.Hide();
-    ((Component) SingletonMonobehaviour<UFO>.Instance).GetComponent<Collider>().enabled = false;
+    SingletonMonobehaviour<UFO>.Instance.GetComponent<Collider>().enabled = false;
     SingletonMonobehaviour<FreeFollowCamera>.Instance.Follow(finish.LocalTransform);
     this.StartCoroutine(this.ShowScoreGUI());
   }
   
   private IEnumerator ShowScoreGUI()
   {
-    yield return (object) new WaitForEndOfFrame();
+    yield return new WaitForEndOfFrame();
     this._fsm.SwitchState<TimeAttackFinishedState>();
   }
   
