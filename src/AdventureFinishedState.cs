@@ -38,18 +38,18 @@ public class AdventureFinishedState : State
       int totalBonusLevels;
       int highscoreFirstAdventure;
       int highScoreAllLevels;
-      float progress;
-      SingletonMonobehaviour<ScoreManager>.Instance.GetGameProgress(out this.levelsCompleted, out this.levelsTotal, out foundOrbs, out totalOrbs, out foundBonusLevels, out totalBonusLevels, out highscoreFirstAdventure, out progress, out highScoreAllLevels);
+      float combinedBestTimes;
+      SingletonMonobehaviour<ScoreManager>.Instance.GetGameProgress(out this.levelsCompleted, out this.levelsTotal, out foundOrbs, out totalOrbs, out foundBonusLevels, out totalBonusLevels, out highscoreFirstAdventure, out combinedBestTimes, out highScoreAllLevels);
       // Zero totals here give NaN or infinity ratios, which are passed straight to the
       // achievements.
-      float num1 = (float) foundOrbs / (float) totalOrbs;
-      float num2 = (float) this.levelsCompleted / (float) this.levelsTotal;
-      float bonusProgress = (float) foundBonusLevels / (float) totalBonusLevels;
+      float orbsProgress = (float) foundOrbs / totalOrbs;
+      float levelsProgress = (float) this.levelsCompleted / this.levelsTotal;
+      float bonusProgress = (float) foundBonusLevels / totalBonusLevels;
       // Galaxy completion is the mean of orb and level ratios, e.g. 0.5 orbs and 0.8 levels give
       // 0.65.
-      SingletonMonobehaviour<AchievementManager>.Instance.Galaxy_Completed((num1 + num2) / 2f);
-      SingletonMonobehaviour<AchievementManager>.Instance.All_Orbs_Found(num1);
-      SingletonMonobehaviour<AchievementManager>.Instance.All_Levels_Completed(num2);
+      SingletonMonobehaviour<AchievementManager>.Instance.Galaxy_Completed((orbsProgress + levelsProgress) / 2f);
+      SingletonMonobehaviour<AchievementManager>.Instance.All_Orbs_Found(orbsProgress);
+      SingletonMonobehaviour<AchievementManager>.Instance.All_Levels_Completed(levelsProgress);
       SingletonMonobehaviour<AchievementManager>.Instance.Found_All_Bonus_Levels(bonusProgress);
       SingletonMonobehaviour<AchievementManager>.Instance.SubmitScore(LeaderboardId.high_score_first_adventure, highscoreFirstAdventure);
       SingletonMonobehaviour<AchievementManager>.Instance.SubmitScore(LeaderboardId.all_time_score, highScoreAllLevels);
@@ -57,7 +57,7 @@ public class AdventureFinishedState : State
       Dictionary<string, object> data = new Dictionary<string, object>();
       data.Add("Level", SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.FullIndex);
       data.Add("Highscore", highscore);
-      data.Add("Orbs Progress", num1);
+      data.Add("Orbs Progress", orbsProgress);
       data.Add("Platform", Multiplatform.Current.Store);
       RejectedAnalytics.CustomEvent(msg, data);
     }
@@ -115,8 +115,8 @@ public class AdventureFinishedState : State
   {
     // The flag is set before loading credits, so credits show only the first time the last level
     // is left.
-    bool flag = PlayerPrefs.GetInt("SawCredits", 0) == 1;
-    if (!SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.IsLastLevel || flag)
+    bool sawCredits = PlayerPrefs.GetInt("SawCredits", 0) == 1;
+    if (!SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.IsLastLevel || sawCredits)
       return false;
     PlayerPrefs.SetInt("SawCredits", 1);
     SingletonMonobehaviour<SceneManager>.Instance.LoadCredits();

@@ -52,9 +52,9 @@ public class AdventureState : State
       SingletonMonobehaviour<ScoreManager>.Instance.MultiplierAdded += this.OnMultiplierAdded;
       SingletonMonobehaviour<ScoreManager>.Instance.MultiplierRemoved += this.OnMultiplierRemoved;
       SingletonMonobehaviour<ScoreManager>.Instance.OrbAdded += this.OnOrbAdded;
-      Finish[] objectsOfType = Object.FindObjectsOfType(typeof (Finish)) as Finish[];
-      for (int index = 0; index < objectsOfType.Length; ++index)
-        objectsOfType[index].FinishedCrossed += this.OnFinishCrossed;
+      Finish[] finishes = Object.FindObjectsOfType(typeof (Finish)) as Finish[];
+      for (int index = 0; index < finishes.Length; ++index)
+        finishes[index].FinishedCrossed += this.OnFinishCrossed;
       this._currentLevel.HasBeenPlayed = true;
       this.View.SetHighScoreText(this._currentLevel.Highscore);
       this.View.SetScoreText("0");
@@ -75,28 +75,28 @@ public class AdventureState : State
   
   private void OnFinishCrossed(Finish finish)
   {
-    Level level1 = null;
+    Level nextLevel = null;
     switch (finish.FinishType)
     {
       case LevelType.Normal:
       default:
-        level1 = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Next;
+        nextLevel = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Next;
         break;
       // Taking a bonus exit still unlocks the regular next level as well.
       case LevelType.LeftBonus:
         SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Next.HasBeenUnlocked = true;
-        level1 = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.LeftBonus;
+        nextLevel = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.LeftBonus;
         break;
       case LevelType.RightBonus:
         SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.Next.HasBeenUnlocked = true;
-        level1 = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.RightBonus;
+        nextLevel = SingletonMonobehaviour<LevelSettings>.Instance.CurrentLevel.RightBonus;
         break;
     }
     // The last level may have no Next, so the unlock is skipped when null.
-    if (level1 != null)
+    if (nextLevel != null)
     {
-      level1.HasBeenUnlocked = true;
-      SingletonMonobehaviour<LevelSelectManager>.Instance.LastUnlockedLevel = level1;
+      nextLevel.HasBeenUnlocked = true;
+      SingletonMonobehaviour<LevelSelectManager>.Instance.LastUnlockedLevel = nextLevel;
     }
     if (SingletonMonobehaviour<GoFasterStripes>.Instance.IsShowing)
       SingletonMonobehaviour<GoFasterStripes>.Instance.Hide();

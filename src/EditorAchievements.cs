@@ -62,7 +62,6 @@ public class EditorAchievements : IPlatformAchievements
     /// </summary>
     public void SetAchievementProgress(AchievementType achievement, float normalisedProgress)
     {
-        bool unlocked = true;
         for (int i = 0; i < _achievements.Length; i++)
         {
             if (_achievements[i].Id == achievement)
@@ -72,7 +71,7 @@ public class EditorAchievements : IPlatformAchievements
                 _achievements[i].ReportProgress(normalisedProgress);
 
                 // Lowering progress below 1 re-locks the entry, so it can fire again later.
-                bool justUnlocked = !wasUnlocked && _achievements[i].Completed == unlocked;
+                bool justUnlocked = !wasUnlocked && _achievements[i].Completed;
                 if(justUnlocked)
                 {
                     Debug.Log("Just unlocked achievement: " + achievement);

@@ -25,10 +25,10 @@ public class EnableByInputType : MonoBehaviour
         {
             bool shouldEnable = false;
 
-            List<InputType> srtings = supportedInputTypes[i].SuportedInput;
-            for (int j = 0; j < srtings.Count; j++)
+            List<InputType> inputTypes = supportedInputTypes[i].SuportedInput;
+            for (int j = 0; j < inputTypes.Count; j++)
             {
-                if (PlatformSupportsInput(srtings[j]))
+                if (PlatformSupportsInput(inputTypes[j]))
                 {
                     shouldEnable = true;
                     break;
@@ -42,9 +42,7 @@ public class EnableByInputType : MonoBehaviour
 
     bool PlatformSupportsInput(InputType supportedInput)
     {
-        bool supports = Multiplatform.Current.SupportedInputTypes.Contains(supportedInput);
-
-        return supports;
+        return Multiplatform.Current.SupportedInputTypes.Contains(supportedInput);
     }
 
 }

@@ -140,8 +140,7 @@ public class FingerTutorial : MonoBehaviour
 	private void ChangeSpeed(float to)
 	{
 		Time.timeScale = to;
-		AnimationState animationState = null;
-		animationState = FingerAnim["TouchMe"];
+		AnimationState animationState = FingerAnim["TouchMe"];
 		if (animationState == null)
 		{
 			animationState = FingerAnim["PressMe"];

@@ -40,30 +40,30 @@ public class LevelSelectView : GUIView
         this.Popup.Hide();
         this.HideTextAroundButton();
 
-        int galaxiesLockedCount, galaxiesCount, starsCount, starsFoundCount, diamondsCollected, diamondsMissed, highscore, stars;
-        float score;
+        int levelsCompleted, levelsTotal, orbsCollected, orbsTotal, bonusLevelsUnlocked, bonusLevelsTotal, combinedHighscores, allTimeScore;
+        float combinedBestTimes;
 
         ScoreManager.Instance.GetGameProgress(
-           out galaxiesLockedCount,
-           out galaxiesCount,
-           out starsFoundCount,
-           out starsCount,
-           out diamondsCollected,
-           out diamondsMissed,
-           out stars,
-           out score,
-           out highscore);
+           out levelsCompleted,
+           out levelsTotal,
+           out orbsCollected,
+           out orbsTotal,
+           out bonusLevelsUnlocked,
+           out bonusLevelsTotal,
+           out combinedHighscores,
+           out combinedBestTimes,
+           out allTimeScore);
 
-        // Progress is the average of stars found and the galaxies ratio. If starsCount or
-        // galaxiesCount is zero, the float division gives NaN or infinity.
-        float starsProgress = (float)starsFoundCount / (float)starsCount;
-        float galaxiesProgress = (float)galaxiesLockedCount / (float)galaxiesCount;
-        float totalProgress = (starsProgress + galaxiesProgress) / 2f;
+        // Progress is the average of orbs found and the completed levels ratio. If orbsTotal or
+        // levelsTotal is zero, the float division gives NaN or infinity.
+        float orbsProgress = (float)orbsCollected / orbsTotal;
+        float levelsProgress = (float)levelsCompleted / levelsTotal;
+        float totalProgress = (orbsProgress + levelsProgress) / 2f;
 
         GalaxyProgressSlider.sliderValue = totalProgress;
         // Truncates, so 99.9% shows as 99%.
         GalaxyProgressLabel.text = (int)(totalProgress * 100) + "%";
-        TotalHighscore.text = highscore + string.Empty;
+        TotalHighscore.text = allTimeScore + string.Empty;
         TotalDiamondCountLabel.text = "x " + ScoreManager.Instance.DiamondsInWallet;
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Main-menu mode picker; shows overall progress as the mean of level completion and diamond
+/// Main-menu mode picker; shows overall progress as the mean of level completion and orb
 /// collection.
 /// </summary>
 public class ModeView : GUIView
@@ -77,16 +77,16 @@ public class ModeView : GUIView
 			tweeners[i].Play(true);	
 		}
 		
-		int diamonds, diamondsInGalaxy, finished, total, created, started, delay, other;
-		float played;
+		int levelsCompleted, levelsTotal, orbsCollected, orbsTotal, bonusLevelsUnlocked, bonusLevelsTotal, combinedHighscores, allTimeScore;
+		float combinedBestTimes;
 
-		SingletonMonobehaviour<ScoreManager>.Instance.GetGameProgress(out diamonds, out diamondsInGalaxy, out finished, out total, out created, out started, out delay, out played, out other);	
+		SingletonMonobehaviour<ScoreManager>.Instance.GetGameProgress(out levelsCompleted, out levelsTotal, out orbsCollected, out orbsTotal, out bonusLevelsUnlocked, out bonusLevelsTotal, out combinedHighscores, out combinedBestTimes, out allTimeScore);	
 		
-		// Example: 10 of 40 levels and 30 of 60 diamonds give 0.25 and 0.5, so 0.375, shown as
+		// Example: 10 of 40 levels and 30 of 60 orbs give 0.25 and 0.5, so 0.375, shown as
 		// "37%".
-		float levelCompletePercent = ((float)finished/(float)total);
-		float starCompletePercent = ((float)diamonds/(float)diamondsInGalaxy);
-		float percentage = (levelCompletePercent+starCompletePercent)/2f;
+		float orbCompletePercent = ((float)orbsCollected/orbsTotal);
+		float levelCompletePercent = ((float)levelsCompleted/levelsTotal);
+		float percentage = (orbCompletePercent+levelCompletePercent)/2f;
 		
 		GalaxyProgressSlider.sliderValue = percentage;
 		// The cast truncates, so 99.9 percent shows as "99%".

@@ -19,9 +19,9 @@ public class TimeAttackState : State
     // The countdown and the finish handlers start only from the intro, not on return from pause.
     if (oldState is AdventureStartState)
     {
-      Finish[] objectsOfType = Object.FindObjectsOfType(typeof (Finish)) as Finish[];
-      for (int index = 0; index < objectsOfType.Length; ++index)
-        objectsOfType[index].FinishedCrossed += this.OnFinishCrossed;
+      Finish[] finishes = Object.FindObjectsOfType(typeof (Finish)) as Finish[];
+      for (int index = 0; index < finishes.Length; ++index)
+        finishes[index].FinishedCrossed += this.OnFinishCrossed;
       this._currentLevel.HasBeenPlayed = true;
       this.View.SetBesttime(this._currentLevel.BestTime > 0f ? ScoreManager.TimeToText(this._currentLevel.BestTime) : "NOT SET");
       SingletonMonobehaviour<ScoreManager>.Instance.ResetTimer();
