@@ -28,7 +28,7 @@ public class Level : MonoBehaviour {
 	private List<OrbId> _orbsFound = new List<OrbId>();
 
 
-	// 链接属性.
+	// Link properties.
 	[SerializeField] private Level _parent = null;
 	[SerializeField] private List<Level> _childLevels = new List<Level>();
 	[SerializeField] private Level _next = null;

@@ -1,4 +1,4 @@
-// One test a job of JOBS.md, driven through the host's scenes and commands as a player would.
+// One test a job the game offers, driven through the host's scenes and commands as a player would.
 using System.IO;
 using System.Linq;
 using System.Threading;

@@ -14,7 +14,7 @@ namespace Game.Tests
 		{
 			using (new Play())
 			{
-				// Job 14 edits a saved int; strings and floats are checked too, and a failed check
+				// SavedProgress edits a saved int; strings and floats are checked too, and a failed check
 				// rewrites the default.
 				RejectedPrefs.SetString("s", "seven");
 				RejectedPrefs.SetFloat("f", 7.25f);
